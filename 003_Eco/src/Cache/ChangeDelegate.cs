@@ -1,0 +1,7 @@
+namespace Eco.Cache
+{
+	/// <summary>
+	/// Notification of a change, carrying a message.
+	/// </summary>
+	public delegate void ChangeDelegate(string message);
+}

@@ -1,0 +1,13 @@
+namespace Eco.UmlRt
+{
+  /// <summary>
+  /// Defines the name of a state.
+  /// </summary>
+  public interface IStateName
+  {
+    /// <summary>
+    /// Gets the name.
+    /// </summary>
+    string Name { get; }
+  }
+}
