@@ -6,7 +6,6 @@ using Eco.UmlCodeAttributes;
 using Eco.UmlRt;
 using Eco.Interfaces;
 using Eco.UmlRt.Impl;
-using Eco.Shared;
 
 namespace Eco.ReflectionReader
 {

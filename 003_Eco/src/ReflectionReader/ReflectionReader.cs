@@ -6,10 +6,8 @@ using System.IO;
 using System.Globalization;
 using Eco.UmlRt;
 using Eco.UmlRt.Impl;
-using Eco.UmlRt.UmlTaggedValues;
 using Eco.UmlCodeAttributes;
 using Eco.Support;
-using System.Reflection;
 using Eco.Interfaces;
 
 

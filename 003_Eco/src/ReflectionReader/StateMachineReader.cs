@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Eco.UmlRt;
-using Eco.UmlRt.UmlTaggedValues;
 using Eco.UmlRt.Impl;
 using System.Globalization;
 using Eco.Interfaces;

@@ -1,6 +1,5 @@
 using System;
 
-using Eco.Diagnostics;
 using System.Runtime.Serialization;
 
 namespace Eco.DataRepresentation

@@ -2,16 +2,12 @@ using System;
 using Eco.Handles;
 using Eco.Framework;
 using Eco.Persistence;
-using Eco.Views;
 using Eco.Services;
 using System.IO;
 using System.IO.IsolatedStorage;
 using Eco.Support;
 using Eco.Interfaces;
-using Eco.UserExp;
-using Eco.Reflection.Emit;
 using System.Windows;
-using Eco.Transactions;
 
 namespace Eco.Framework
 {

@@ -3,9 +3,7 @@ using System.ComponentModel;    // Component
 using System.Security.Cryptography;
 using Eco.Handles;
 using Eco.Persistence;
-using Eco.FileHandler;
 using Eco.Support;
-using Eco.Reflection.Emit;
 using Eco.Services;
 using Eco.Interfaces;
 using Eco.Globalization;

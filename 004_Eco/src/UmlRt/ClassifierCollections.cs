@@ -7,7 +7,7 @@ namespace Eco.UmlRt
   /// <summary>
   /// Defines a strongly typed IEnumerable of IAttribute objects.
   /// </summary>
-  public interface IAttributeCollection : ICollection
+  public interface IAttributeCollection : IStructuralFeatureCollection
   {
     /// <summary>
     /// Gets the IAttribute with a specificed name.
@@ -97,7 +97,7 @@ namespace Eco.UmlRt
   /// <summary>
   /// Defines a strongly typed IEnumerable of IMethod objects.
   /// </summary>
-  public interface IMethodCollection : ICollection
+  public interface IMethodCollection : IFeatureCollection
   {
     /// <summary>
     /// Gets the IMethod with a specificed name.
@@ -192,7 +192,7 @@ namespace Eco.UmlRt
   /// <summary>
   /// Defines a strongly typed IEnumerable of IStructuralFeature objects.
   /// </summary>
-  public interface IStructuralFeatureCollection : ICollection
+  public interface IStructuralFeatureCollection : IFeatureCollection
   {
     /// <summary>
     /// Gets the IStructuralFeature with a specificed name.

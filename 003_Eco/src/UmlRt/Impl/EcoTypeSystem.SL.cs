@@ -8,7 +8,6 @@ using System.Reflection.Emit;
 
 using Eco.ObjectRepresentation;
 using Eco.ObjectImplementation;
-using Eco.Reflection;
 using Eco.Support;
 using Eco.UmlRt;
 using Eco.Exceptions;
@@ -593,7 +592,7 @@ namespace Eco.UmlRt.Impl {
 					pseudoClass.TaggedValueImpl.SetValue(EcoTaggedValues.FormerNames.Tag,EcoTaggedValues.FormerNames.GetValue(association.TaggedValues));
 
 					pseudoClass.IsImplicit = true;
-					if (this.TopSortedClasses.GetItemByName(Name) == null)
+					if (this.TopSortedClasses.GetItemByName(pseudoClass.Name) == null)
 						this.TopSortedClasses.Add(pseudoClass);
 					else
 						this.InitializationError(true, InterfacesStringRes.sMultipleClassesSameName(pseudoClass.Name)); //"Multiple classes with the same name"

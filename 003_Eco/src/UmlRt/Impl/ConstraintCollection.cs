@@ -1,0 +1,9 @@
+namespace Eco.UmlRt.Impl
+{
+	/// <summary>
+	/// Collection of constraints.
+	/// </summary>
+	public class ConstraintCollection : ModelElementCollectionBaseY<IConstraint>, IConstraintCollection
+	{
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Eco.DataRepresentation
+{
+  /// <summary>
+  /// The stored value of a single-valued association end, as carried between the cache and a persistence mapper.
+  /// </summary>
+  [Serializable, DataContract]
+  
+  public class SingleAssociationEnd
+  {
+  }
+}

@@ -1,0 +1,9 @@
+namespace Eco.ObjectRepresentation
+{
+	/// <summary>
+	/// An element that has members, such as an object or a tuple.
+	/// </summary>
+	public interface IFeatured
+	{
+	}
+}

@@ -1,0 +1,13 @@
+namespace Eco.ObjectRepresentation
+{
+	/// <summary>
+	/// A member of an object, as an element.
+	/// </summary>
+	public interface IProperty : IElement
+	{
+		/// <summary>
+		/// The object, or other featured element, that the member belongs to.
+		/// </summary>
+		IFeatured Owner { get; }
+	}
+}

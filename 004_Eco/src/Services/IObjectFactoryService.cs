@@ -1,0 +1,9 @@
+namespace Eco.Services
+{
+	/// <summary>
+	/// Creates and deletes objects of the model.
+	/// </summary>
+	public interface IObjectFactoryService
+	{
+	}
+}

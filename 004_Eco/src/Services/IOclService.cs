@@ -1,0 +1,9 @@
+namespace Eco.Services
+{
+	/// <summary>
+	/// Evaluates OCL expressions on objects.
+	/// </summary>
+	public interface IOclService
+	{
+	}
+}

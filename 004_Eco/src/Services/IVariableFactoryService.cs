@@ -1,0 +1,9 @@
+namespace Eco.Services
+{
+	/// <summary>
+	/// Creates constants, variables and lists to use in expressions.
+	/// </summary>
+	public interface IVariableFactoryService
+	{
+	}
+}

@@ -1,0 +1,13 @@
+namespace Eco.UmlRt
+{
+  /// <summary>
+  /// Defines an attribute of a class.
+  /// </summary>
+  public interface IAttribute : IStructuralFeature
+  {
+    /// <summary>
+    /// Gets the initial value expression, or null.
+    /// </summary>
+    IActivity InitialValue { get; }
+  }
+}

@@ -1,0 +1,13 @@
+namespace Eco.UmlRt
+{
+  /// <summary>
+  /// Defines the type of a collection of elements.
+  /// </summary>
+  public interface ICollectionType : IClassifier
+  {
+    /// <summary>
+    /// Gets the type of the elements.
+    /// </summary>
+    IClassifier ElementType { get; }
+  }
+}

@@ -1,0 +1,14 @@
+namespace Eco.UmlRt
+{
+  /// <summary>
+  /// Defines the state machine of a class: its top-level regions, with their states and transitions.
+  /// </summary>
+  public interface IStateMachine : IRegionContainer, IModelElement
+  {
+    /// <summary>
+    /// Gets the attributes that hold the states of the regions, including those of the regions
+    /// inherited from the super class's state machine.
+    /// </summary>
+    IAttributeCollection AllStateAttributes { get; }
+  }
+}

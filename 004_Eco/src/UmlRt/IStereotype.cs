@@ -1,0 +1,9 @@
+namespace Eco.UmlRt
+{
+  /// <summary>
+  /// Defines a stereotype.
+  /// </summary>
+  public interface IStereotype : IModelElement
+  {
+  }
+}
