@@ -5,5 +5,9 @@ namespace Eco.ObjectRepresentation
 	/// </summary>
 	public interface IFeatured
 	{
+		/// <summary>
+		/// The members.
+		/// </summary>
+		IPropertyCollection Properties { get; }
 	}
 }

@@ -6,5 +6,15 @@ namespace Eco.ObjectRepresentation
 	public interface IObjectList
 	{
 		int Count { get; }
+
+		/// <summary>
+		/// The object at index.
+		/// </summary>
+		IObjectInstance this[int index] { get; }
+
+		/// <summary>
+		/// Adds the object at the end.
+		/// </summary>
+		void Add(IObject value);
 	}
 }

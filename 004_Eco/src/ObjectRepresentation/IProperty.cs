@@ -1,3 +1,5 @@
+using Eco.UmlRt;
+
 namespace Eco.ObjectRepresentation
 {
 	/// <summary>
@@ -9,5 +11,10 @@ namespace Eco.ObjectRepresentation
 		/// The object, or other featured element, that the member belongs to.
 		/// </summary>
 		IFeatured Owner { get; }
+
+		/// <summary>
+		/// The feature of the model that the member is.
+		/// </summary>
+		IStructuralFeature StructuralFeature { get; }
 	}
 }

@@ -3,7 +3,7 @@ namespace Eco.Services
 	/// <summary>
 	/// Runs action-language expressions, which may change objects.
 	/// </summary>
-	public interface IActionLanguageService
+	public interface IActionLanguageService : IActionLanguageTypeService
 	{
 	}
 }

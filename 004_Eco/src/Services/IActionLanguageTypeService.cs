@@ -3,7 +3,7 @@ namespace Eco.Services
 	/// <summary>
 	/// Checks action-language expressions and gives their types without running them.
 	/// </summary>
-	public interface IActionLanguageTypeService
+	public interface IActionLanguageTypeService : ITypeService
 	{
 	}
 }

@@ -1,3 +1,6 @@
+using Eco.ObjectRepresentation;
+using Eco.UmlRt;
+
 namespace Eco.Services
 {
 	/// <summary>
@@ -5,5 +8,9 @@ namespace Eco.Services
 	/// </summary>
 	public interface IExtentService
 	{
+		/// <summary>
+		/// All objects of the class and its subclasses.
+		/// </summary>
+		IObjectList AllInstances(IClass umlClass);
 	}
 }

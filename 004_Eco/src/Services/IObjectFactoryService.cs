@@ -1,3 +1,6 @@
+using Eco.ObjectRepresentation;
+using Eco.UmlRt;
+
 namespace Eco.Services
 {
 	/// <summary>
@@ -5,5 +8,9 @@ namespace Eco.Services
 	/// </summary>
 	public interface IObjectFactoryService
 	{
+		/// <summary>
+		/// Creates a new object of the class.
+		/// </summary>
+		IObject CreateNewObject(IClass umlClass);
 	}
 }

@@ -3,7 +3,7 @@ namespace Eco.Services
 	/// <summary>
 	/// Checks OCL expressions and gives their types without evaluating them.
 	/// </summary>
-	public interface IOclTypeService
+	public interface IOclTypeService : ITypeService
 	{
 	}
 }

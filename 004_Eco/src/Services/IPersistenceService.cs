@@ -17,5 +17,10 @@ namespace Eco.Services
 		/// loaded yet.
 		/// </summary>
 		void EnsureRange(IObjectList list, int fromIndex, int toIndex);
+
+		/// <summary>
+		/// Saves the objects of the list to the persistent storage.
+		/// </summary>
+		void UpdateDatabaseWithList(IObjectList list);
 	}
 }

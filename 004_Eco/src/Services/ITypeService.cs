@@ -1,3 +1,5 @@
+using Eco.Ocl.Support;
+
 namespace Eco.Services
 {
 	/// <summary>
@@ -5,5 +7,10 @@ namespace Eco.Services
 	/// </summary>
 	public interface ITypeService
 	{
+		/// <summary>
+		/// Adds an operation that expressions may call; one with the same name and formal parameter
+		/// types replaces the installed one.
+		/// </summary>
+		void InstallOperation(IOclOperation operation);
 	}
 }

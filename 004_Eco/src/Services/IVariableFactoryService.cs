@@ -1,3 +1,6 @@
+using Eco.ObjectRepresentation;
+using Eco.UmlRt;
+
 namespace Eco.Services
 {
 	/// <summary>
@@ -5,5 +8,37 @@ namespace Eco.Services
 	/// </summary>
 	public interface IVariableFactoryService
 	{
+		/// <summary>
+		/// A read-only element of the type holding value: a simple value, an object reference, a
+		/// tuple or a collection (value is then an element, or an enumeration of elements or values).
+		/// </summary>
+		IElement CreateConstant(IClassifier type, object value);
+
+		/// <summary>
+		/// A read-only element holding value, of the type of the model that value's .NET type is; an
+		/// element is returned as a read-only copy, null as the null reference.
+		/// </summary>
+		IElement CreateConstant(object value);
+
+		/// <summary>
+		/// A writable element of the type; a simple type's variable holds its default content,
+		/// a collection's is empty, an object reference's is null.
+		/// </summary>
+		IElement CreateVariable(IClassifier type);
+
+		/// <summary>
+		/// A writable element of the type of the model named typeName.
+		/// </summary>
+		IElement CreateVariable(string typeName);
+
+		/// <summary>
+		/// An empty list of objects that may hold objects of any class.
+		/// </summary>
+		IObjectList CreateUntypedObjectList(bool hasEventsDisabled);
+
+		/// <summary>
+		/// An empty list of named variables.
+		/// </summary>
+		IModifiableVariableList CreateVariableList();
 	}
 }

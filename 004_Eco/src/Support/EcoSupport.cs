@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace Eco.Support
@@ -62,6 +63,27 @@ namespace Eco.Support
 			}
 			result.Append(suffix);
 			return result.ToString();
+		}
+
+		/// <summary>
+		/// The culture that parsing and formatting of user-facing values follow: the current
+		/// thread's culture.
+		/// </summary>
+		public static CultureInfo CurrentCultureInfo
+		{
+			get { return CultureInfo.CurrentCulture; }
+		}
+
+		/// <summary>
+		/// The integer s holds (invariant digits, optional sign and surrounding blanks), or
+		/// defaultValue when s is null or not such an integer.
+		/// </summary>
+		public static int StrToIntDef(string s, int defaultValue)
+		{
+			int result;
+			if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out result))
+				return result;
+			return defaultValue;
 		}
 
 		/// <summary>

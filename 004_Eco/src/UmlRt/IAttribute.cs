@@ -9,5 +9,10 @@ namespace Eco.UmlRt
     /// Gets the initial value expression, or null.
     /// </summary>
     IActivity InitialValue { get; }
+
+    /// <summary>
+    /// Whether the attribute may hold null: its .NET type is a reference type or Nullable.
+    /// </summary>
+    bool AllowNull { get; }
   }
 }

@@ -1,5 +1,7 @@
 namespace Eco.UmlRt
 {
+  using System.Collections.Generic;
+
   /// <summary>
   /// Defines a method of a class.
   /// </summary>
@@ -29,5 +31,21 @@ namespace Eco.UmlRt
     /// Gets the precondition expression, or null.
     /// </summary>
     IActivity Precondition { get; }
+
+    /// <summary>
+    /// Whether every parameter type and the return type are types of the model, so that the
+    /// method can be called from OCL.
+    /// </summary>
+    bool IsEcoCallable { get; }
+
+    /// <summary>
+    /// The other methods with the same name.
+    /// </summary>
+    IEnumerable<IMethod> Overloads { get; }
+
+    /// <summary>
+    /// The triggers of the owner's state machine that call this method.
+    /// </summary>
+    IEnumerable<ITrigger> Triggers { get; }
   }
 }

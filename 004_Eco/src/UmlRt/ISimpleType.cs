@@ -3,7 +3,7 @@ namespace Eco.UmlRt
   /// <summary>
   /// Defines a simple (value) type: a primitive or an enumeration.
   /// </summary>
-  public interface ISimpleType : IClassifier
+  public interface ISimpleType : IDataType
   {
     /// <summary>
     /// Gets the value that a new attribute of the type holds.

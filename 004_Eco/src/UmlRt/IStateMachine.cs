@@ -10,5 +10,11 @@ namespace Eco.UmlRt
     /// inherited from the super class's state machine.
     /// </summary>
     IAttributeCollection AllStateAttributes { get; }
+
+    /// <summary>
+    /// The vertex with the full name, or else the only vertex whose full name ends with the
+    /// name's parts ("Busy.Work" finds "Main.Busy.Work"); null when none or several do.
+    /// </summary>
+    IVertex GetVertexByPartialName(string name);
   }
 }

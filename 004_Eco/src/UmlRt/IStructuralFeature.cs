@@ -21,6 +21,17 @@ namespace Eco.UmlRt
     bool IsDerived { get; }
 
     /// <summary>
+    /// Whether a derived feature can also be written, its value then being derived back.
+    /// </summary>
+    bool IsReverseDerived { get; }
+
+    /// <summary>
+    /// Whether the feature's values are stored: it is not derived, not tagged transient, and its
+    /// owner is persistent.
+    /// </summary>
+    bool Persistent { get; }
+
+    /// <summary>
     /// Gets the index of the feature in its owner's AllStructuralFeatures.
     /// </summary>
     int IndexInAllStructuralFeatures { get; }

@@ -1,5 +1,4 @@
 using System;
-using Eco.Collections;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
 using Eco.UmlRt.Impl;

@@ -2,7 +2,6 @@ using System;
 using Eco.Ocl.Support;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
-using Eco.Ocl.Internal;
 
 namespace Eco.FrameworkImpl.Ocl
 {

@@ -295,7 +295,7 @@ namespace Eco.Ocl.Impl
 			catch (ArgumentException)
 			{
 				throw EBoldOCLAbort.CreateFmt("{0}:Conversion failed in OCL parser (tried to convert \"{1}\" to {2})", 
-					new object[] {Offs, Date.lexeme().lexeme(), "System.DateTime"});
+					new object[] {Offs, new String(Date.lexeme().lexeme()), "System.DateTime"});
 			}
 			Literal.Position = Offs;
 			result.Node = Literal;
@@ -323,7 +323,7 @@ namespace Eco.Ocl.Impl
 			catch (ArgumentException)
 			{
 				throw EBoldOCLAbort.CreateFmt("{0}:Conversion failed in OCL parser (tried to convert \"{1}\" to {2})", 
-					new object[] {Offs, DateTime.lexeme().lexeme(), "System.DateTime"});
+					new object[] {Offs, new String(DateTime.lexeme().lexeme()), "System.DateTime"});
 			}
 			Literal.Position = Offs;
 			result.Node = Literal;
@@ -353,17 +353,17 @@ namespace Eco.Ocl.Impl
 			catch (System.FormatException)
 			{
 				throw EBoldOCLAbort.CreateFmt("{0}:Conversion failed in OCL parser (tried to convert \"{1}\" to {2})", 
-					new object[] {Offs, __Float.lexeme().lexeme(), "System.Double"});
+					new object[] {Offs, new String(__Float.lexeme().lexeme()), "System.Double"});
 			}
 			catch (System.ArgumentNullException)
 			{
 				throw EBoldOCLAbort.CreateFmt("{0}:Conversion failed in OCL parser (tried to convert \"{1}\" to {2})",
-                    new object[] {Offs, __Float.lexeme().lexeme(), "System.Double"});
+                    new object[] {Offs, new String(__Float.lexeme().lexeme()), "System.Double"});
 			}
 			catch (System.OverflowException)
 			{
 				throw EBoldOCLAbort.CreateFmt("{0}:Conversion failed in OCL parser (tried to convert \"{1}\" to {2})", 
-					new object[] {Offs, __Float.lexeme().lexeme(), "System.Double"});
+					new object[] {Offs, new String(__Float.lexeme().lexeme()), "System.Double"});
 			}
 			Literal.Position = Offs;
 			result.Node = Literal;
@@ -381,17 +381,17 @@ namespace Eco.Ocl.Impl
 			catch (System.FormatException)
 			{
 				throw EBoldOCLAbort.CreateFmt("{0}:Conversion failed in OCL parser (tried to convert \"{1}\" to {2})",
-					new object[] {Offs, __Int.lexeme().lexeme(), "System.Int32"});
+					new object[] {Offs, new String(__Int.lexeme().lexeme()), "System.Int32"});
 			}
 			catch (System.ArgumentNullException)
 			{
 				throw EBoldOCLAbort.CreateFmt("{0}:Conversion failed in OCL parser (tried to convert \"{1}\" to {2})",                                                        
-					new object[] {Offs, __Int.lexeme().lexeme(), "System.Int32"});
+					new object[] {Offs, new String(__Int.lexeme().lexeme()), "System.Int32"});
 			}
 			catch (System.OverflowException)
 			{
 				throw EBoldOCLAbort.CreateFmt("{0}:Conversion failed in OCL parser (tried to convert \"{1}\" to {2})", 
-					new object[] {Offs, __Int.lexeme().lexeme(), "System.Int32"});
+					new object[] {Offs, new String(__Int.lexeme().lexeme()), "System.Int32"});
 			}
 			Literal.Position = Offs;
 			result.Node = Literal;
@@ -508,7 +508,7 @@ namespace Eco.Ocl.Impl
 			catch (ArgumentOutOfRangeException)
 			{
 				throw EBoldOCLAbort.CreateFmt("{0}:Conversion failed in OCL parser (tried to convert \"{1}\" to {2})",
-					new object[] {Offs, Time.lexeme().lexeme(), "Sysem.TimeSpan"});
+					new object[] {Offs, new String(Time.lexeme().lexeme()), "System.TimeSpan"});
 			}
 			Literal.Position = Offs;
 			result.Node = Literal;
@@ -527,7 +527,7 @@ namespace Eco.Ocl.Impl
 				// Loop variables take no type declaration; any declared type aborts parsing.
 				if ((__Params.DeclaratorTypeList != null) && (__Params.DeclaratorTypeList.Count > 0))
 				{
-                    throw new EBoldOCLAbort("Explicit types not allowed (or necessary!)");
+                    throw EBoldOCLAbort.CreateFmt("{0}:Explicit types not allowed (or necessary!)", __Params.Offset);
 				}
 			}
 			return Result;

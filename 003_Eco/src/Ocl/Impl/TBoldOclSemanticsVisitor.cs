@@ -5,7 +5,6 @@ using Eco.Support;
 using System.Globalization;
 using Eco.FrameworkImpl.Ocl;
 using Eco.Ocl.Support;
-using Eco.Ocl.Parse;
 using Eco.UmlRt;
 
 namespace Eco.Ocl.Impl
@@ -871,7 +870,7 @@ namespace Eco.Ocl.Impl
 					// that member's type, which is an implicit collect.
 					if (!N.MemberType.IsListType() && ofType.IsListType())
 					{
-						N.OclType = N.MemberType.CollectionType();
+						N.OclType = N.MemberType.CollectionType;
 					}
 					else
 					{

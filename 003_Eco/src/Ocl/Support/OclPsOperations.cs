@@ -80,7 +80,7 @@ namespace Eco.Ocl.Support
     /// PSM check operation
     /// </summary>
     /// <param name="oclParameters">Operation parameters</param>
-    public override void SemanticCheck(Eco.Ocl.Impl.IOclOperationParameters oclParameters)
+    public override void SemanticCheck(IOclOperationParameters oclParameters)
     {
       base.SemanticCheck(oclParameters);
       IOclValue leftOperand = oclParameters.Values[0];

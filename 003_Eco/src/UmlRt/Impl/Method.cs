@@ -118,6 +118,32 @@ namespace Eco.UmlRt.Impl
 			get { return m_Overloads.AsReadOnly(); }
 		}
 
+		IEnumerable<IMethod> IMethod.Overloads
+		{
+			get { return m_Overloads.AsReadOnly(); }
+		}
+
+		/// <summary>
+		/// The trigger of the owner's state machine that has this trigger method's name (a
+		/// machine has one trigger for each name); none for other methods.
+		/// </summary>
+		public IEnumerable<ITrigger> Triggers
+		{
+			get
+			{
+				List<ITrigger> result = new List<ITrigger>();
+				IClass owner = Owner as IClass;
+				StateMachineImpl stateMachine = owner == null ? null : owner.StateMachine as StateMachineImpl;
+				if (IsTrigger && stateMachine != null)
+				{
+					ITrigger trigger = stateMachine.GetTriggerByName(Name);
+					if (trigger != null)
+						result.Add(trigger);
+				}
+				return result;
+			}
+		}
+
 		public override void CollectCheckSumData(StringBuilder sb)
 		{
 			base.CollectCheckSumData(sb);

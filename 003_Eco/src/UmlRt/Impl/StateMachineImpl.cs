@@ -166,6 +166,31 @@ namespace Eco.UmlRt.Impl
     }
 
     /// <summary>
+    /// Gets the vertex with the full name, or else the only vertex whose full name ends with the
+    /// name's parts ("Busy.Work" finds "Main.Busy.Work").
+    /// </summary>
+    /// <returns>The vertex, or null if none or several match.</returns>
+    public IVertex GetVertexByPartialName(string name)
+    {
+      if (string.IsNullOrEmpty(name))
+        return null;
+      VertexImpl result = GetVertexImplByFullName(name);
+      if (result != null)
+        return result;
+      string suffix = "." + name;
+      foreach (KeyValuePair<string, VertexImpl> entry in m_VertexImplByFullName)
+      {
+        if (entry.Key.EndsWith(suffix, StringComparison.Ordinal))
+        {
+          if (result != null)
+            return null;
+          result = entry.Value;
+        }
+      }
+      return result;
+    }
+
+    /// <summary>
     /// Gets a trigger by name. The triggers are the trigger methods of the owning class. While the
     /// machine is built (before <see cref="Ecoify"/>), a name that is not a trigger is reported.
     /// </summary>

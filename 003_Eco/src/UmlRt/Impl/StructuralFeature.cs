@@ -37,6 +37,27 @@ namespace Eco.UmlRt.Impl
 			get { return UmlTaggedValues.Derived.GetValue(TaggedValues, false); }
 		}
 
+		/// <summary>
+		/// Whether a derived feature can also be written; none can unless a subclass says so.
+		/// </summary>
+		public virtual bool IsReverseDerived
+		{
+			get { return false; }
+		}
+
+		/// <summary>
+		/// Whether the feature's values are stored: it is not derived, its "persistence" tag is
+		/// not transient, and its owner is an effectively persistent class.
+		/// </summary>
+		public virtual bool Persistent
+		{
+			get
+			{
+				return !IsDerived && UmlTaggedValues.Persistence.GetIsPersistent(TaggedValues) &&
+					UmlRtSupport.IsEffectivePersistent(Owner);
+			}
+		}
+
 		public int IndexInAllStructuralFeatures
 		{
 			get { return m_IndexInAllStructuralFeatures; }

@@ -57,6 +57,26 @@ namespace Eco.UmlRt.Impl
 			set { m_HasUserCode = value; }
 		}
 
+		/// <summary>
+		/// A derived attribute is reverse derived when its property can be set.
+		/// </summary>
+		public override bool IsReverseDerived
+		{
+			get { return IsDerived && m_PropertyInfo != null && m_PropertyInfo.CanWrite; }
+		}
+
+		/// <summary>
+		/// Whether the attribute may hold null: its .NET type is a reference type or Nullable.
+		/// </summary>
+		public bool AllowNull
+		{
+			get
+			{
+				Type objectType = Type_ == null ? null : Type_.ObjectType;
+				return objectType == null || !objectType.IsValueType || Eco.Support.TypeSupport.IsNullable(objectType);
+			}
+		}
+
 		public IActivity InitialValue
 		{
 			get { return m_InitialValue; }

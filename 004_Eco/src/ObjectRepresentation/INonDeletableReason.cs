@@ -1,0 +1,9 @@
+namespace Eco.ObjectRepresentation
+{
+	/// <summary>
+	/// Tells why an object may not be deleted.
+	/// </summary>
+	public interface INonDeletableReason
+	{
+	}
+}
