@@ -1,5 +1,7 @@
+using System.Reflection;
 using System.Text;
 using Eco.Ocl.Impl.BoldOclSemantics.Units;
+using Eco.Services;
 
 namespace Eco.Ocl.Support
 {
@@ -8,6 +10,23 @@ namespace Eco.Ocl.Support
   /// </summary>
   public static class OclTypeMethodInstaller
   {
+    /// <summary>
+    /// Installs each public static method of the type that has a result as an operation
+    /// (an OclTypeMethod) of the service.
+    /// </summary>
+    public static void InstallTypeMethods(ITypeService typeService, System.Type type)
+    {
+      if (typeService == null)
+        throw new System.ArgumentNullException("typeService");
+      if (type == null)
+        throw new System.ArgumentNullException("type");
+      foreach (MethodInfo method in type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly))
+      {
+        if (method.ReturnType != typeof(void))
+          typeService.InstallOperation(new OclTypeMethod(method));
+      }
+    }
+
     /// <summary>
     /// The signature of an operation as messages show it: "Receiver.name(Arg, ...): Result" for
     /// a postfix operation, "Left name Right: Result" for an infix one. A result that the checker

@@ -1,0 +1,53 @@
+using System;
+using Eco.ObjectRepresentation;
+using Eco.Ocl.Impl;
+using Eco.Services;
+using Eco.UmlRt;
+
+namespace Eco.Ocl.Support
+{
+  /// <summary>
+  /// The OCL services of an EcoSpace over its type system: the OCL service (registered as
+  /// IOclService and IOclTypeService) and the action language service, each with the standard
+  /// operations installed. The service provider is the EcoSpace's; evaluation takes the
+  /// variable factory and the other services from it when it runs, so they may be registered
+  /// after this is made.
+  /// </summary>
+  public class OclServicesImpl
+  {
+    private readonly OclServiceImpl m_OclService;
+    private readonly ActionLanguageServiceImpl m_ActionLanguageService;
+
+    public OclServicesImpl(IEcoTypeSystem typeSystem, IEcoServiceProvider serviceProvider)
+    {
+      if (typeSystem == null)
+        throw new ArgumentNullException("typeSystem");
+      m_OclService = new OclServiceImpl(typeSystem, serviceProvider);
+      m_ActionLanguageService = new ActionLanguageServiceImpl(typeSystem, serviceProvider);
+    }
+
+    /// <summary>
+    /// The OCL service: type queries and evaluation of expressions.
+    /// </summary>
+    public IOclService OclService
+    {
+      get { return m_OclService; }
+    }
+
+    /// <summary>
+    /// The action language service.
+    /// </summary>
+    public IActionLanguageService ActionLanguageService
+    {
+      get { return m_ActionLanguageService; }
+    }
+
+    /// <summary>
+    /// Forgets the checked expressions that the OCL service keeps for type queries.
+    /// </summary>
+    public void ClearCachedExpressions()
+    {
+      m_OclService.ClearCachedExpressions();
+    }
+  }
+}

@@ -1,0 +1,61 @@
+using System;
+using Eco.Services;
+
+namespace Eco.Ocl.Support
+{
+  /// <summary>
+  /// Installs the standard operations of OCL in a service: the operators and operations written
+  /// as classes here, the first commit's operations (at0, indexOf0, the date and time type
+  /// operations, the sum of time spans) and the static libraries OclStandardOperations,
+  /// OclPsStandardOperations and OclPsStringOperations through OclTypeMethodInstaller.
+  /// </summary>
+  public static class OclStandardOperationInstaller
+  {
+    /// <summary>
+    /// Installs every standard operation in the service. Where a collection operation and a
+    /// String operation share a name (size), the collection's comes first, so that it is the one
+    /// chosen for a collection of Strings.
+    /// </summary>
+    public static void Install(ITypeService typeService)
+    {
+      if (typeService == null)
+        throw new ArgumentNullException("typeService");
+      IOclOperation[] operations = new IOclOperation[]
+      {
+        // Boolean operators and control
+        new OclAnd(), new OclOr(), new OclXor(), new OclImplies(), new OclNot(),
+        new OclIf(), new OclLet(), new OclSequenceOperation(),
+        // Equality and ordering
+        new OclEqual(), new OclNotEqual(),
+        new OclLess(), new OclGreater(), new OclLessOrEqual(), new OclGreaterOrEqual(),
+        // Numbers (+ - * / and unary minus come from OclPsStandardOperations)
+        new OclIntegerDiv(), new OclIntegerMod(), new OclAbs(), new OclRound(), new OclFloor(),
+        new OclMax(), new OclMin(),
+        // Collections and iterators
+        new OclCollectionSize(), new OclIsEmpty(), new OclNotEmpty(), new OclCount(),
+        new OclIncludes(), new OclExcludes(), new OclFirst(), new OclLast(), new OclAt(),
+        new At0(), new IndexOf0(),
+        new OclUnion(), new OclIntersection(), new OclIncluding(), new OclExcluding(),
+        new OclAsSet(), new OclAsSequence(), new OclAsBag(), new TimeSpanSum(),
+        new OclSelect(), new OclReject(), new OclCollect(), new OclForAll(), new OclExists(),
+        new OclOrderBy(), new OclOrderDescending(), new OclUnique(),
+        // Strings (+ comes from OclStandardOperations and OclPsStringOperations)
+        new OclStringSize(), new OclStringConcat(), new OclToUpper(), new OclToLower(),
+        new OclSubstring(), new OclSqlLike(), new OclAsString(),
+        // Date and time
+        new DateTimeDate(), new DateTimeTime(),
+        new OclDateTimeDifference(), new OclDateTimeAddTimeSpan(), new OclDateTimeSubtractTimeSpan(),
+        new OclTimeSpanAdd(), new OclTimeSpanSubtract(),
+        new OclDateTimeYear(), new OclDateTimeMonth(), new OclDateTimeDay(),
+        new OclDateTimeHour(), new OclDateTimeMinute(), new OclDateTimeSecond(),
+        // Any value and types
+        new OclIsNull(), new OclIsKindOf(), new OclIsTypeOf(), new OclAsType(), new OclAllInstances()
+      };
+      foreach (IOclOperation operation in operations)
+        typeService.InstallOperation(operation);
+      OclTypeMethodInstaller.InstallTypeMethods(typeService, typeof(OclPsStandardOperations));
+      OclTypeMethodInstaller.InstallTypeMethods(typeService, typeof(OclStandardOperations));
+      OclTypeMethodInstaller.InstallTypeMethods(typeService, typeof(OclPsStringOperations));
+    }
+  }
+}
