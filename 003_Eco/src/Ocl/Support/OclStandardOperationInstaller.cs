@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Eco.Services;
 
 namespace Eco.Ocl.Support
@@ -29,27 +30,40 @@ namespace Eco.Ocl.Support
         new OclEqual(), new OclNotEqual(),
         new OclLess(), new OclGreater(), new OclLessOrEqual(), new OclGreaterOrEqual(),
         // Numbers (+ - * / and unary minus come from OclPsStandardOperations)
-        new OclIntegerDiv(), new OclIntegerMod(), new OclAbs(), new OclRound(), new OclFloor(),
-        new OclMax(), new OclMin(),
+        new OclIntegerOperator("div", (a, b) => a / b), new OclIntegerOperator("mod", (a, b) => a % b),
+        new OclAbs(),
+        new OclRoundToInteger("round", x => Math.Round(x, MidpointRounding.AwayFromZero)),
+        new OclRoundToInteger("floor", Math.Floor),
+        new OclMinMax("max", c => c >= 0), new OclMinMax("min", c => c <= 0),
         // Collections and iterators
         new OclCollectionSize(), new OclIsEmpty(), new OclNotEmpty(), new OclCount(),
         new OclIncludes(), new OclExcludes(), new OclFirst(), new OclLast(), new OclAt(),
         new At0(), new IndexOf0(),
         new OclUnion(), new OclIntersection(), new OclIncluding(), new OclExcluding(),
-        new OclAsSet(), new OclAsSequence(), new OclAsBag(), new TimeSpanSum(),
+        new OclAsSet(),
+        new OclAsCollection("asSequence", OclResultTypeDeduceMethod.Sequence),
+        new OclAsCollection("asBag", OclResultTypeDeduceMethod.CollectionB),
+        new TimeSpanSum(),
         new OclSelect(), new OclReject(), new OclCollect(), new OclForAll(), new OclExists(),
         new OclOrderBy(), new OclOrderDescending(), new OclUnique(),
         // Strings (+ comes from OclStandardOperations and OclPsStringOperations)
-        new OclStringSize(), new OclStringConcat(), new OclToUpper(), new OclToLower(),
+        new OclStringSize(), new OclStringConcat(),
+        new OclStringConversion("toUpper", s => s.ToUpper(CultureInfo.CurrentCulture)),
+        new OclStringConversion("toLower", s => s.ToLower(CultureInfo.CurrentCulture)),
         new OclSubstring(), new OclSqlLike(), new OclAsString(),
         // Date and time
         new DateTimeDate(), new DateTimeTime(),
-        new OclDateTimeDifference(), new OclDateTimeAddTimeSpan(), new OclDateTimeSubtractTimeSpan(),
-        new OclTimeSpanAdd(), new OclTimeSpanSubtract(),
-        new OclDateTimeYear(), new OclDateTimeMonth(), new OclDateTimeDay(),
-        new OclDateTimeHour(), new OclDateTimeMinute(), new OclDateTimeSecond(),
+        new OclDateTimeDifference(),
+        new OclDateTimeShift("+", (d, t) => d + t), new OclDateTimeShift("-", (d, t) => d - t),
+        new OclTimeSpanOperator("+", (a, b) => a + b), new OclTimeSpanOperator("-", (a, b) => a - b),
+        new OclDateTimePart("year", d => d.Year), new OclDateTimePart("month", d => d.Month),
+        new OclDateTimePart("day", d => d.Day), new OclDateTimePart("hour", d => d.Hour),
+        new OclDateTimePart("minute", d => d.Minute), new OclDateTimePart("second", d => d.Second),
         // Any value and types
-        new OclIsNull(), new OclIsKindOf(), new OclIsTypeOf(), new OclAsType(), new OclAllInstances()
+        new OclIsNull(),
+        new OclTypeTest("oclIsKindOf", (type, wanted) => type.ConformsTo(wanted)),
+        new OclTypeTest("oclIsTypeOf", (type, wanted) => (type == wanted) || type.IsSame(wanted)),
+        new OclAsType(), new OclAllInstances()
       };
       foreach (IOclOperation operation in operations)
         typeService.InstallOperation(operation);
