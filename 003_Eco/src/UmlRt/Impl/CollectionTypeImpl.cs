@@ -8,12 +8,10 @@ namespace Eco.UmlRt.Impl
 	/// The type of a collection, named "Collection(element type name)". The generic collection type
 	/// has no element type and is named "Collection"; every collection conforms to it.
 	/// </summary>
-	public class CollectionTypeImpl : UmlRtElementWithSystem, ICollectionType
+	public class CollectionTypeImpl : ClassifierBase, ICollectionType
 	{
 		readonly IClassifier m_ElementType;
-		ICollectionType m_CollectionType;
 		Type m_ObjectType;
-		readonly FeatureCollection m_Features = new FeatureCollection();
 
 		public CollectionTypeImpl(IClassifier elementType, IEcoTypeSystem typeSystem)
 			: base(elementType == null ? "Collection" : "Collection(" + elementType.Name + ")", typeSystem)
@@ -49,34 +47,9 @@ namespace Eco.UmlRt.Impl
 			}
 		}
 
-		public ICollectionType CollectionType
-		{
-			get
-			{
-				if (m_CollectionType == null)
-					m_CollectionType = new CollectionTypeImpl(this, TypeSystem);
-				return m_CollectionType;
-			}
-		}
-
 		public ClassifierType ClassifierType
 		{
 			get { return ClassifierType.Collection; }
-		}
-
-		public IClassifierCollection SuperTypes
-		{
-			get { return ClassifierCollection.Empty; }
-		}
-
-		public IClassifierCollection SubTypes
-		{
-			get { return ClassifierCollection.Empty; }
-		}
-
-		public IFeatureCollection Features
-		{
-			get { return m_Features; }
 		}
 
 		/// <summary>

@@ -134,6 +134,19 @@ namespace Eco.UmlRt.Impl
     }
 
     /// <summary>
+    /// Determines whether the state lies in one of the regions, at any depth.
+    /// </summary>
+    internal static bool AnyContains(RegionCollection regions, IState state)
+    {
+      foreach (IRegion region in regions)
+      {
+        if (region.AllStates.Contains(state))
+          return true;
+      }
+      return false;
+    }
+
+    /// <summary>
     /// Determines whether the region is held by the state machine and not by a state.
     /// </summary>
     public bool IsTopLevel

@@ -10,12 +10,10 @@ namespace Eco.UmlRt.Impl
 	/// value that a new attribute of the type holds, and the conversions to other simple types
 	/// that casts in OCL may use.
 	/// </summary>
-	public abstract class SimpleType : UmlRtElementWithSystem, ISimpleType
+	public abstract class SimpleType : ClassifierBase, ISimpleType
 	{
 		readonly Type m_ObjectType;
 		readonly object m_DefaultContent;
-		ICollectionType m_CollectionType;
-		readonly FeatureCollection m_Features = new FeatureCollection();
 		readonly Dictionary<ISimpleType, ITypeConverter> m_Conversions = new Dictionary<ISimpleType, ITypeConverter>();
 
 		protected SimpleType(string name, Type objectType, IEcoTypeSystem typeSystem, object defaultContent)
@@ -35,32 +33,7 @@ namespace Eco.UmlRt.Impl
 			get { return m_DefaultContent; }
 		}
 
-		public ICollectionType CollectionType
-		{
-			get
-			{
-				if (m_CollectionType == null)
-					m_CollectionType = new CollectionTypeImpl(this, TypeSystem);
-				return m_CollectionType;
-			}
-		}
-
 		public abstract ClassifierType ClassifierType { get; }
-
-		public IClassifierCollection SuperTypes
-		{
-			get { return ClassifierCollection.Empty; }
-		}
-
-		public IClassifierCollection SubTypes
-		{
-			get { return ClassifierCollection.Empty; }
-		}
-
-		public IFeatureCollection Features
-		{
-			get { return m_Features; }
-		}
 
 		/// <summary>
 		/// Two simple types are the same when they belong to the same type system and have the

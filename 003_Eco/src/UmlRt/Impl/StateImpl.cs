@@ -65,12 +65,7 @@ namespace Eco.UmlRt.Impl
     /// </summary>
     public bool Contains(IState state)
     {
-      foreach (IRegion region in m_Regions)
-      {
-        if (region.AllStates.Contains(state))
-          return true;
-      }
-      return false;
+      return RegionImpl.AnyContains(m_Regions, state);
     }
 
     /// <summary>

@@ -8,11 +8,9 @@ namespace Eco.UmlRt.Impl
 	/// A tuple type: named parts, each of a classifier. It is either made from parts, or made from
 	/// a .NET type whose public properties become the parts.
 	/// </summary>
-	public class TupleType : UmlRtElementWithSystem, ITupleType
+	public class TupleType : ClassifierBase, ITupleType
 	{
 		readonly Type m_ObjectType;
-		ICollectionType m_CollectionType;
-		readonly FeatureCollection m_Features = new FeatureCollection();
 		readonly StructuralFeatureCollection m_AllStructuralFeatures = new StructuralFeatureCollection();
 
 		/// <summary>
@@ -66,34 +64,9 @@ namespace Eco.UmlRt.Impl
 			get { return m_ObjectType; }
 		}
 
-		public ICollectionType CollectionType
-		{
-			get
-			{
-				if (m_CollectionType == null)
-					m_CollectionType = new CollectionTypeImpl(this, TypeSystem);
-				return m_CollectionType;
-			}
-		}
-
 		public ClassifierType ClassifierType
 		{
 			get { return ClassifierType.Tuple; }
-		}
-
-		public IClassifierCollection SuperTypes
-		{
-			get { return ClassifierCollection.Empty; }
-		}
-
-		public IClassifierCollection SubTypes
-		{
-			get { return ClassifierCollection.Empty; }
-		}
-
-		public IFeatureCollection Features
-		{
-			get { return m_Features; }
 		}
 
 		public IStructuralFeatureCollection AllStructuralFeatures
