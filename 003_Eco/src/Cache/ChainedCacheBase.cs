@@ -5,7 +5,6 @@ using Eco.DataRepresentation;
 using Eco.Subscription;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
-using Eco.Reflection;
 using Eco.ObjectImplementation;
 using Eco.Framework;
 

@@ -7,7 +7,6 @@ using Eco.Support.Deriver;
 using Eco.Support;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
-using Eco.Reflection;
 using Eco.Subscription;
 using Eco.Services;
 using Eco.Interfaces;

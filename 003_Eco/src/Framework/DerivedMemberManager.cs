@@ -8,7 +8,6 @@ namespace Eco.Framework
   using Eco.UmlRt;
   using Eco.ObjectRepresentation;
   using Eco.Services;
-  using Eco.Masquerading;
 
   #endregion
 

@@ -11,5 +11,17 @@ namespace Eco.Services
 		/// The subscriber of the innermost running subscription, or null.
 		/// </summary>
 		ISubscriber ActiveSubscriber { get; }
+
+		/// <summary>
+		/// The innermost running subscription, or null.
+		/// </summary>
+		IAutoSubscriptionContext ActiveContext { get; }
+
+		/// <summary>
+		/// Starts a subscription: until the returned context is disposed, the values read subscribe
+		/// subscriber by themselves. A null subscriber makes the reads inside subscribe nothing.
+		/// Subscriptions nest; they must be disposed in the reverse order of their start.
+		/// </summary>
+		IAutoSubscriptionContext StartSubscribe(ISubscriber subscriber);
 	}
 }

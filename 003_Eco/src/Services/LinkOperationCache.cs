@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Eco.UmlRt;
-using Eco.Masquerading;
 using Eco.Framework;
 using Eco.Framework.Impl.Frontside;
 using Eco.ObjectRepresentation;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Windows.Threading;
 
 namespace Eco.Subscription
 {
@@ -54,9 +55,93 @@ namespace Eco.Subscription
 
 		/// <summary>
 		/// Tells every subscriber, dropping those that are dead or refuse, then raises Event.
-		/// Subscribers added while sending are told from the next Send on.
+		/// Subscribers added while sending are told from the next Send on. While this thread
+		/// delays events, the send is queued instead.
 		/// </summary>
+		[ThreadStatic]
+		private static int t_DelayCount;
+
+		[ThreadStatic]
+		private static List<KeyValuePair<Publisher, KeyValuePair<object, EventArgs>>> t_Delayed;
+
+		/// <summary>
+		/// Holds back the events sent on this thread until the matching StopDelayingEvents, so a
+		/// change made in several steps is seen whole. Calls nest.
+		/// </summary>
+		public static void StartDelayingEvents()
+		{
+			t_DelayCount++;
+		}
+
+		/// <summary>
+		/// Ends one StartDelayingEvents; when the outermost one ends, the events held back are
+		/// sent in the order they were raised, each publisher and sender once per kind of event.
+		/// </summary>
+		public static void StopDelayingEvents()
+		{
+			if (t_DelayCount == 0)
+				throw new InvalidOperationException("StopDelayingEvents without StartDelayingEvents");
+			t_DelayCount--;
+			if (t_DelayCount > 0 || t_Delayed == null)
+				return;
+			// Events sent while the held ones are delivered go out at once.
+			List<KeyValuePair<Publisher, KeyValuePair<object, EventArgs>>> delayed = t_Delayed;
+			t_Delayed = null;
+			foreach (KeyValuePair<Publisher, KeyValuePair<object, EventArgs>> entry in delayed)
+				entry.Key.DoSend(entry.Value.Key, entry.Value.Value);
+		}
+
+		/// <summary>
+		/// As StopDelayingEvents(), but when the outermost one ends on another thread than the
+		/// dispatcher's, the events held back are sent on the dispatcher's thread, after what it is
+		/// doing. A null dispatcher sends them at once.
+		/// </summary>
+		public static void StopDelayingEvents(Dispatcher dispatcher)
+		{
+			if (dispatcher == null || dispatcher.CheckAccess())
+			{
+				StopDelayingEvents();
+				return;
+			}
+			if (t_DelayCount == 0)
+				throw new InvalidOperationException("StopDelayingEvents without StartDelayingEvents");
+			t_DelayCount--;
+			if (t_DelayCount > 0 || t_Delayed == null)
+				return;
+			List<KeyValuePair<Publisher, KeyValuePair<object, EventArgs>>> delayed = t_Delayed;
+			t_Delayed = null;
+			Action deliver = delegate
+			{
+				foreach (KeyValuePair<Publisher, KeyValuePair<object, EventArgs>> entry in delayed)
+					entry.Key.DoSend(entry.Value.Key, entry.Value.Value);
+			};
+			dispatcher.BeginInvoke(DispatcherPriority.Normal, deliver);
+		}
+
+		/// <summary>
+		/// True while events on this thread are held back.
+		/// </summary>
+		public static bool IsDelayingEvents
+		{
+			get { return t_DelayCount > 0; }
+		}
+
 		public void Send(object sender, EventArgs e)
+		{
+			if (t_DelayCount > 0)
+			{
+				if (t_Delayed == null)
+					t_Delayed = new List<KeyValuePair<Publisher, KeyValuePair<object, EventArgs>>>();
+				foreach (KeyValuePair<Publisher, KeyValuePair<object, EventArgs>> entry in t_Delayed)
+					if (entry.Key == this && object.Equals(entry.Value.Key, sender) && object.Equals(entry.Value.Value, e))
+						return;
+				t_Delayed.Add(new KeyValuePair<Publisher, KeyValuePair<object, EventArgs>>(this, new KeyValuePair<object, EventArgs>(sender, e)));
+				return;
+			}
+			DoSend(sender, e);
+		}
+
+		private void DoSend(object sender, EventArgs e)
 		{
 			if (m_Subscribers != null && m_Subscribers.Count > 0)
 			{

@@ -1,3 +1,5 @@
+using Eco.DataRepresentation;
+
 namespace Eco.Cache
 {
 	/// <summary>
@@ -6,5 +8,9 @@ namespace Eco.Cache
 	/// </summary>
 	public abstract class Locator
 	{
+		/// <summary>
+		/// The id of the object the locator stands for.
+		/// </summary>
+		public abstract ObjectId Id { get; }
 	}
 }

@@ -10,5 +10,15 @@ namespace Eco.DataRepresentation
   
   public class IndirectMultiAssociationEnd
   {
+    [DataMember]
+    private ObjectIdList m_List1 = new ObjectIdList();
+
+    /// <summary>
+    /// The ids of the objects at the far end, reached through the link objects.
+    /// </summary>
+    public ObjectIdList List1
+    {
+      get { return m_List1; }
+    }
   }
 }

@@ -10,5 +10,15 @@ namespace Eco.DataRepresentation
   
   public class MultiAssociationEnd
   {
+    [DataMember]
+    private ObjectIdList m_List = new ObjectIdList();
+
+    /// <summary>
+    /// The ids of the linked objects, in the end's order.
+    /// </summary>
+    public ObjectIdList List
+    {
+      get { return m_List; }
+    }
   }
 }

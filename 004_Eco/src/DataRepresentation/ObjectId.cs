@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 
 namespace Eco.DataRepresentation
 {
@@ -93,6 +95,113 @@ namespace Eco.DataRepresentation
     public override int GetHashCode()
     {
       return key.GetHashCode() ^ (classId * 397);
+    }
+
+    private const byte KindInternal = 0;
+    private const byte KindDefault = 1;
+    private const byte KindTimestamped = 2;
+
+    private const byte KeyInt32 = 0;
+    private const byte KeyInt64 = 1;
+    private const byte KeyString = 2;
+    private const byte KeyGuid = 3;
+    private const byte KeyOther = 4;
+
+    /// <summary>
+    /// Writes the id to the stream (kind, class id, key, and the timestamp of a timestamped id) so
+    /// that <see cref="DeserializeId"/> reads back an equal id. Int32, Int64, string and Guid keys
+    /// are written directly, other keys with the binary formatter.
+    /// </summary>
+    public static void SerializeId(Stream target, ObjectId id)
+    {
+      if (target == null)
+        throw new ArgumentNullException("target");
+      if (id == null)
+        throw new ArgumentNullException("id");
+      BinaryWriter writer = new BinaryWriter(target);
+      if (id is InternalObjectId)
+        writer.Write(KindInternal);
+      else if (id is TimestampedDefaultId)
+        writer.Write(KindTimestamped);
+      else if (id is DefaultId)
+        writer.Write(KindDefault);
+      else
+        throw new ArgumentException("Unknown kind of object id: " + id.GetType().FullName, "id");
+      writer.Write(id.ClassId);
+      if (id.Key is int)
+      {
+        writer.Write(KeyInt32);
+        writer.Write((int)id.Key);
+      }
+      else if (id.Key is long)
+      {
+        writer.Write(KeyInt64);
+        writer.Write((long)id.Key);
+      }
+      else if (id.Key is string)
+      {
+        writer.Write(KeyString);
+        writer.Write((string)id.Key);
+      }
+      else if (id.Key is Guid)
+      {
+        writer.Write(KeyGuid);
+        writer.Write(((Guid)id.Key).ToByteArray());
+      }
+      else
+      {
+        writer.Write(KeyOther);
+        writer.Flush();
+        new BinaryFormatter().Serialize(target, id.Key);
+      }
+      if (id is TimestampedDefaultId)
+        writer.Write(id.Timestamp);
+      writer.Flush();
+    }
+
+    /// <summary>
+    /// Reads an id written by <see cref="SerializeId"/>.
+    /// </summary>
+    public static ObjectId DeserializeId(Stream source)
+    {
+      if (source == null)
+        throw new ArgumentNullException("source");
+      BinaryReader reader = new BinaryReader(source);
+      byte kind = reader.ReadByte();
+      int classId = reader.ReadInt32();
+      object key;
+      byte keyKind = reader.ReadByte();
+      switch (keyKind)
+      {
+        case KeyInt32:
+          key = reader.ReadInt32();
+          break;
+        case KeyInt64:
+          key = reader.ReadInt64();
+          break;
+        case KeyString:
+          key = reader.ReadString();
+          break;
+        case KeyGuid:
+          key = new Guid(reader.ReadBytes(16));
+          break;
+        case KeyOther:
+          key = new BinaryFormatter().Deserialize(source);
+          break;
+        default:
+          throw new InvalidDataException("Unknown kind of object id key: " + keyKind);
+      }
+      switch (kind)
+      {
+        case KindInternal:
+          return new InternalObjectId(key, classId);
+        case KindDefault:
+          return new DefaultId(key, classId);
+        case KindTimestamped:
+          return new TimestampedDefaultId(key, classId, reader.ReadInt32());
+        default:
+          throw new InvalidDataException("Unknown kind of object id: " + kind);
+      }
     }
   }
 }

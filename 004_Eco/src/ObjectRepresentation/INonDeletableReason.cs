@@ -1,3 +1,5 @@
+using Eco.UmlRt;
+
 namespace Eco.ObjectRepresentation
 {
 	/// <summary>
@@ -5,5 +7,14 @@ namespace Eco.ObjectRepresentation
 	/// </summary>
 	public interface INonDeletableReason
 	{
+		/// <summary>
+		/// The object whose link stops the delete.
+		/// </summary>
+		IObjectInstance Obj { get; }
+
+		/// <summary>
+		/// The association end of that link.
+		/// </summary>
+		IAssociationEnd AssociationEnd { get; }
 	}
 }

@@ -5,7 +5,7 @@ namespace Eco.ObjectRepresentation
 	/// <summary>
 	/// The framework's view of an object of the model, as an element.
 	/// </summary>
-	public interface IObject : IElement, IFeatured
+	public interface IObject : IElement, IFeatured, IEcoObject
 	{
 		/// <summary>
 		/// The class of the object.

@@ -14,6 +14,11 @@ namespace Eco.ObjectRepresentation
 		IObjectStateMachine StateMachine { get; }
 
 		/// <summary>
+		/// True for the reference to no object (nil).
+		/// </summary>
+		bool IsNullInstance { get; }
+
+		/// <summary>
 		/// Calls a method of the object's class with the arguments, and returns what it returns.
 		/// </summary>
 		object Invoke(IMethod method, IElement[] arguments);

@@ -1,9 +1,12 @@
+using System.Collections.Generic;
+using Eco.ObjectImplementation;
+
 namespace Eco.ObjectRepresentation
 {
 	/// <summary>
 	/// A list of objects.
 	/// </summary>
-	public interface IObjectList
+	public interface IObjectList : IEnumerable<IObjectInstance>
 	{
 		int Count { get; }
 
@@ -15,6 +18,26 @@ namespace Eco.ObjectRepresentation
 		/// <summary>
 		/// Adds the object at the end.
 		/// </summary>
-		void Add(IObject value);
+		void Add(IEcoObject value);
+
+		/// <summary>
+		/// True when the object is in the list.
+		/// </summary>
+		bool Contains(IObject value);
+
+		/// <summary>
+		/// The element at index, read without subscribing and without fetching.
+		/// </summary>
+		IElement InternalGet(int index);
+
+		/// <summary>
+		/// True when the list drops the objects that are deleted.
+		/// </summary>
+		bool RemoveDeletedObjects { get; set; }
+
+		/// <summary>
+		/// The list as a typed list of the objects of the model.
+		/// </summary>
+		IEcoList<T> GetAsEcoList<T>() where T : class, IEcoObject;
 	}
 }

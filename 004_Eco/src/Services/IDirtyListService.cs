@@ -1,3 +1,5 @@
+using Eco.ObjectRepresentation;
+
 namespace Eco.Services
 {
 	/// <summary>
@@ -5,5 +7,14 @@ namespace Eco.Services
 	/// </summary>
 	public interface IDirtyListService
 	{
+		/// <summary>
+		/// The objects that are new, changed or deleted and not yet saved.
+		/// </summary>
+		IObjectList AllDirtyObjects();
+
+		/// <summary>
+		/// True when at least one object has changes not yet saved.
+		/// </summary>
+		bool HasDirtyObjects();
 	}
 }

@@ -1,3 +1,5 @@
+using Eco.ObjectRepresentation;
+
 namespace Eco.Services
 {
 	/// <summary>
@@ -5,5 +7,14 @@ namespace Eco.Services
 	/// </summary>
 	public interface IExternalIdService
 	{
+		/// <summary>
+		/// The external id of the object; the null reference, or null, has the id of null.
+		/// </summary>
+		string IdForObject(IObject obj);
+
+		/// <summary>
+		/// The object of the external id, or null for the id of null.
+		/// </summary>
+		IObject ObjectForId(string id);
 	}
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
 
@@ -11,6 +13,32 @@ namespace Eco.Services
 		/// <summary>
 		/// Creates a new object of the class.
 		/// </summary>
-		IObject CreateNewObject(IClass umlClass);
+		IObjectInstance CreateNewObject(IClass umlClass);
+
+		/// <summary>
+		/// Creates a new object of the class that maps to the .NET type.
+		/// </summary>
+		IObjectInstance CreateNewObject(Type type);
+
+		/// <summary>
+		/// Creates a new object of the class of that name.
+		/// </summary>
+		IObjectInstance CreateNewObject(string className);
+
+		/// <summary>
+		/// Creates the link object of the association that links end1 and end2.
+		/// </summary>
+		IObjectInstance CreateNewLinkObject(IEcoObject end1, IEcoObject end2, IAssociation association);
+
+		/// <summary>
+		/// Creates the link object of the association class that maps to the .NET type, linking end1
+		/// and end2; the result is the typed object.
+		/// </summary>
+		object CreateNewLinkObject(IEcoObject end1, IEcoObject end2, Type associationClass);
+
+		/// <summary>
+		/// Deletes the objects of the list, with their links.
+		/// </summary>
+		void DeleteObjects(IEnumerable<IEcoObject> list);
 	}
 }

@@ -1,3 +1,5 @@
+using Eco.ObjectRepresentation;
+
 namespace Eco.Services
 {
 	/// <summary>
@@ -5,5 +7,14 @@ namespace Eco.Services
 	/// </summary>
 	public interface IStateService
 	{
+		/// <summary>
+		/// True when the object has changes not yet saved: it is new, modified or deleted.
+		/// </summary>
+		bool IsDirty(IObject obj);
+
+		/// <summary>
+		/// True when the object was created in this EcoSpace and has not been saved yet.
+		/// </summary>
+		bool IsNew(IObject obj);
 	}
 }

@@ -40,5 +40,26 @@ namespace Eco.Services
 		/// An empty list of named variables.
 		/// </summary>
 		IModifiableVariableList CreateVariableList();
+
+		/// <summary>
+		/// An empty list of objects of the class, or of its subclasses; with hasEventsDisabled the
+		/// list tells no one of its changes.
+		/// </summary>
+		IObjectList CreateTypedObjectList(IClass umlClass, bool hasEventsDisabled);
+
+		/// <summary>
+		/// The reference to no object, of the type of nil.
+		/// </summary>
+		IObject NullReference { get; }
+
+		/// <summary>
+		/// The reference to no object, of the class.
+		/// </summary>
+		IObject CreateTypedNullReference(IClass umlClass);
+
+		/// <summary>
+		/// A list of no variables.
+		/// </summary>
+		IExternalVariableList EmptyVariableList { get; }
 	}
 }

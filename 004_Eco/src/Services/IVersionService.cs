@@ -1,3 +1,5 @@
+using Eco.ObjectRepresentation;
+
 namespace Eco.Services
 {
 	/// <summary>
@@ -5,5 +7,14 @@ namespace Eco.Services
 	/// </summary>
 	public interface IVersionService
 	{
+		/// <summary>
+		/// The version that the objects of the EcoSpace show, the current one.
+		/// </summary>
+		int CurrentVersion { get; }
+
+		/// <summary>
+		/// The version that the element shows; CurrentVersion for the objects of the EcoSpace.
+		/// </summary>
+		int ElementVersion(IElement element);
 	}
 }

@@ -12,6 +12,22 @@ namespace Eco.Support
 	public static class EcoSupport
 	{
 		/// <summary>
+		/// The instance method of the type, public or not, declared on it or inherited, with the
+		/// name and exactly the parameter types; null when there is none.
+		/// </summary>
+		public static System.Reflection.MethodInfo GetMethod(Type type, string name, Type[] parameterTypes)
+		{
+			const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			for (Type t = type; t != null; t = t.BaseType)
+			{
+				System.Reflection.MethodInfo result = t.GetMethod(name, flags | System.Reflection.BindingFlags.DeclaredOnly, null, parameterTypes, null);
+				if (result != null)
+					return result;
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// The line separator used by StringsToLines.
 		/// </summary>
 		public static string NewLine

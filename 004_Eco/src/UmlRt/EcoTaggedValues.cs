@@ -40,6 +40,37 @@ namespace Eco.UmlRt
 			}
 		}
 
+		/// <summary>
+		/// Reads how an association end joins the default lock region, parsed by name in any
+		/// letter case.
+		/// </summary>
+		public class DefaultRegionModeTV : EnumTV
+		{
+			public override string Tag
+			{
+				get { return "Eco.DefaultRegionMode"; }
+			}
+
+			public AssociationEndDefaultRegionMode GetValue(ITaggedValueCollection taggedValues, AssociationEndDefaultRegionMode defaultValue)
+			{
+				if (taggedValues == null) throw new ArgumentNullException("taggedValues");
+				ITaggedValue tv = taggedValues.GetItemByTag(Tag);
+				if (tv == null)
+					return defaultValue;
+				foreach (string name in AllValues)
+				{
+					if (UmlTaggedValues.StrEqual(tv.Value, name))
+						return (AssociationEndDefaultRegionMode)Enum.Parse(typeof(AssociationEndDefaultRegionMode), name);
+				}
+				throw new ArgumentOutOfRangeException("value", InterfacesStringRes.sEnumValueNotInRange(Tag, FormatAllValues(), tv.Value));
+			}
+
+			public override IEnumerable<string> AllValues
+			{
+				get { return Enum.GetNames(typeof(AssociationEndDefaultRegionMode)); }
+			}
+		}
+
 		public static readonly StringTV ModeledName = new StringTV("Eco.ModeledName");
 		public static readonly StringTV DefaultStringRepresentation = new StringTV("Eco.DefaultStringRepresentation");
 		public static readonly StringTV Presentation = new StringTV("Eco.Presentation");
@@ -63,6 +94,7 @@ namespace Eco.UmlRt
 		public static readonly BooleanTV InitializeNullableStringsToNull = new BooleanTV("Eco.InitializeNullableStringsToNull");
 		public static readonly BooleanTV GenerateMultiplicityConstraints = new BooleanTV("Eco.GenerateMultiplicityConstraints");
 		public static readonly OptimisticLockingTV OptimisticLocking = new OptimisticLockingTV();
+		public static readonly DefaultRegionModeTV DefaultRegionMode = new DefaultRegionModeTV();
 
 		/// <summary>
 		/// The value that a link role or inner link name has when the model does not name it.

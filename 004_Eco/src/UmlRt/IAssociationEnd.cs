@@ -44,5 +44,34 @@ namespace Eco.UmlRt
     /// Gets the presentation of the end, falling back to its modeled name.
     /// </summary>
     string Presentation { get; }
+
+    /// <summary>
+    /// Whether the end is modeled, or was added for an association class.
+    /// </summary>
+    AssociationEndKind AssociationEndKind { get; }
+
+    /// <summary>
+    /// Gets how the end joins the default lock region of its owner's class (the
+    /// Eco.DefaultRegionMode tagged value).
+    /// </summary>
+    AssociationEndDefaultRegionMode DefaultRegionMode { get; }
+
+    /// <summary>
+    /// The modeled end that this end stands for: the end itself for a modeled end, the role of
+    /// an end added for an association class.
+    /// </summary>
+    IAssociationEnd MainAssociationEnd { get; }
+
+    /// <summary>
+    /// For a modeled end of an association with an association class: the link class's end that
+    /// leads to the class this end points at; otherwise null.
+    /// </summary>
+    IAssociationEnd AssociationClassEndPointingHere { get; }
+
+    /// <summary>
+    /// For a modeled end of an association with an association class: the end of this end's
+    /// owner that leads to the link objects; otherwise null.
+    /// </summary>
+    IAssociationEnd AssociationClassEndPointingAway { get; }
   }
 }

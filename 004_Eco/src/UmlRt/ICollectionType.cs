@@ -9,5 +9,10 @@ namespace Eco.UmlRt
     /// Gets the type of the elements.
     /// </summary>
     IClassifier ElementType { get; }
+
+    /// <summary>
+    /// Gets the kinds of collection of the same element type.
+    /// </summary>
+    ICollectionKinds CollectionKinds { get; }
   }
 }

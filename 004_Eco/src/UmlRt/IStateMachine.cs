@@ -16,5 +16,16 @@ namespace Eco.UmlRt
     /// name's parts ("Busy.Work" finds "Main.Busy.Work"); null when none or several do.
     /// </summary>
     IVertex GetVertexByPartialName(string name);
+
+    /// <summary>
+    /// The region with the full name, or else the only region whose full name ends with the
+    /// name's parts; null when none or several do.
+    /// </summary>
+    IRegion GetRegionByPartialName(string name);
+
+    /// <summary>
+    /// The trigger of the class with the name, or null.
+    /// </summary>
+    ITrigger GetTriggerByName(string name);
   }
 }

@@ -40,5 +40,33 @@ namespace Eco.UmlRt
     /// Gets the index that the generated code uses for the feature, or -1.
     /// </summary>
     int LoopbackIndex { get; }
+
+    /// <summary>
+    /// Whether the feature's value is kept in its owner's own stored data: attributes and
+    /// embedded single ends are; multi ends and ends kept through link objects are not.
+    /// </summary>
+    bool IsStoredInObject { get; }
+
+    /// <summary>
+    /// When the feature's value is written to the persistent store.
+    /// </summary>
+    SaveAction SaveAction { get; }
+
+    /// <summary>
+    /// Whether the feature is left out when its object is fetched, and read only when asked for.
+    /// </summary>
+    bool IsDelayedFetch { get; }
+
+    /// <summary>
+    /// For a derived feature whose code derives it: the method of the owner's object type that
+    /// does so; null when there is none.
+    /// </summary>
+    System.Reflection.MethodInfo DeriveAndSubscribeMethod { get; }
+
+    /// <summary>
+    /// Whether DeriveAndSubscribeMethod only computes the value (its reads are subscribed to
+    /// automatically), rather than subscribing by itself.
+    /// </summary>
+    bool IsAutoDerived { get; }
   }
 }

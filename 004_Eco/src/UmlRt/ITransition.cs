@@ -14,5 +14,20 @@ namespace Eco.UmlRt
     /// Gets the trigger that fires the transition, or null if the transition fires without one.
     /// </summary>
     ITrigger Trigger { get; }
+
+    /// <summary>
+    /// Gets the vertex that the transition enters.
+    /// </summary>
+    IVertex Target { get; }
+
+    /// <summary>
+    /// Gets the condition that must hold for the transition to fire; an empty body always holds.
+    /// </summary>
+    IActivity Guard { get; }
+
+    /// <summary>
+    /// Gets the action run when the transition fires.
+    /// </summary>
+    IActivity Effect { get; }
   }
 }

@@ -15,5 +15,10 @@ namespace Eco.UmlRt
     /// states and its own, separated by dots.
     /// </summary>
     string FullStatemachineName { get; }
+
+    /// <summary>
+    /// Gets the transitions that leave the vertex.
+    /// </summary>
+    ITransitionCollection Outgoing { get; }
   }
 }

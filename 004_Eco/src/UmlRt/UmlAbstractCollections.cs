@@ -73,6 +73,24 @@ namespace Eco.UmlRt
     /// The region does not have a default state, but elements must not exist
     /// outside the scope of the region object (compare with deep copy).
     /// </summary>
-    Existence
+    Existence,
+
+    /// <summary>
+    /// The role is locked with the source object, and the object at its end joins through its
+    /// existence region: the spelling of <see cref="Existence"/> that region parsing uses.
+    /// </summary>
+    dmAttachToSourceRegion = Existence,
+
+    /// <summary>
+    /// The object at the end joins through its default region: the spelling of
+    /// <see cref="Cascade"/> that region parsing uses.
+    /// </summary>
+    dmSetNULL = Cascade,
+
+    /// <summary>
+    /// The object at the end joins through a region of its own, shared by the roles of that name:
+    /// the spelling of <see cref="IndependentCascade"/> that region parsing uses.
+    /// </summary>
+    dmCascadeDependentDeleteAndAttach = IndependentCascade
   }
 }

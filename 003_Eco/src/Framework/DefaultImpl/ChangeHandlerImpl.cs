@@ -441,7 +441,7 @@ namespace Eco.Framework.DefaultImpl
                   if (me != null)
                     oid = m_handler.Cache.GetIdByLocator(me);
                   SingleAssociationEnd nw = (this.DbValue as SingleAssociationEnd);
-                  ok = (object)oid == (object)nw.Id || oid.Equals(nw.Id);
+                  ok = (object)oid == (object)nw.Id || (oid != null && oid.Equals(nw.Id));
                   if (nw.OrderNo != -1 && ok)
                   {
                     int oldOrder = m_handler.Cache.GetFetchedOrderNo(m_locator, m_feature);
@@ -463,17 +463,17 @@ namespace Eco.Framework.DefaultImpl
                     else
                     {
                       ok = true;
-                      if ((this.StructuralFeature as IAssociationEnd).Ordering == OrderingKind.ordered)
+                      if ((this.StructuralFeature as IAssociationEnd).Ordering == OrderingKind.Ordered)
                       {
                         for (int i = 0; i < oldList.Count; ++i)
-                          if (!newList[i].Equals(oldList[i]))
+                          if (!newList[i].Equals(m_handler.Cache.GetIdByLocator((Locator)oldList[i])))
                             ok = false;
                       }
                       else
                       {
-                        foreach (ObjectId oid in oldList)
+                        foreach (Locator oldLocator in oldList)
                         {
-                          if (!newList.Contains(oid))
+                          if (!newList.Contains(m_handler.Cache.GetIdByLocator(oldLocator)))
                             ok = false;
                         }
                       }
@@ -527,7 +527,7 @@ namespace Eco.Framework.DefaultImpl
       {
         ObjectId id = m_handler.Cache.GetIdByLocator(this.Locator);
         ObjectContents oc = datablock.GetObjectContents(id);
-        if (oc.ExistenceState == ExistenceState.Deleted)
+        if (oc.ExistenceState == Eco.DataRepresentation.ExistenceState.Deleted)
           m_dbValue = null;
         else
           m_dbValue = oc.GetMember(this.StructuralFeature.IndexInAllStructuralFeatures);
@@ -730,12 +730,12 @@ namespace Eco.Framework.DefaultImpl
                       m_handler.Cache.SetMemberPersistenceState(m_locator, sf, PersistenceState.Unmodified);
                     }
               }
-              m_handler.Cache.SetExistenceState(m_locator, ExistenceState.Deleted);
+              m_handler.Cache.SetExistenceState(m_locator, Eco.Cache.ExistenceState.Deleted);
               m_handler.Cache.SetPersistenceState(m_locator, PersistenceState.Unmodified);
               ok = true;
               break;
             case ChangeActionKind.KeepLocal:
-              if (m_handler.Cache.GetExistenceState(m_locator) != ExistenceState.Deleted)
+              if (m_handler.Cache.GetExistenceState(m_locator) != Eco.Cache.ExistenceState.Deleted)
                 throw new InvalidOperationException(Strings.sKeepOnlyValidForDeletedObjects);
               m_handler.Cache.SetPersistenceState(m_locator, PersistenceState.Unmodified);
               ok = true;

@@ -318,7 +318,7 @@ namespace Eco.Framework.DefaultImpl
                 if (cache.GetMemberPersistenceState(l, mem) == PersistenceState.New || updateWholeObjects)
                   if (!(!ignoreSaveAction &&
                     mem.SaveAction == SaveAction.SaveIfObjectExFitsInNibble && oc.ExistenceState != Eco.DataRepresentation.ExistenceState.Extended))
-                    if (mem.FeatureType == FeatureType.SingleAssociationEnd)
+                    if (mem.FeatureType == FeatureType.AssociationEnd && mem.Multiplicity.IsSingle)
                     {
                       Locator l2 = (Locator) cache.GetCurrentValue(l, mem);
                       Eco.DataRepresentation.ObjectId assocmemid;
@@ -373,15 +373,15 @@ namespace Eco.Framework.DefaultImpl
         Locator l = Cache.GetLocatorById(change.ObjectId);
         switch (change.Kind)
         {
-          case DBChange.ChangeKind.Changed:
+          case DBChange.ChangeKind.EmbeddedMembersChanged:
             // add members if object already are in memory
             if (l != null)
               this.RetrieveChanges_AddEmbeddedMembers(l, Cache.GetUmlClass(l));
             else // Add to ignored
               ignoredChanges.Add(change);
             break;
-          case DBChange.ChangeKind.ChangedWithList:
-          case DBChange.ChangeKind.Created:
+          case DBChange.ChangeKind.MembersChanged:
+          case DBChange.ChangeKind.ObjectCreated:
             if (l != null)
             {
               IClass locClass = Cache.GetUmlClass(l);
@@ -403,11 +403,11 @@ namespace Eco.Framework.DefaultImpl
             {
               // An unknown created object is registered by id so it can be loaded later; an
               // unknown ChangedWithList is dropped without being added to ignoredChanges.
-              if (change.Kind == DBChange.ChangeKind.Created) //Mark it as new thing
+              if (change.Kind == DBChange.ChangeKind.ObjectCreated) //Mark it as new thing
                 ChangeHandler.AddObjectCreated(change.ObjectId); // Also add objects pending for cache 
             }
             break;
-          case DBChange.ChangeKind.Deleted:
+          case DBChange.ChangeKind.ObjectDeleted:
             if (l != null)
               ChangeHandler.AddObjectDeleted(l);
             else

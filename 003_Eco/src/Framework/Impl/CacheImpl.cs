@@ -5,7 +5,7 @@ using Eco.UmlRt;
 using Eco.Cache;
 using System.IO;
 using Eco.DataRepresentation;
-using Eco.Meta;
+using ExistenceState = Eco.Cache.ExistenceState;
 using Eco.Handles;
 using Eco.ObjectImplementation;
 using Eco.Framework.Impl.Frontside;
@@ -172,7 +172,7 @@ namespace Eco.Framework.Impl
           if (!locatorsToStream.ContainsKey(loc))
           {
             CanReleaseResult canRelease = new CanReleaseResult();
-            CanRelease(loc, canRelease);
+            if (CanRelease != null) CanRelease(loc, canRelease);
             if (!canRelease.Result)
               locatorsToStream[loc] = loc;
           }
@@ -294,13 +294,9 @@ namespace Eco.Framework.Impl
       if (ValueChanged != null)
         ValueChanged(locator, structuralFeature);
     }
-    /// <summary>
-    /// Unlike the other events this one is raised with no null check, so it needs at least one
-    /// subscriber.
-    /// </summary>
     public void OnExistenceChanged(CacheLocator locator)
     {
-      ExistenceChanged(this, new LocatorEventArgs(locator));
+      if (ExistenceChanged != null) ExistenceChanged(this, new LocatorEventArgs(locator));
     }
 
     /// <summary>
@@ -358,7 +354,7 @@ namespace Eco.Framework.Impl
         throw new InvalidOperationException(HandlesStringRes.sObjectNotDestroyable);
 
       CanReleaseResult canRelease = new CanReleaseResult();
-      CanRelease(locator, canRelease);
+      if (CanRelease != null) CanRelease(locator, canRelease);
       if (canRelease.Result)
         m_Locators.Remove((CacheLocator)locator);
     }
@@ -448,7 +444,7 @@ namespace Eco.Framework.Impl
       return ((SingleAssociationEndCachePolicy)GetMemberPolicy(StructuralFeature)).GetOrderNo(cl);
     }
 
-    public event ValueChangedDelegate ValueChanged;
+    public event Eco.Cache.ValueChangedDelegate ValueChanged;
 
     public event LocatorEventHandler ExistenceChanged;
 

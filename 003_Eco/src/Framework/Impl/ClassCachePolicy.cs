@@ -3,6 +3,7 @@ namespace Eco.Framework.Impl
 	using System;
 	using Eco.Cache;
 	using Eco.DataRepresentation;
+	using ExistenceState = Eco.Cache.ExistenceState;
 	using Eco.Handles;
 	using Eco.ObjectImplementation;
 	using Eco.UmlRt;

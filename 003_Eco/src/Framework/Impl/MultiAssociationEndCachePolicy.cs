@@ -6,7 +6,6 @@ namespace Eco.Framework.Impl
 	using Eco.Cache;
 	using Eco.DataRepresentation;
 	using Eco.Handles;
-	using Eco.Handles.Config;
 	using Eco.ObjectImplementation;
 	using Eco.UmlRt;
 

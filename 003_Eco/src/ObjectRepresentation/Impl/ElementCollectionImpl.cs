@@ -166,13 +166,18 @@ namespace Eco.ObjectRepresentation.Impl
 		}
 
 		/// <summary>
-		/// Removes the first element equal to element, if any, without checking ReadOnly.
+		/// Removes the first element equal to element, if any, without checking ReadOnly. It takes
+		/// the element out of the content itself, not through the virtual InternalRemoveAt, which a
+		/// list may give another meaning (an extent deletes the object).
 		/// </summary>
 		protected void InternalRemove(IElement element, bool sendValueChanged)
 		{
 			int index = m_Content.IndexOf(element);
-			if (index >= 0)
-				InternalRemoveAt(index, sendValueChanged);
+			if (index < 0)
+				return;
+			WritableContent.RemoveAt(index);
+			if (sendValueChanged)
+				OnValueChanged();
 		}
 
 		/// <summary>

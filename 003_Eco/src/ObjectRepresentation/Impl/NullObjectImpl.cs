@@ -169,6 +169,14 @@ namespace Eco.ObjectRepresentation.Impl
 		/// <summary>
 		/// There is no object.
 		/// </summary>
+		/// <summary>
+		/// The null reference itself, which tells by IsNullInstance that it is no object.
+		/// </summary>
+		public IObjectInstance AsIObject()
+		{
+			return this;
+		}
+
 		public IObjectInstance ObjectInstance
 		{
 			get { return null; }
@@ -239,6 +247,14 @@ namespace Eco.ObjectRepresentation.Impl
 		/// <summary>
 		/// No object has no state machine.
 		/// </summary>
+		/// <summary>
+		/// Always true: this is the reference to no object.
+		/// </summary>
+		public bool IsNullInstance
+		{
+			get { return true; }
+		}
+
 		public IObjectStateMachine StateMachine
 		{
 			get { return null; }

@@ -265,6 +265,14 @@ namespace Eco.ObjectRepresentation.Impl
 		/// <summary>
 		/// The object referred to, or null.
 		/// </summary>
+		/// <summary>
+		/// The object referred to, or null.
+		/// </summary>
+		public IObjectInstance AsIObject()
+		{
+			return ObjectInstance;
+		}
+
 		public IObjectInstance ObjectInstance
 		{
 			get { return Referred == null ? null : m_Object.ObjectInstance; }

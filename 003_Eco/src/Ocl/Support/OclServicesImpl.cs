@@ -17,6 +17,7 @@ namespace Eco.Ocl.Support
   {
     private readonly OclServiceImpl m_OclService;
     private readonly ActionLanguageServiceImpl m_ActionLanguageService;
+    private readonly OclPsServiceImpl m_OclPsService;
 
     public OclServicesImpl(IEcoTypeSystem typeSystem, IEcoServiceProvider serviceProvider)
     {
@@ -24,6 +25,7 @@ namespace Eco.Ocl.Support
         throw new ArgumentNullException("typeSystem");
       m_OclService = new OclServiceImpl(typeSystem, serviceProvider);
       m_ActionLanguageService = new ActionLanguageServiceImpl(typeSystem, serviceProvider);
+      m_OclPsService = new OclPsServiceImpl(serviceProvider);
     }
 
     /// <summary>
@@ -41,6 +43,41 @@ namespace Eco.Ocl.Support
     {
       get { return m_ActionLanguageService; }
     }
+
+    /// <summary>
+    /// The OCL PS service (registered as IOclPsService and IOclPsTypeService).
+    /// </summary>
+    public OclPsServiceImpl OclPsService
+    {
+      get { return m_OclPsService; }
+    }
+
+    /// <summary>
+    /// The services of the EcoSpace that the operations on objects use; the EcoSpace sets them
+    /// when it wires its parts.
+    /// </summary>
+    public IExtentService ExtentService { get; set; }
+
+    public IExternalIdService ExternalIdService { get; set; }
+
+    public IPersistenceService PersistenceService { get; set; }
+
+    public IVersionService VersionService { get; set; }
+
+    public IAutoSubscriptionService AutoSubscriptionService { get; set; }
+
+    public IUndoService UndoService { get; set; }
+
+    public IVariableFactoryService VariableFactory { get; set; }
+
+    public IObjectFactoryService ObjectFactory { get; set; }
+
+    /// <summary>
+    /// The cache, and the frontside that maps its locators to objects.
+    /// </summary>
+    public Eco.Cache.ICache Cache { get; set; }
+
+    public Eco.Framework.IObjectRepresentationProvider ObjectRepresentationProvider { get; set; }
 
     /// <summary>
     /// Forgets the checked expressions that the OCL service keeps for type queries.

@@ -36,7 +36,7 @@ namespace Eco.Services.Impl
       _threadForAsyncOperations = new Thread(MainLoop);
       // The dispatcher is captured at construction, so the service must be created on the UI
       // thread.
-      _dispatcherForMainThread = System.Windows.Deployment.Current.Dispatcher;
+      _dispatcherForMainThread = System.Windows.Threading.Dispatcher.CurrentDispatcher;
     }
 
     private void EnsureThreadStarted()
@@ -162,7 +162,7 @@ namespace Eco.Services.Impl
 
     public void DispatchTaskToMainThread(Action task)
     {
-      _dispatcherForMainThread.BeginInvoke(task);
+      _dispatcherForMainThread.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, task);
     }
 
     public List<Action> AsyncTasksTodo

@@ -9,7 +9,6 @@ using Eco.DataRepresentation;
 using Eco.Cache;
 using Eco.ObjectRepresentation;
 using Eco.Interfaces;
-using Eco.Handles.Observer;
 using Eco.Framework;
 
 namespace Eco.Services.Impl

@@ -9,7 +9,6 @@ using Eco.UmlRt;
 using Eco.DataRepresentation;
 using Eco.Interfaces;
 using Eco.Cache;
-using Eco.Handles.Observer;
 using Eco.Framework;
 
 namespace Eco.Services.Impl

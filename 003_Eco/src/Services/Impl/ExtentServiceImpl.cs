@@ -10,6 +10,7 @@ using Eco.ObjectRepresentation;
 using Eco.ObjectImplementation;
 using Eco.Subscription;
 using Eco.Framework;
+using ExistenceState = Eco.Cache.ExistenceState;
 
 namespace Eco.Services.Impl
 {

@@ -155,6 +155,36 @@ namespace Eco.Services.Impl
 			return new ModifiableVariableListImpl();
 		}
 
+		/// <summary>
+		/// The list is a sequence of the class: it keeps the order the objects are added in.
+		/// </summary>
+		public IObjectList CreateTypedObjectList(IClass umlClass, bool hasEventsDisabled)
+		{
+			if (umlClass == null) throw new ArgumentNullException("umlClass");
+			return new ObjectCollectionImpl(this, umlClass.CollectionType, null, hasEventsDisabled);
+		}
+
+		/// <summary />
+		public IObject NullReference
+		{
+			get { return new NullObjectImpl(this, m_TypeSystem.PredefinedTypes.NullType); }
+		}
+
+		/// <summary />
+		public IObject CreateTypedNullReference(IClass umlClass)
+		{
+			if (umlClass == null) throw new ArgumentNullException("umlClass");
+			return new NullObjectImpl(this, umlClass);
+		}
+
+		/// <summary>
+		/// A new empty list each time, so a caller that adds to it changes no one else's.
+		/// </summary>
+		public IExternalVariableList EmptyVariableList
+		{
+			get { return new ModifiableVariableListImpl(); }
+		}
+
 		#endregion
 
 		#region Helpers

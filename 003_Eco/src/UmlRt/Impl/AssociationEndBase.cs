@@ -80,6 +80,87 @@ namespace Eco.UmlRt.Impl
 			}
 		}
 
+		/// <summary>
+		/// A modeled end; the ends added for association classes override this.
+		/// </summary>
+		public virtual AssociationEndKind AssociationEndKind
+		{
+			get { return AssociationEndKind.None; }
+		}
+
+		/// <summary>
+		/// From the Eco.DefaultRegionMode tagged value; Default when the end has none.
+		/// </summary>
+		public AssociationEndDefaultRegionMode DefaultRegionMode
+		{
+			get { return EcoTaggedValues.DefaultRegionMode.GetValue(TaggedValues, AssociationEndDefaultRegionMode.Default); }
+		}
+
+		public virtual IAssociationEnd MainAssociationEnd
+		{
+			get { return this; }
+		}
+
+		/// <summary>
+		/// A modeled single end is stored in its owner when it is embedded (the Eco.Embed tagged
+		/// value, true by default) and its association has no association class, whose link
+		/// objects hold the link instead.
+		/// </summary>
+		public override bool IsStoredInObject
+		{
+			get
+			{
+				if (IsDerived || !Multiplicity.IsSingle)
+					return false;
+				if (Association != null && Association.AssociationClass != null)
+					return false;
+				return EcoTaggedValues.Embed.GetValue(TaggedValues);
+			}
+		}
+
+		/// <summary>
+		/// The link class's inner link whose End is this end; null when the association has no
+		/// association class or this end is not modeled.
+		/// </summary>
+		public IAssociationEnd AssociationClassEndPointingHere
+		{
+			get
+			{
+				if (AssociationEndKind != AssociationEndKind.None || Association == null || Association.AssociationClass == null)
+					return null;
+				foreach (IStructuralFeature feature in Association.AssociationClass.AllStructuralFeatures)
+				{
+					AssociationEndInnerLink innerLink = feature as AssociationEndInnerLink;
+					if (innerLink != null && innerLink.End == this)
+						return innerLink;
+				}
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// The owner's end to the link objects made for this end; null when the association has
+		/// no association class or this end is not modeled.
+		/// </summary>
+		public IAssociationEnd AssociationClassEndPointingAway
+		{
+			get
+			{
+				if (AssociationEndKind != AssociationEndKind.None || Association == null || Association.AssociationClass == null)
+					return null;
+				IClass owner = Owner as IClass;
+				if (owner == null)
+					return null;
+				foreach (IStructuralFeature feature in owner.AllStructuralFeatures)
+				{
+					AssociationEndToLinkObject linkEnd = feature as AssociationEndToLinkObject;
+					if (linkEnd != null && linkEnd.Role == this)
+						return linkEnd;
+				}
+				return null;
+			}
+		}
+
 		public override void CollectCheckSumData(StringBuilder sb)
 		{
 			base.CollectCheckSumData(sb);

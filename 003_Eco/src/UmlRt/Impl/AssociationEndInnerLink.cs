@@ -28,6 +28,27 @@ namespace Eco.UmlRt.Impl
 			get { return m_End; }
 		}
 
+		public override AssociationEndKind AssociationEndKind
+		{
+			get { return AssociationEndKind.InnerLink; }
+		}
+
+		/// <summary>
+		/// The role the link leads along.
+		/// </summary>
+		public override IAssociationEnd MainAssociationEnd
+		{
+			get { return m_End; }
+		}
+
+		/// <summary>
+		/// The link object always holds the objects it links.
+		/// </summary>
+		public override bool IsStoredInObject
+		{
+			get { return true; }
+		}
+
 		public override IAssociation Association
 		{
 			get { return m_Association; }

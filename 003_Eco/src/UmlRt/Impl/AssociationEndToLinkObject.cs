@@ -29,6 +29,24 @@ namespace Eco.UmlRt.Impl
 			get { return m_Role; }
 		}
 
+		public override AssociationEndKind AssociationEndKind
+		{
+			get { return AssociationEndKind.ToLinkObject; }
+		}
+
+		public override IAssociationEnd MainAssociationEnd
+		{
+			get { return m_Role; }
+		}
+
+		/// <summary>
+		/// The link objects point at this end's owner, not the other way round.
+		/// </summary>
+		public override bool IsStoredInObject
+		{
+			get { return false; }
+		}
+
 		public override IAssociation Association
 		{
 			get { return m_Role.Association; }

@@ -8,7 +8,7 @@ namespace Eco.UmlRt.Impl
 	/// The type of a collection, named "Collection(element type name)". The generic collection type
 	/// has no element type and is named "Collection"; every collection conforms to it.
 	/// </summary>
-	public class CollectionTypeImpl : ClassifierBase, ICollectionType
+	public class CollectionTypeImpl : ClassifierBase, ICollectionType, ICollectionKinds
 	{
 		readonly IClassifier m_ElementType;
 		Type m_ObjectType;
@@ -27,6 +27,23 @@ namespace Eco.UmlRt.Impl
 		public IClassifier ElementType
 		{
 			get { return m_ElementType; }
+		}
+
+		/// <summary>
+		/// The type system has one collection type per element type, which serves for every kind
+		/// of collection of it; so the collection type is its own kinds.
+		/// </summary>
+		public ICollectionKinds CollectionKinds
+		{
+			get { return this; }
+		}
+
+		/// <summary>
+		/// The ordered-set type of the element type is this collection type (see CollectionKinds).
+		/// </summary>
+		public ICollectionType OrderedSetType
+		{
+			get { return this; }
 		}
 
 		/// <summary>

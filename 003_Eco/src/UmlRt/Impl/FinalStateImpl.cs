@@ -5,7 +5,7 @@ namespace Eco.UmlRt.Impl
   /// <summary>
   /// A final state: reaching it completes its region. It has an entry action but no regions.
   /// </summary>
-  public class FinalStateImpl : StateImpl
+  public class FinalStateImpl : StateImpl, IFinalState
   {
     /// <summary>
     /// Creates a final state and adds it to its region.
@@ -16,6 +16,14 @@ namespace Eco.UmlRt.Impl
     public FinalStateImpl(RegionImpl container, string name, IErrorLogger errorLogger)
       : base(container, name, errorLogger)
     {
+    }
+
+    /// <summary>
+    /// A final state is a final state.
+    /// </summary>
+    public override bool IsFinalState
+    {
+      get { return true; }
     }
 
     /// <summary>

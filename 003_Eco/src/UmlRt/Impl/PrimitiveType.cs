@@ -7,7 +7,7 @@ namespace Eco.UmlRt.Impl
 	/// A simple type that is not an enumeration. Besides casts, it may have assignment conversions,
 	/// which make it conform to their target types.
 	/// </summary>
-	public class PrimitiveType : SimpleType
+	public class PrimitiveType : SimpleType, IPrimitiveType
 	{
 		readonly Dictionary<ISimpleType, ITypeConverter> m_AssignConversions = new Dictionary<ISimpleType, ITypeConverter>();
 
@@ -47,6 +47,16 @@ namespace Eco.UmlRt.Impl
 		public override bool ConformsTo(IClassifier classifier)
 		{
 			return IsA(classifier) || GetAssignConverter(classifier) != null;
+		}
+
+		public object AssignConvertAsObject(object value, IClassifier targetType)
+		{
+			if (value == null || IsSame(targetType))
+				return value;
+			ITypeConverter converter = GetConverter(targetType);
+			if (converter == null)
+				throw new InvalidCastException(String.Format("{0} cannot be assigned to {1}", Name, targetType.Name));
+			return converter.Convert(value);
 		}
 
 		protected override ITypeConverter GetConverter(IClassifier toType)

@@ -186,6 +186,47 @@ namespace Eco.UmlRt.Impl
     }
 
     /// <summary>
+    /// Gets the region with the full name, such as "Main" or "Main.Busy.Work", or else the only
+    /// region whose full name ends with the name's parts ("Busy.Work" finds "Main.Busy.Work").
+    /// </summary>
+    /// <returns>The region, or null if none or several match.</returns>
+    public IRegion GetRegionByPartialName(string name)
+    {
+      if (string.IsNullOrEmpty(name))
+        return null;
+      List<IRegion> allRegions = new List<IRegion>();
+      foreach (IRegion region in m_Regions)
+        AddAllRegions(allRegions, region);
+      foreach (IRegion region in allRegions)
+      {
+        if (string.Equals(region.FullStatemachineName, name, StringComparison.Ordinal))
+          return region;
+      }
+      string suffix = "." + name;
+      IRegion result = null;
+      foreach (IRegion region in allRegions)
+      {
+        if (region.FullStatemachineName.EndsWith(suffix, StringComparison.Ordinal))
+        {
+          if (result != null)
+            return null;
+          result = region;
+        }
+      }
+      return result;
+    }
+
+    private static void AddAllRegions(List<IRegion> result, IRegion region)
+    {
+      result.Add(region);
+      foreach (IState state in region.States)
+      {
+        foreach (IRegion nestedRegion in state.Regions)
+          AddAllRegions(result, nestedRegion);
+      }
+    }
+
+    /// <summary>
     /// Gets a trigger by name. The triggers are the trigger methods of the owning class. While the
     /// machine is built (before <see cref="Ecoify"/>), a name that is not a trigger is reported.
     /// </summary>

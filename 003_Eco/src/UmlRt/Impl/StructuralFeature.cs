@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Text;
 
 namespace Eco.UmlRt.Impl
@@ -55,6 +56,96 @@ namespace Eco.UmlRt.Impl
 			{
 				return !IsDerived && UmlTaggedValues.Persistence.GetIsPersistent(TaggedValues) &&
 					UmlRtSupport.IsEffectivePersistent(Owner);
+			}
+		}
+
+		/// <summary>
+		/// A feature that is not derived keeps its value in its owner; association ends refine
+		/// this.
+		/// </summary>
+		public virtual bool IsStoredInObject
+		{
+			get { return !IsDerived; }
+		}
+
+		/// <summary>
+		/// From the Eco.SaveAction tagged value, a name of SaveAction; None when it is absent or
+		/// not one of the names.
+		/// </summary>
+		public SaveAction SaveAction
+		{
+			get
+			{
+				ITaggedValue tv = TaggedValues.GetItemByTag("Eco.SaveAction");
+				SaveAction result;
+				if (tv != null && Enum.TryParse<SaveAction>(tv.Value, true, out result))
+					return result;
+				return SaveAction.None;
+			}
+		}
+
+		/// <summary>
+		/// From the Eco.DelayedFetch tagged value; false when it is absent.
+		/// </summary>
+		public bool IsDelayedFetch
+		{
+			get
+			{
+				ITaggedValue tv = TaggedValues.GetItemByTag("Eco.DelayedFetch");
+				bool result;
+				return tv != null && bool.TryParse(tv.Value, out result) && result;
+			}
+		}
+
+		bool m_DeriveMethodFound;
+		MethodInfo m_DeriveAndSubscribeMethod;
+		bool m_IsAutoDerived;
+
+		/// <summary>
+		/// A derived feature's code is a method of the owner's object type: Name + "DeriveAndSubscribe"
+		/// taking the reevaluate and resubscribe subscribers, or Name + "Derive", auto-derived, that
+		/// returns the value or writes it to its one out parameter. Looked up once.
+		/// </summary>
+		public MethodInfo DeriveAndSubscribeMethod
+		{
+			get
+			{
+				FindDeriveMethod();
+				return m_DeriveAndSubscribeMethod;
+			}
+		}
+
+		public bool IsAutoDerived
+		{
+			get
+			{
+				FindDeriveMethod();
+				return m_IsAutoDerived;
+			}
+		}
+
+		private void FindDeriveMethod()
+		{
+			if (m_DeriveMethodFound)
+				return;
+			m_DeriveMethodFound = true;
+			Type type = Owner != null ? Owner.ObjectType : null;
+			if (!IsDerived || type == null)
+				return;
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			foreach (MethodInfo method in type.GetMethods(flags))
+			{
+				if (method.Name == Name + "DeriveAndSubscribe" && method.GetParameters().Length == 2)
+				{
+					m_DeriveAndSubscribeMethod = method;
+					m_IsAutoDerived = false;
+					return;
+				}
+				if (method.Name == Name + "Derive" && method.GetParameters().Length <= 1)
+				{
+					m_DeriveAndSubscribeMethod = method;
+					m_IsAutoDerived = true;
+				}
 			}
 		}
 

@@ -12,8 +12,8 @@ namespace Eco.UmlRt.Impl
     private readonly VertexImpl m_Source;
     private readonly VertexImpl m_Target;
     private ITrigger m_Trigger;
-    private OclExpression m_Guard;
-    private IActivity m_Effect;
+    private IActivity m_Guard = new OclExpression("");
+    private IActivity m_Effect = new OclActivity("");
 
     /// <summary>
     /// Creates a transition and adds it to its region.
@@ -32,6 +32,7 @@ namespace Eco.UmlRt.Impl
       m_Source = source;
       m_Target = target;
       region.AddTransition(this);
+      source.AddOutgoing(this);
     }
 
     /// <summary>
@@ -60,12 +61,13 @@ namespace Eco.UmlRt.Impl
     }
 
     /// <summary>
-    /// Gets or sets the condition that must hold for the transition to fire.
+    /// Gets or sets the condition that must hold for the transition to fire; an empty body always
+    /// holds.
     /// </summary>
-    public OclExpression Guard
+    public IActivity Guard
     {
       get { return m_Guard; }
-      set { m_Guard = value; }
+      set { m_Guard = value ?? new OclExpression(""); }
     }
 
     /// <summary>
@@ -74,7 +76,7 @@ namespace Eco.UmlRt.Impl
     public IActivity Effect
     {
       get { return m_Effect; }
-      set { m_Effect = value; }
+      set { m_Effect = value ?? new OclActivity(""); }
     }
   }
 }

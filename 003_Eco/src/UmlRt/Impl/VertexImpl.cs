@@ -9,6 +9,7 @@ namespace Eco.UmlRt.Impl
   public abstract class VertexImpl : UmlRtElement, IVertex
   {
     private readonly RegionImpl m_Container;
+    private readonly TransitionCollection m_Outgoing = new TransitionCollection();
 
     /// <summary>
     /// Creates a vertex and adds it to its region. A name clash in the region is reported on the
@@ -40,6 +41,22 @@ namespace Eco.UmlRt.Impl
     public string FullStatemachineName
     {
       get { return m_Container.FullStatemachineName + "." + Name; }
+    }
+
+    /// <summary>
+    /// Gets the transitions that leave the vertex, in the order they were built.
+    /// </summary>
+    public ITransitionCollection Outgoing
+    {
+      get { return m_Outgoing; }
+    }
+
+    /// <summary>
+    /// Adds a transition created with this vertex as its source.
+    /// </summary>
+    internal void AddOutgoing(TransitionImpl transition)
+    {
+      m_Outgoing.Add(transition);
     }
   }
 }

@@ -2,11 +2,9 @@ using System;
 using System.Diagnostics;
 using System.Reflection;
 using Eco.Cache;
-using Eco.ModelGuard.Utilities;
 using Eco.ObjectRepresentation;
 using Eco.Support;
 using Eco.Subscription;
-using Eco.UmlImplementation;
 using Eco.UmlRt;
 using Eco.ObjectImplementation;
 
@@ -230,7 +228,7 @@ namespace Eco.Framework.Impl.Frontside
                 // Typed classes are built through their constructor taking a service provider, and
                 // the instance is reached through the loopback.
                 ILoopBack loopback = (ILoopBack)Owner.DoCreateFrontEndObject(UmlClass, m_NewObjectConstructorInfo, Owner.ServiceProvider);
-                return loopback.AsIObject().ObjectInstance;
+                return ((IEcoObject)loopback).AsIObject();
             }
         }
         /// <summary>

@@ -9,11 +9,9 @@ using Eco.Cache;
 using Eco.UmlRt;
 using Eco.ObjectRepresentation;
 using Eco.Services;
-using Eco.Util.Exceptions;
 
 using System.Collections;
 using System.Collections.Generic;
-using Eco.IO;
 using System.Globalization;
 
 #endregion using
@@ -319,11 +317,11 @@ namespace Eco.Framework.Impl.Frontside
                         "Class {0} is not a part of the runtime model. Check your packages",
                         dotNetObject.GetType().ToString()));
 
-            // The new object is marked existent and transient, so it counts as live but not yet
-            // stored.
+            // The new object is marked existent and new (none for a class that is not persistent),
+            // as ClassFrontsidePolicy.CreateNewObject marks it, so it counts as live but not yet stored.
             var obj = (DefaultFrontsideLocator)this.Cache.CreateNewObject(umlClass, dotNetObject);
             this.Cache.SetExistenceState(obj, ExistenceState.Existent);
-            this.Cache.SetPersistenceState(obj, PersistenceState.Transient);
+            this.Cache.SetPersistenceState(obj, umlClass.Persistent ? PersistenceState.New : PersistenceState.None);
             return obj;
         }
 
@@ -587,7 +585,7 @@ namespace Eco.Framework.Impl.Frontside
             EnsurePropertySet(ServiceProvider, "ServiceProvider");
             EnsurePropertySet(PersistenceHandler, "PersistenceHandler");
             EnsurePropertySet(AutoSubscriptionService, "AutoSubscriptionService");
-            Cache.ValueChanged += new ValueChangedDelegate(CacheValueChanged);
+            Cache.ValueChanged += new Eco.Cache.ValueChangedDelegate(CacheValueChanged);
             Cache.ExistenceChanged += new LocatorEventHandler(CacheExistenceChanged);
 
             DerivedMemberManager = new DerivedMemberManager(AutoSubscriptionService);
@@ -608,7 +606,7 @@ namespace Eco.Framework.Impl.Frontside
         /// </summary>
         protected override void DoDeactivate()
         {
-            Cache.ValueChanged -= new ValueChangedDelegate(CacheValueChanged);
+            Cache.ValueChanged -= new Eco.Cache.ValueChangedDelegate(CacheValueChanged);
             Cache.ExistenceChanged -= new LocatorEventHandler(CacheExistenceChanged);
             fClasses = new ClassFrontsidePolicy[0];
 

@@ -53,12 +53,11 @@ namespace Eco.Framework.Impl.Frontside
         #region IList<T> Members
 
         /// <summary>
-        /// Reports false even though the mutators throw, so binding controls cannot rely on this
-        /// flag.
+        /// True: a derived list is computed, and its mutators throw.
         /// </summary>
         public bool IsReadOnly
         {
-            get { return false; }
+            get { return true; }
         }
 
         public bool IsFixedSize

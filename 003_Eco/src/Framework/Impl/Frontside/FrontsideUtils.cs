@@ -4,7 +4,6 @@ using Eco.Services;
 using Eco.UmlRt;
 using Eco.Cache;
 using Eco.ObjectRepresentation;
-using Eco.IO;
 
 namespace Eco.Framework.Impl.Frontside
 {

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Eco.Cache;
-using Eco.Util.Exceptions;
 using Eco.UmlRt;
 using Eco.ObjectRepresentation;
 
@@ -97,7 +96,7 @@ namespace Eco.Framework.Impl.Frontside
         {
             ICache cache = GetCache();
 
-            if (this.AssociationEnd.Ordering == OrderingKind.ordered)
+            if (this.AssociationEnd.Ordering == OrderingKind.Ordered)
                 for (int i = 0; i < Locators.Count; ++i)
                 {
                     Locator target = Locators[i];

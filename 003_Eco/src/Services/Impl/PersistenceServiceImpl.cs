@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+
+using Eco.Cache;
+using Eco.Framework;
+using Eco.Handles;
+using Eco.ObjectRepresentation;
+using Eco.UmlRt;
+
+namespace Eco.Services.Impl
+{
+	/// <summary>
+	/// Saves and fetches the EcoSpace's objects through the persistence handler, turning the
+	/// objects it is given into the cache's locators.
+	/// </summary>
+	public class PersistenceServiceImpl : EcoSpacePartWithTypeSystem, IPersistenceService
+	{
+		private IObjectRepresentationProvider m_ObjectRepresentationProvider;
+		private ICache m_Cache;
+		private IPersistenceHandler m_PersistenceHandler;
+		private IStateService m_StateService;
+		private IChangeHandler m_ChangeHandler;
+		private IVariableFactoryService m_VariableFactoryService;
+		private IAutoSubscriptionService m_AutoSubscriptionService;
+		private IObjectFactoryService m_ObjectFactoryService;
+		private IEcoServiceProvider m_ServiceProvider;
+		private IAsyncSupportService m_AsyncSupportService;
+
+		public PersistenceServiceImpl(IEcoTypeSystem typeSystem)
+			: base(typeSystem)
+		{
+		}
+
+		public IObjectRepresentationProvider ObjectRepresentationProvider
+		{
+			get { return m_ObjectRepresentationProvider; }
+			set { m_ObjectRepresentationProvider = value; }
+		}
+
+		public ICache Cache
+		{
+			get { return m_Cache; }
+			set { m_Cache = value; }
+		}
+
+		public IPersistenceHandler PersistenceHandler
+		{
+			get { return m_PersistenceHandler; }
+			set { m_PersistenceHandler = value; }
+		}
+
+		public IStateService StateService
+		{
+			get { return m_StateService; }
+			set { m_StateService = value; }
+		}
+
+		public IChangeHandler ChangeHandler
+		{
+			get { return m_ChangeHandler; }
+			set { m_ChangeHandler = value; }
+		}
+
+		public IVariableFactoryService VariableFactoryService
+		{
+			get { return m_VariableFactoryService; }
+			set { m_VariableFactoryService = value; }
+		}
+
+		public IAutoSubscriptionService AutoSubscriptionService
+		{
+			get { return m_AutoSubscriptionService; }
+			set { m_AutoSubscriptionService = value; }
+		}
+
+		public IObjectFactoryService ObjectFactoryService
+		{
+			get { return m_ObjectFactoryService; }
+			set { m_ObjectFactoryService = value; }
+		}
+
+		public IEcoServiceProvider ServiceProvider
+		{
+			get { return m_ServiceProvider; }
+			set { m_ServiceProvider = value; }
+		}
+
+		public IAsyncSupportService AsyncSupportService
+		{
+			get { return m_AsyncSupportService; }
+			set { m_AsyncSupportService = value; }
+		}
+
+		protected override void DoActivate()
+		{
+			EnsurePropertySet(ObjectRepresentationProvider, "ObjectRepresentationProvider");
+			EnsurePropertySet(Cache, "Cache");
+			EnsurePropertySet(PersistenceHandler, "PersistenceHandler");
+		}
+
+		private Locator LocatorOf(IObject obj)
+		{
+			if (obj == null)
+				throw new ArgumentNullException("obj");
+			return ObjectRepresentationProvider.LocatorForIObject(obj.ObjectInstance);
+		}
+
+		/// <summary>
+		/// An object is loaded unless the cache knows only its id: a new object, and one whose
+		/// values have been fetched, are loaded.
+		/// </summary>
+		public bool IsLoaded(IObject obj)
+		{
+			EnsureActive();
+			return Cache.GetPersistenceState(LocatorOf(obj)) != PersistenceState.Invalid;
+		}
+
+		/// <summary>
+		/// Fetches, in one call, the objects from fromIndex to toIndex that are not loaded; indexes
+		/// outside the list are left out.
+		/// </summary>
+		public void EnsureRange(IObjectList list, int fromIndex, int toIndex)
+		{
+			EnsureActive();
+			if (list == null)
+				throw new ArgumentNullException("list");
+			if (!PersistenceHandler.IsPersistent)
+				return;
+			List<Locator> toFetch = new List<Locator>();
+			for (int i = Math.Max(fromIndex, 0); i <= toIndex && i < list.Count; i++)
+			{
+				IObjectInstance obj = list[i];
+				if (obj == null || obj.IsNullInstance)
+					continue;
+				Locator loc = ObjectRepresentationProvider.LocatorForIObject(obj);
+				if (Cache.GetPersistenceState(loc) == PersistenceState.Invalid)
+					toFetch.Add(loc);
+			}
+			if (toFetch.Count > 0)
+				PersistenceHandler.Fetch(toFetch, new int[0], FetchStrategy.Full);
+		}
+
+		/// <summary>
+		/// Saves the objects of the list in one update; an object without changes is sent along
+		/// as it is and the handler leaves it alone.
+		/// </summary>
+		public void UpdateDatabaseWithList(IObjectList list)
+		{
+			EnsureActive();
+			if (list == null)
+				throw new ArgumentNullException("list");
+			if (!PersistenceHandler.IsPersistent)
+				throw new InvalidOperationException(HandlesStringRes.sNoPersistenceControllerAvailable);
+			List<Locator> locators = new List<Locator>();
+			for (int i = 0; i < list.Count; i++)
+			{
+				IObjectInstance obj = list[i];
+				if (obj == null || obj.IsNullInstance)
+					continue;
+				Locator loc = ObjectRepresentationProvider.LocatorForIObject(obj);
+				if (!locators.Contains(loc))
+					locators.Add(loc);
+			}
+			PersistenceHandler.UpdateDatabaseWithList(locators);
+		}
+	}
+}
