@@ -78,6 +78,30 @@ namespace Eco.Tests
       Assert.Equal(new[] { b2 }, q.OwnedBuildings.ToArray());
     }
 
+    /// <summary>
+    /// A Person that records the single-link changes that the demo EcoSpace's LinkOperationCache
+    /// reports to it.
+    /// </summary>
+    class TrackingPerson : Person, ISingleLinkCatcher
+    {
+      public readonly System.Collections.Generic.List<string> Changes = new System.Collections.Generic.List<string>();
+      public TrackingPerson(IEcoServiceProvider serviceProvider) : base(serviceProvider) { }
+      public new void SingleLinkModified(IAssociationEnd ae, IEcoObject oldValue, IEcoObject newValue)
+      {
+        Changes.Add(ae.Name + ":" + (oldValue as Building)?.Address + "->" + (newValue as Building)?.Address);
+      }
+    }
+
+    [Fact]
+    public void LinkOperationCacheTellsThePersonWhenHomeChanges()
+    {
+      TrackingPerson p = new TrackingPerson(m_EcoSpace);
+      Building a = new Building(m_EcoSpace) { Address = "A" }, b = new Building(m_EcoSpace) { Address = "B" };
+      p.Home = a;
+      p.Home = b;
+      Assert.Equal(new[] { "Home:->A", "Home:A->B" }, p.Changes);
+    }
+
     [Fact]
     public void ObjectsAreSeenUntyped()
     {
