@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Eco.ObjectRepresentation;
 
 namespace Eco.Services
@@ -22,5 +23,11 @@ namespace Eco.Services
 		/// Saves the objects of the list to the persistent storage.
 		/// </summary>
 		void UpdateDatabaseWithList(IObjectList list);
+
+		/// <summary>
+		/// Drops the unsaved changes of the objects: a new object goes away, a changed or deleted
+		/// one gets back the values it was fetched with.
+		/// </summary>
+		void DiscardChanges<T>(IEnumerable<T> objects) where T : IEcoObject;
 	}
 }

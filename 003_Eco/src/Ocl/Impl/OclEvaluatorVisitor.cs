@@ -184,13 +184,17 @@ namespace Eco.Ocl.Impl
     /// <summary>
     /// The property for the member on one element (an object or a tuple, or a single link that
     /// refers to one), subscribed to when the evaluation has subscribers; null when there is no
-    /// object.
+    /// object. A deleted object has no members to read: that is an error.
     /// </summary>
     private IProperty ReadProperty(TBoldOclMember N, IElement element)
     {
       IFeatured featured = FeaturedOf(element);
       if (featured == null)
         return null;
+      IObject obj = featured as IObject;
+      if ((obj != null) && obj.Deleted)
+        throw new EBoldOCLError(string.Format(CultureInfo.InvariantCulture, "{0}:{1}: {2}.{3}", N.Position,
+          BORepresentationConst.Units.BORepresentationConst.ObjectIsAlreadyDeleted, obj.UmlClass.Name, N.MemberName));
       IProperty property = featured.Properties[N.MemberMeta];
       if (property != null)
       {

@@ -1,4 +1,5 @@
 using System;
+using Eco.FrameworkImpl.Ocl;
 using Eco.ObjectRepresentation;
 using Eco.Ocl.Impl;
 using Eco.Services;
@@ -26,6 +27,25 @@ namespace Eco.Ocl.Support
       m_OclService = new OclServiceImpl(typeSystem, serviceProvider);
       m_ActionLanguageService = new ActionLanguageServiceImpl(typeSystem, serviceProvider);
       m_OclPsService = new OclPsServiceImpl(serviceProvider);
+      // The model's methods: queries in both services, the others only in the action language.
+      OclMethodInstaller.InstallQueryMethods(m_OclService, typeSystem);
+      OclMethodInstaller.InstallMethods(m_ActionLanguageService, typeSystem, OclMethodsFilter.All);
+      // The state operations only read objects; the operations that change objects and lists
+      // are the action language's.
+      InstallStateOperations(m_OclService);
+      InstallStateOperations(m_ActionLanguageService);
+      m_ActionLanguageService.InstallOperation(new OclAssign());
+      m_ActionLanguageService.InstallOperation(new OclSetToNull());
+      m_ActionLanguageService.InstallOperation(new Ocl_ListRemoveAt());
+      m_ActionLanguageService.InstallOperation(new Ocl_ListClear());
+      m_ActionLanguageService.InstallOperation(new Ocl_oclSingleton());
+    }
+
+    private static void InstallStateOperations(ITypeService typeService)
+    {
+      typeService.InstallOperation(new Ocl_oclIsInState());
+      typeService.InstallOperation(new Ocl_oclGetStates());
+      typeService.InstallOperation(new Ocl_oclGetTriggers());
     }
 
     /// <summary>

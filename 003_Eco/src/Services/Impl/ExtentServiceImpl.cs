@@ -579,8 +579,9 @@ namespace Eco.Services.Impl
             }
         }
         /// <summary>
-        /// Only locators that may change an extent are passed on. Nonexistent ones are skipped, as
-        /// are existing ones already current from storage and transient ones.
+        /// Only locators that may change an extent are passed on. Nonexistent ones and ones still
+        /// being created are skipped, as are existing ones already current from storage and
+        /// transient ones.
         /// </summary>
         private void LocatorAdded(object sender, LocatorEventArgs args)
         {
@@ -589,7 +590,9 @@ namespace Eco.Services.Impl
             Locator locator = args.Locator;
             if (locator == null)
                 throw new System.ArgumentException(Interfaces.InterfacesStringRes.sNoLocator, "args");
+            // A locator still being created is left out: its existence change follows and adds it.
             bool skip = Cache.GetExistenceState(locator) == ExistenceState.Nonexistent ||
+                        Cache.GetExistenceState(locator) == ExistenceState.Created ||
                         (Cache.GetExistenceState(locator) == ExistenceState.Exists &&
                          Cache.GetPersistenceState(locator) == PersistenceState.Current) ||
                         Cache.GetPersistenceState(locator) == PersistenceState.Transient;

@@ -163,5 +163,44 @@ namespace Eco.Services.Impl
 			}
 			PersistenceHandler.UpdateDatabaseWithList(locators);
 		}
+
+		/// <summary>
+		/// A new object is deleted, which takes it out of the EcoSpace; a fetched object gets back
+		/// its existence and the fetched value of each member that was changed.
+		/// </summary>
+		public void DiscardChanges<T>(IEnumerable<T> objects) where T : IEcoObject
+		{
+			EnsureActive();
+			if (objects == null)
+				throw new ArgumentNullException("objects");
+			foreach (T eobj in objects)
+			{
+				if (eobj == null)
+					continue;
+				IObjectInstance obj = eobj.AsIObject();
+				Locator loc = LocatorOf(obj);
+				if (!Cache.IsDirty(loc))
+					continue;
+				if (!Cache.GetIdByLocator(loc).IsStorable)
+				{
+					if (!obj.Deleted)
+						obj.Delete();
+					continue;
+				}
+				if (Cache.GetExistenceState(loc) == ExistenceState.Deleted)
+					Cache.SetExistenceState(loc, ExistenceState.Existing);
+				IStructuralFeatureCollection features = obj.UmlClass.AllStructuralFeatures;
+				for (int i = 0; i < features.Count; i++)
+				{
+					IStructuralFeature feature = features[i];
+					if (feature.IsDerived || Cache.GetMemberPersistenceState(loc, feature) != PersistenceState.Modified)
+						continue;
+					if (Cache.GetMemberHasFetchedValue(loc, feature))
+						Cache.SetCurrentValue(loc, feature, Cache.GetFetchedValue(loc, feature));
+					Cache.SetMemberPersistenceState(loc, feature, PersistenceState.Current);
+				}
+				Cache.SetPersistenceState(loc, PersistenceState.Current);
+			}
+		}
 	}
 }
