@@ -1,35 +1,33 @@
 using System;
 using Eco.FrameworkImpl.Ocl;
 using Eco.ObjectRepresentation;
-using Eco.Ocl.Support;
 using Eco.Services;
-using Eco.Services.Impl;
 using Eco.UmlRt;
-using Package1;
+using EcoSilverlightDemo_ES;
 using Xunit;
 
 namespace Eco.Tests
 {
   /// <summary>
-  /// The jobs "type an expression" and "evaluate an expression", through OclServicesImpl over the
-  /// demo model, wired to the service provider and variable factory as DefaultEcoSpace wires them.
+  /// The jobs "type an expression" and "evaluate an expression", through the OCL service of the
+  /// demo EcoSpace.
   /// </summary>
-  public class OclTests
+  public class OclTests : IDisposable
   {
-    readonly IEcoTypeSystem m_TypeSystem = new ReflectionReader.ReflectionReader().Convert(new[] { typeof(Package1Package) }, "Demo");
+    readonly EcoSilverlightDemoEcoSpace m_EcoSpace = new EcoSilverlightDemoEcoSpace();
+    readonly IEcoTypeSystem m_TypeSystem;
     readonly IOclService m_Ocl;
 
     public OclTests()
     {
-      EcoServiceProvider sp = new EcoServiceProvider();
-      VariableFactoryServiceImpl variableFactory = new VariableFactoryServiceImpl(m_TypeSystem);
-      variableFactory.ServiceProvider = sp;
-      sp.RegisterEcoService<IVariableFactoryService>(variableFactory);
-      OclServicesImpl ocl = new OclServicesImpl(m_TypeSystem, sp);
-      sp.RegisterEcoService<IOclService>(ocl.OclService);
-      sp.RegisterEcoService<IActionLanguageService>(ocl.ActionLanguageService);
-      sp.ActivateEcoSpaceParts();
-      m_Ocl = ocl.OclService;
+      m_EcoSpace.Active = true;
+      m_TypeSystem = m_EcoSpace.GetEcoService<ITypeSystemService>().TypeSystem;
+      m_Ocl = m_EcoSpace.GetEcoService<IOclService>();
+    }
+
+    public void Dispose()
+    {
+      m_EcoSpace.Active = false;
     }
 
     IClassifier TypeOf(string expression)

@@ -136,6 +136,22 @@ namespace Eco.Tests
     }
 
     [Fact]
+    public void DiscardChangesOfAFetchedObjectGivesBackItsFetchedValue()
+    {
+      IDirtyListService dirty = m_EcoSpace.GetEcoService<IDirtyListService>();
+      ICacheContentService content = m_EcoSpace.GetEcoService<ICacheContentService>();
+      Person p = content.GetObject<Person>(1);
+      content.SetAttribute(p.AsIObject(), "FirstName", "Fetched");
+      Assert.DoesNotContain(p.AsIObject(), dirty.AllDirtyObjects().Cast<IObject>());
+      p.FirstName = "Changed";
+      Assert.Contains(p.AsIObject(), dirty.AllDirtyObjects().Cast<IObject>());
+      m_EcoSpace.GetEcoService<IPersistenceService>().DiscardChanges(new[] { p, m_John });
+      Assert.Equal("Fetched", p.FirstName);
+      Assert.DoesNotContain(p.AsIObject(), dirty.AllDirtyObjects().Cast<IObject>());
+      Assert.Contains(m_John.AsIObject(), dirty.AllDirtyObjects().Cast<IObject>());
+    }
+
+    [Fact]
     public void ExtentsByTypeNameAndClassFollowCreationAndDeletion()
     {
       IClass person = (IClass)m_EcoSpace.TypeSystem.GetClassifierByName("Person");
