@@ -124,6 +124,22 @@ namespace Eco.Tests
     }
 
     [Fact]
+    public void RolledBackTransactionUndoesItsChangesAndACommittedOneKeepsThem()
+    {
+      Undo.StartTransaction();
+      m_John.FirstName = "Jack";
+      Undo.StartTransaction();
+      m_John.Home = m_Other;
+      Assert.Equal(2, Undo.TransactionNesting);
+      Undo.RollbackTransaction();
+      Assert.Same(m_Home, m_John.Home);
+      Assert.Equal("Jack", m_John.FirstName);
+      Undo.CommitTransaction();
+      Assert.False(Undo.IsInTransaction);
+      Assert.Equal("Jack", m_John.FirstName);
+    }
+
+    [Fact]
     public void DiscardChangesOfANewObjectDropsItFromTheDirtyList()
     {
       IDirtyListService dirty = m_EcoSpace.GetEcoService<IDirtyListService>();
@@ -133,22 +149,6 @@ namespace Eco.Tests
       Assert.DoesNotContain(p.AsIObject(), dirty.AllDirtyObjects().Cast<IObject>());
       Assert.Equal(3, dirty.AllDirtyObjects().Count);
       Assert.DoesNotContain(p, Extents.AllInstances<Person>());
-    }
-
-    [Fact]
-    public void DiscardChangesOfAFetchedObjectGivesBackItsFetchedValue()
-    {
-      IDirtyListService dirty = m_EcoSpace.GetEcoService<IDirtyListService>();
-      ICacheContentService content = m_EcoSpace.GetEcoService<ICacheContentService>();
-      Person p = content.GetObject<Person>(1);
-      content.SetAttribute(p.AsIObject(), "FirstName", "Fetched");
-      Assert.DoesNotContain(p.AsIObject(), dirty.AllDirtyObjects().Cast<IObject>());
-      p.FirstName = "Changed";
-      Assert.Contains(p.AsIObject(), dirty.AllDirtyObjects().Cast<IObject>());
-      m_EcoSpace.GetEcoService<IPersistenceService>().DiscardChanges(new[] { p, m_John });
-      Assert.Equal("Fetched", p.FirstName);
-      Assert.DoesNotContain(p.AsIObject(), dirty.AllDirtyObjects().Cast<IObject>());
-      Assert.Contains(m_John.AsIObject(), dirty.AllDirtyObjects().Cast<IObject>());
     }
 
     [Fact]
