@@ -22,16 +22,7 @@ namespace Eco.UmlRt
 
 			public OptimisticLockingMode GetValue(ITaggedValueCollection taggedValues, OptimisticLockingMode defaultValue)
 			{
-				if (taggedValues == null) throw new ArgumentNullException("taggedValues");
-				ITaggedValue tv = taggedValues.GetItemByTag(Tag);
-				if (tv == null)
-					return defaultValue;
-				foreach (string name in AllValues)
-				{
-					if (UmlTaggedValues.StrEqual(tv.Value, name))
-						return (OptimisticLockingMode)Enum.Parse(typeof(OptimisticLockingMode), name);
-				}
-				throw new ArgumentOutOfRangeException("value", InterfacesStringRes.sEnumValueNotInRange(Tag, FormatAllValues(), tv.Value));
+				return GetEnumValue(this, taggedValues, defaultValue);
 			}
 
 			public override IEnumerable<string> AllValues
@@ -53,22 +44,31 @@ namespace Eco.UmlRt
 
 			public AssociationEndDefaultRegionMode GetValue(ITaggedValueCollection taggedValues, AssociationEndDefaultRegionMode defaultValue)
 			{
-				if (taggedValues == null) throw new ArgumentNullException("taggedValues");
-				ITaggedValue tv = taggedValues.GetItemByTag(Tag);
-				if (tv == null)
-					return defaultValue;
-				foreach (string name in AllValues)
-				{
-					if (UmlTaggedValues.StrEqual(tv.Value, name))
-						return (AssociationEndDefaultRegionMode)Enum.Parse(typeof(AssociationEndDefaultRegionMode), name);
-				}
-				throw new ArgumentOutOfRangeException("value", InterfacesStringRes.sEnumValueNotInRange(Tag, FormatAllValues(), tv.Value));
+				return GetEnumValue(this, taggedValues, defaultValue);
 			}
 
 			public override IEnumerable<string> AllValues
 			{
 				get { return Enum.GetNames(typeof(AssociationEndDefaultRegionMode)); }
 			}
+		}
+
+		/// <summary>
+		/// The value of an enum tagged value, matched by name in any letter case; the default when
+		/// the tag is absent, and an error for a name that is not one of the enum's.
+		/// </summary>
+		static T GetEnumValue<T>(EnumTV enumTV, ITaggedValueCollection taggedValues, T defaultValue)
+		{
+			if (taggedValues == null) throw new ArgumentNullException("taggedValues");
+			ITaggedValue tv = taggedValues.GetItemByTag(enumTV.Tag);
+			if (tv == null)
+				return defaultValue;
+			foreach (string name in enumTV.AllValues)
+			{
+				if (UmlTaggedValues.StrEqual(tv.Value, name))
+					return (T)Enum.Parse(typeof(T), name);
+			}
+			throw new ArgumentOutOfRangeException("value", InterfacesStringRes.sEnumValueNotInRange(enumTV.Tag, enumTV.FormatAllValues(), tv.Value));
 		}
 
 		public static readonly StringTV ModeledName = new StringTV("Eco.ModeledName");
