@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.Collections.Generic;
 using Eco.Persistence;
 using Eco.Persistence.Configuration;
-using Eco.Persistence.SqlExpression;
 
 namespace Eco.Persistence.Connection {
   /// <summary>

@@ -41,6 +41,8 @@ namespace Eco.Framework.Impl.Frontside
                 if (!memberType.IsInstanceOfType(value))
                     throw new ArgumentException(string.Format("{0}.{1} is a {2}; a {3} cannot be assigned", Feature.Owner.Name, Feature.Name, memberType.Name, value.GetType().Name));
             }
+            // The stored value is read first, so that it stays the fetched value the change is checked against.
+            EnsureContentsCurrent(locator);
             if (Equals(GetCache().GetCurrentValue(locator, Feature), value))
                 return;
             GetCache().SetCurrentValue(locator, Feature, value);
