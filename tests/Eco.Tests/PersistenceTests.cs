@@ -86,6 +86,13 @@ namespace Eco.Tests
       Assert.Empty(first.DirtyList.AllDirtyObjects());
 
       PersistentEcoSpace second = NewSpace();
+      IOclPsService ps = second.GetEcoService<IOclPsService>();
+      string both = "Person.allInstances->select(p | p.LastName = '" + m_Run + "')";
+      IObjectList all = ps.Execute(null, both);
+      Assert.Equal(2, all.Count);
+      IObjectList afterFirst = ps.Execute(null, null, both, 1, 1);
+      Assert.Single(afterFirst);
+      Assert.Same(all[1].AsObject, afterFirst[0].AsObject);
       Person fetched = Find(second, "John");
       Assert.Equal("EasyStreet 1", fetched.Home.Address);
       Assert.Equal(new[] { "EasyStreet 1", "EasyStreet 2" }, fetched.OwnedBuildings.Select(b => b.Address).OrderBy(a => a).ToArray());

@@ -48,14 +48,22 @@ namespace Eco.Ocl.Impl
     }
 
     /// <summary>
-    /// The objects of a value: the elements of an object list, or the one object of a reference
-    /// (none for the null reference).
+    /// The objects of a value: the elements of an object list or of a collection of objects, or
+    /// the one object of a reference (none for the null reference).
     /// </summary>
     private static System.Collections.Generic.IEnumerable<IObjectInstance> ObjectsOf(IElement value)
     {
       IObjectList list = value as IObjectList;
       if (list != null)
         return list;
+      IElementCollection collection = value as IElementCollection;
+      if (collection != null && collection.UmlCollectionType.ElementType is Eco.UmlRt.IClass)
+      {
+        System.Collections.Generic.List<IObjectInstance> objects = new System.Collections.Generic.List<IObjectInstance>();
+        foreach (IElement element in collection)
+          objects.Add(((IObject)element).ObjectInstance);
+        return objects;
+      }
       IObject obj = value as IObject;
       if (obj != null)
       {
