@@ -30,7 +30,7 @@ namespace Eco.Ocl.Support
         new OclEqual(), new OclNotEqual(),
         new OclLess(), new OclGreater(), new OclLessOrEqual(), new OclGreaterOrEqual(),
         // Numbers (+ - * / and unary minus come from OclPsStandardOperations)
-        new OclIntegerOperator("div", (a, b) => a / b), new OclIntegerOperator("mod", (a, b) => a % b),
+        new OclInfixOperator<int, int, int>("div", (a, b) => a / b), new OclInfixOperator<int, int, int>("mod", (a, b) => a % b),
         new OclAbs(),
         new OclRoundToInteger("round", x => Math.Round(x, MidpointRounding.AwayFromZero)),
         new OclRoundToInteger("floor", Math.Floor),
@@ -53,9 +53,11 @@ namespace Eco.Ocl.Support
         new OclSubstring(), new OclSqlLike(), new OclAsString(),
         // Date and time
         new DateTimeDate(), new DateTimeTime(),
-        new OclDateTimeDifference(),
-        new OclDateTimeShift("+", (d, t) => d + t), new OclDateTimeShift("-", (d, t) => d - t),
-        new OclTimeSpanOperator("+", (a, b) => a + b), new OclTimeSpanOperator("-", (a, b) => a - b),
+        new OclInfixOperator<DateTime, DateTime, TimeSpan>("-", (a, b) => a - b),
+        new OclInfixOperator<DateTime, TimeSpan, DateTime>("+", (d, t) => d + t),
+        new OclInfixOperator<DateTime, TimeSpan, DateTime>("-", (d, t) => d - t),
+        new OclInfixOperator<TimeSpan, TimeSpan, TimeSpan>("+", (a, b) => a + b),
+        new OclInfixOperator<TimeSpan, TimeSpan, TimeSpan>("-", (a, b) => a - b),
         new OclDateTimePart("year", d => d.Year), new OclDateTimePart("month", d => d.Month),
         new OclDateTimePart("day", d => d.Day), new OclDateTimePart("hour", d => d.Hour),
         new OclDateTimePart("minute", d => d.Minute), new OclDateTimePart("second", d => d.Second),
