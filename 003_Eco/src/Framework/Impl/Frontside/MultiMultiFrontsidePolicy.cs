@@ -1,35 +1,15 @@
-using System.Collections.Generic;
-using Eco.Cache;
 using Eco.UmlRt;
 
 namespace Eco.Framework.Impl.Frontside
 {
     /// <summary>
     /// Policy of a multi-valued end whose opposite end is multi-valued too. Each link is an object of
-    /// the association's class, so adding makes a link object and removing deletes it.
+    /// the association's class, so it is kept as the end opposite a single one is.
     /// </summary>
-    public class MultiMultiFrontsidePolicy : DirectMultiFrontsidePolicy
+    public class MultiMultiFrontsidePolicy : IndirectMultiSingleFrontsidePolicy
     {
         public MultiMultiFrontsidePolicy(IAssociationEnd assocEnd, ClassFrontsidePolicy owner)
             : base(assocEnd, owner)
-        {
-        }
-
-        protected override void Link(Locator locator, Locator target)
-        {
-            CreateLinkObject(locator, target);
-        }
-
-        protected override void Unlink(Locator locator, Locator target)
-        {
-            DeleteLinkObjects(locator, target);
-        }
-
-        /// <summary>
-        /// The links keep the order in which their link objects were made; no order numbers are
-        /// written.
-        /// </summary>
-        protected override void PutInOrder(Locator locator, List<Locator> wanted)
         {
         }
     }
