@@ -35,6 +35,14 @@ namespace Eco.Persistence {
       public ISingleColumnAttributemapping Mapping;
     }
 
+    /// <summary>A single link read, whose target is known by its key until its class is read.</summary>
+    private class LinkRead {
+      public ObjectContents Contents;
+      public int Member;
+      public object Key;
+      public int OrderNo;
+    }
+
     private class TableMapping {
       public IClass Class;
       public string Name;
@@ -276,9 +284,8 @@ namespace Eco.Persistence {
 
     public void Fetch(ObjectIdList idList, out Datablock datablock, int[] memberIdList, FetchStrategy fetchStrategy) {
       datablock = new Datablock();
-      // The ids of links read, by the class the end points at, to be given their exact class.
-      Dictionary<IClass, Dictionary<object, List<KeyValuePair<ObjectContents, int>>>> links =
-        new Dictionary<IClass, Dictionary<object, List<KeyValuePair<ObjectContents, int>>>>();
+      // The links read, by the class the end points at, to be given their exact class.
+      Dictionary<IClass, List<LinkRead>> links = new Dictionary<IClass, List<LinkRead>>();
       Dictionary<IClass, List<ObjectId>> byClass = new Dictionary<IClass, List<ObjectId>>();
       foreach (ObjectId id in idList) {
         if (!id.IsStorable)
@@ -327,10 +334,14 @@ namespace Eco.Persistence {
                 int orderNo = column.OrderName == null || row[index] == DBNull.Value ? -1 : Convert.ToInt32(row[index]);
                 if (column.OrderName != null)
                   index++;
-                if (key == DBNull.Value)
+                if (key == DBNull.Value) {
                   oc.SetMember(member, new SingleAssociationEnd(null, -1));
-                else
-                  AddLink(links, (IClass)column.Feature.Type_, Convert.ToInt32(key), oc, member, orderNo);
+                  continue;
+                }
+                IClass target = (IClass)column.Feature.Type_;
+                if (!links.ContainsKey(target))
+                  links[target] = new List<LinkRead>();
+                links[target].Add(new LinkRead { Contents = oc, Member = member, Key = Convert.ToInt32(key), OrderNo = orderNo });
               }
             }
           }
@@ -373,27 +384,20 @@ namespace Eco.Persistence {
       return Array.IndexOf(memberIdList, feature.IndexInAllStructuralFeatures) >= 0;
     }
 
-    private static void AddLink(Dictionary<IClass, Dictionary<object, List<KeyValuePair<ObjectContents, int>>>> links,
-      IClass target, object key, ObjectContents oc, int member, int orderNo) {
-      if (!links.ContainsKey(target))
-        links[target] = new Dictionary<object, List<KeyValuePair<ObjectContents, int>>>();
-      if (!links[target].ContainsKey(key))
-        links[target][key] = new List<KeyValuePair<ObjectContents, int>>();
-      links[target][key].Add(new KeyValuePair<ObjectContents, int>(oc, member));
-      oc.SetMember(member, new SingleAssociationEnd(null, orderNo));
-    }
-
-    /// <summary>Gives each link read the exact class of the object it points at.</summary>
-    private void ResolveLinks(Dictionary<IClass, Dictionary<object, List<KeyValuePair<ObjectContents, int>>>> links) {
-      foreach (KeyValuePair<IClass, Dictionary<object, List<KeyValuePair<ObjectContents, int>>>> target in links) {
+    /// <summary>
+    /// Gives each link read the exact class of the object it points at; a key that no object has
+    /// any more gives an empty link.
+    /// </summary>
+    private void ResolveLinks(Dictionary<IClass, List<LinkRead>> links) {
+      foreach (KeyValuePair<IClass, List<LinkRead>> target in links) {
+        Dictionary<object, ObjectId> ids = new Dictionary<object, ObjectId>();
+        foreach (LinkRead link in target.Value)
+          ids[link.Key] = null;
         string sql = "SELECT " + IdColumn + ", " + TypeColumn + " FROM " + m_Tables[target.Key].Name + " WHERE " + IdColumn;
-        foreach (DataRow row in QueryForKeys(sql, target.Value.Keys)) {
-          ObjectId id = new DefaultId(Convert.ToInt32(row[0]), Convert.ToInt32(row[1]));
-          foreach (KeyValuePair<ObjectContents, int> link in target.Value[id.Key]) {
-            int orderNo = ((SingleAssociationEnd)link.Key.GetMember(link.Value)).OrderNo;
-            link.Key.SetMember(link.Value, new SingleAssociationEnd(id, orderNo));
-          }
-        }
+        foreach (DataRow row in QueryForKeys(sql, ids.Keys))
+          ids[Convert.ToInt32(row[0])] = new DefaultId(Convert.ToInt32(row[0]), Convert.ToInt32(row[1]));
+        foreach (LinkRead link in target.Value)
+          link.Contents.SetMember(link.Member, new SingleAssociationEnd(ids[link.Key], link.OrderNo));
       }
     }
 
@@ -524,44 +528,54 @@ namespace Eco.Persistence {
     /// there are none.
     /// </summary>
     private OptimisticLockingResult CheckPrecondition(OptimisticLockingPrecondition precondition) {
-      if (precondition == null || precondition.Datablock.Count == 0)
+      if (precondition == null)
         return null;
       OptimisticLockingResult result = new OptimisticLockingResult();
-      ObjectIdList ids = new ObjectIdList();
-      foreach (ObjectContents oc in precondition.Datablock)
-        ids.Add(oc.ObjectId);
-      Datablock stored;
-      Fetch(ids, out stored, new int[0], FetchStrategy.Full);
       foreach (ObjectContents expected in precondition.Datablock) {
-        ObjectContents actual = stored.GetObjectContents(expected.ObjectId);
-        if (actual == null || actual.ExistenceState == ExistenceState.Deleted) {
-          ObjectContents gone = new ObjectContents(expected.ObjectId);
-          gone.ExistenceState = ExistenceState.Deleted;
-          result.Conflicts.Add(gone);
+        bool? stored = IsStoredAsExpected(expected);
+        if (stored == true)
           continue;
-        }
-        bool conflict = expected.Timestamp != -1 && expected.Timestamp != actual.Timestamp;
-        IStructuralFeatureCollection features = ClassById(expected.ObjectId.ClassId).AllStructuralFeatures;
-        for (int i = 0; i < features.Count && !conflict; i++)
-          if (expected.IsMemberAssigned(i) && actual.IsMemberAssigned(i))
-            conflict = !SameValue(expected.GetMember(i), actual.GetMember(i));
-        if (conflict)
-          result.Conflicts.Add(actual);
+        ObjectContents conflict = new ObjectContents(expected.ObjectId);
+        if (stored == null)
+          conflict.ExistenceState = ExistenceState.Deleted;
+        result.Conflicts.Add(conflict);
       }
       return result.Conflicts.Count == 0 ? null : result;
     }
 
-    private static bool SameValue(object expected, object actual) {
-      SingleAssociationEnd a = expected as SingleAssociationEnd;
-      SingleAssociationEnd b = actual as SingleAssociationEnd;
-      if (a != null || b != null)
-        return a != null && b != null && object.Equals(a.Id == null ? null : a.Id.Key, b.Id == null ? null : b.Id.Key);
-      // A TIMESTAMP column keeps times to 1/10000 second, finer ticks are lost when they are saved.
-      if (expected is DateTime && actual is DateTime)
-        return ((DateTime)expected).Ticks / 1000 == ((DateTime)actual).Ticks / 1000;
-      if (expected is TimeSpan && actual is TimeSpan)
-        return ((TimeSpan)expected).Ticks / 1000 == ((TimeSpan)actual).Ticks / 1000;
-      return object.Equals(expected, actual);
+    /// <summary>
+    /// Whether the object's rows hold the expected timestamp and members, each compared by its
+    /// column mapper and a link by its key; null when the object has no rows any more.
+    /// </summary>
+    private bool? IsStoredAsExpected(ObjectContents expected) {
+      bool first = true;
+      foreach (TableMapping table in Chain(ClassById(expected.ObjectId.ClassId))) {
+        List<ColumnMapping> columns = table.Columns.FindAll(c => expected.IsMemberAssigned(c.Feature.IndexInAllStructuralFeatures));
+        if (!first && columns.Count == 0)
+          continue;
+        List<string> names = columns.ConvertAll(c => c.Name);
+        names.Insert(0, TimestampColumn);
+        DataTable rows = Query("SELECT " + string.Join(", ", names.ToArray()) + " FROM " + table.Name + " WHERE " + IdColumn + " = @p0", expected.ObjectId.Key);
+        if (rows.Rows.Count == 0)
+          return null;
+        DataRow row = rows.Rows[0];
+        if (first && expected.Timestamp != -1 && expected.Timestamp != Convert.ToInt32(row[0]))
+          return false;
+        for (int i = 0; i < columns.Count; i++) {
+          object value = expected.GetMember(columns[i].Feature.IndexInAllStructuralFeatures);
+          if (columns[i].Mapping != null) {
+            if (!columns[i].Mapping.IsEqual(value is Enum ? Convert.ToInt32(value) : value, row[i + 1]))
+              return false;
+          } else {
+            SingleAssociationEnd link = value as SingleAssociationEnd;
+            object key = link == null || link.Id == null ? null : link.Id.Key;
+            if (!object.Equals(key, row[i + 1] == DBNull.Value ? null : (object)Convert.ToInt32(row[i + 1])))
+              return false;
+          }
+        }
+        first = false;
+      }
+      return true;
     }
 
     /// <summary>This mapper records no changes for other clients.</summary>

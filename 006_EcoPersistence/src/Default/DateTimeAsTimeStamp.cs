@@ -41,6 +41,11 @@ namespace Eco.Persistence.Default {
       ValueToParameter(DateTime.Parse(value, CultureInfo.InvariantCulture), parameter);
     }
 
+    /// <summary>Equal to the 1/10000 second that the column keeps.</summary>
+    public override bool IsEqual(object value, object columnValue) {
+      return MappingUtils.TimestampsAreEqual(value, columnValue);
+    }
+
     /// <inheritdoc />
     public override object ColumnToValue(object columnValue) {
       if (MappingUtils.IsNull(columnValue))

@@ -29,6 +29,16 @@ namespace Eco.Persistence.Default {
       return long.Parse(value, NumberStyles.Integer, CultureInfo.InvariantCulture);
     }
 
+    /// <summary>
+    /// True when the DateTime and what a TIMESTAMP column holds are equal to the 1/10000 second
+    /// that the column keeps, or both are null.
+    /// </summary>
+    public static bool TimestampsAreEqual(object value, object columnValue) {
+      if (IsNull(value) || IsNull(columnValue))
+        return IsNull(value) && IsNull(columnValue);
+      return ((DateTime)value).Ticks / 1000 == Convert.ToDateTime(columnValue, CultureInfo.InvariantCulture).Ticks / 1000;
+    }
+
     /// <summary>True for null and DBNull.</summary>
     public static bool IsNull(object value) {
       return value == null || value is DBNull;

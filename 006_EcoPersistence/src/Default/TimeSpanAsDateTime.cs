@@ -48,6 +48,11 @@ namespace Eco.Persistence.Default {
       ValueToParameter(TimeSpan.Parse(value, CultureInfo.InvariantCulture), parameter);
     }
 
+    /// <summary>Equal to the 1/10000 second that the column keeps.</summary>
+    public override bool IsEqual(object value, object columnValue) {
+      return MappingUtils.TimestampsAreEqual(MappingUtils.IsNull(value) ? null : (object)(BaseDate + (TimeSpan)value), columnValue);
+    }
+
     /// <inheritdoc />
     public override object ColumnToValue(object columnValue) {
       if (MappingUtils.IsNull(columnValue))
