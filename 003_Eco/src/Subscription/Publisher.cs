@@ -79,16 +79,7 @@ namespace Eco.Subscription
 		/// </summary>
 		public static void StopDelayingEvents()
 		{
-			if (t_DelayCount == 0)
-				throw new InvalidOperationException("StopDelayingEvents without StartDelayingEvents");
-			t_DelayCount--;
-			if (t_DelayCount > 0 || t_Delayed == null)
-				return;
-			// Events sent while the held ones are delivered go out at once.
-			List<KeyValuePair<Publisher, KeyValuePair<object, EventArgs>>> delayed = t_Delayed;
-			t_Delayed = null;
-			foreach (KeyValuePair<Publisher, KeyValuePair<object, EventArgs>> entry in delayed)
-				entry.Key.DoSend(entry.Value.Key, entry.Value.Value);
+			StopDelayingEvents(null);
 		}
 
 		/// <summary>
@@ -98,16 +89,12 @@ namespace Eco.Subscription
 		/// </summary>
 		public static void StopDelayingEvents(Dispatcher dispatcher)
 		{
-			if (dispatcher == null || dispatcher.CheckAccess())
-			{
-				StopDelayingEvents();
-				return;
-			}
 			if (t_DelayCount == 0)
 				throw new InvalidOperationException("StopDelayingEvents without StartDelayingEvents");
 			t_DelayCount--;
 			if (t_DelayCount > 0 || t_Delayed == null)
 				return;
+			// Events sent while the held ones are delivered go out at once.
 			List<KeyValuePair<Publisher, KeyValuePair<object, EventArgs>>> delayed = t_Delayed;
 			t_Delayed = null;
 			Action deliver = delegate
@@ -115,7 +102,10 @@ namespace Eco.Subscription
 				foreach (KeyValuePair<Publisher, KeyValuePair<object, EventArgs>> entry in delayed)
 					entry.Key.DoSend(entry.Value.Key, entry.Value.Value);
 			};
-			dispatcher.BeginInvoke(DispatcherPriority.Normal, deliver);
+			if (dispatcher == null || dispatcher.CheckAccess())
+				deliver();
+			else
+				dispatcher.BeginInvoke(DispatcherPriority.Normal, deliver);
 		}
 
 		/// <summary>
