@@ -4,10 +4,7 @@ namespace Gaffr
     using System.Windows.Controls;
     using System.Windows.Media;
     using System.Windows.Media.Animation;
-    using Eco.Gui;
-    using Eco.Windows.Utility;
     using Eco.Handles;
-    using Eco.Scripter;
 
     public partial class UserControlGaffrSplash : UserControl
     {
