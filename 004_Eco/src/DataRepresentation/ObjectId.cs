@@ -11,7 +11,7 @@ namespace Eco.DataRepresentation
   /// keys whichever instance is used.
   /// </summary>
   [Serializable, DataContract]
-  
+  [KnownType(typeof(DefaultId)), KnownType(typeof(TimestampedDefaultId)), KnownType(typeof(InternalObjectId))]
   public abstract class ObjectId
   {
     [DataMember]

@@ -29,5 +29,13 @@ namespace Eco.Services
 		/// one gets back the values it was fetched with.
 		/// </summary>
 		void DiscardChanges<T>(IEnumerable<T> objects) where T : IEcoObject;
+
+		/// <summary>
+		/// Reads what other clients have saved since the last call and applies it to the objects
+		/// in memory that this client has not modified: changed members are read again when next
+		/// used, deleted objects are deleted. Changes in conflict stay pending in the change list.
+		/// Needs a persistence mapper that supports sync.
+		/// </summary>
+		void RetrieveChanges();
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Eco.Cache;
+using Eco.Persistence;
 using Eco.Framework;
 using Eco.Handles;
 using Eco.ObjectRepresentation;
@@ -201,6 +202,21 @@ namespace Eco.Services.Impl
 				}
 				Cache.SetPersistenceState(loc, PersistenceState.Current);
 			}
+		}
+
+		/// <summary>
+		/// The handler records the changes; those that are no direct conflict are taken as
+		/// remote changes.
+		/// </summary>
+		public void RetrieveChanges()
+		{
+			EnsureActive();
+			DBChangeCollection ignoredChanges;
+			PersistenceHandler.RetrieveChanges(out ignoredChanges);
+			foreach (IChange change in ChangeHandler.GetChanges())
+				if (change.Action == ChangeActionKind.Remove && !change.IsDirectConflict)
+					change.Action = ChangeActionKind.RemoteChange;
+			ChangeHandler.ApplyAll();
 		}
 	}
 }
