@@ -63,12 +63,12 @@ namespace ValvoTix.EcoExtensions.Validation
 			// Copying the event into a local guards against handlers being removed between the
 			// check and the call.
 			CreateConstraintHandler createConstraint = this.CreateConstraint;
-			if (this.CreateConstraint != null)
+			if (createConstraint != null)
 			{
 				CreateConstraintArgs args = new CreateConstraintArgs(instance, name, expression);
 				// With several handlers attached, each may overwrite args.Constraint, so the last
 				// one to set it wins.
-				CreateConstraint(this, args);
+				createConstraint(this, args);
 				constraint = args.Constraint;
 			}
 			

@@ -7,7 +7,6 @@ using ValvoTix.EcoExtensions.Core;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Drawing;
-using Eco.Environment;
 
 namespace ValvoTix.EcoExtensions.WinForm
 {

@@ -31,6 +31,16 @@ namespace Eco.ObjectRepresentation
 		IElement InternalGet(int index);
 
 		/// <summary>
+		/// Removes the object at index.
+		/// </summary>
+		void RemoveAt(int index);
+
+		/// <summary>
+		/// A copy of the list, itself a list of objects.
+		/// </summary>
+		IElement CloneValue(bool readOnly);
+
+		/// <summary>
 		/// True when the list drops the objects that are deleted.
 		/// </summary>
 		bool RemoveDeletedObjects { get; set; }

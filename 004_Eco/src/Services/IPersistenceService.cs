@@ -25,6 +25,12 @@ namespace Eco.Services
 		void UpdateDatabaseWithList(IObjectList list);
 
 		/// <summary>
+		/// Adds to the list the dirty objects that must be saved with those in it: those at the
+		/// other end of their changed links, and theirs in turn.
+		/// </summary>
+		void EnsureEnclosure(IObjectList list);
+
+		/// <summary>
 		/// Drops the unsaved changes of the objects: a new object goes away, a changed or deleted
 		/// one gets back the values it was fetched with.
 		/// </summary>

@@ -46,6 +46,17 @@ namespace Eco.ObjectRepresentation.Impl
 			base.Add(element != null ? element : value.AsIObject());
 		}
 
+		/// <summary>
+		/// The copy is a list of objects too, with the same elements.
+		/// </summary>
+		public override IElement CloneValue(bool readOnly)
+		{
+			ObjectCollectionImpl clone = new ObjectCollectionImpl(ElementImplContext, UmlCollectionType, null, m_HasEventsDisabled);
+			for (int i = 0; i < Count; i++)
+				clone.InternalAdd(base[i], false);
+			return clone;
+		}
+
 		IEnumerator<IObjectInstance> IEnumerable<IObjectInstance>.GetEnumerator()
 		{
 			DropDeletedObjects();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 using Eco.Cache;
@@ -162,6 +163,36 @@ namespace Eco.Services.Impl
 					locators.Add(loc);
 			}
 			PersistenceHandler.UpdateDatabaseWithList(locators);
+		}
+
+		/// <summary>
+		/// The list grows while it is walked, so the objects added have their links followed too.
+		/// </summary>
+		public void EnsureEnclosure(IObjectList list)
+		{
+			EnsureActive();
+			if (list == null)
+				throw new ArgumentNullException("list");
+			for (int i = 0; i < list.Count; i++)
+			{
+				IObjectInstance obj = list[i];
+				Locator loc = LocatorOf(obj);
+				foreach (IStructuralFeature feature in obj.UmlClass.AllStructuralFeatures)
+				{
+					if (!(feature is IAssociationEnd) || feature.IsDerived || Cache.GetMemberPersistenceState(loc, feature) != PersistenceState.Modified)
+						continue;
+					object value = Cache.GetCurrentValue(loc, feature);
+					foreach (object linked in value as IEnumerable ?? new object[] { value })
+					{
+						Locator linkedLoc = linked as Locator;
+						if (linkedLoc == null || !Cache.IsDirty(linkedLoc))
+							continue;
+						IObjectInstance linkedObj = ObjectRepresentationProvider.IObjectForLocator(linkedLoc);
+						if (!list.Contains(linkedObj))
+							list.Add(linkedObj);
+					}
+				}
+			}
 		}
 
 		/// <summary>
