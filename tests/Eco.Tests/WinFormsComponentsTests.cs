@@ -88,6 +88,7 @@ namespace Eco.Tests
       int activated = 0, changed = 0;
       catcher.Activated += delegate { activated++; };
       catcher.DirtyListChanged += delegate { changed++; };
+      // Activated a second time on the same form: once closed, the form is still handled once.
       catcher.Activate(form, space);
       Catcher(space, form, catcher);
       Assert.Equal(1, activated);
@@ -106,6 +107,12 @@ namespace Eco.Tests
       catcher.UpdateDatabase();
       Assert.False(catcher.ContainsChanges);
       Assert.Equal(1, Stored("Ann"));
+      ann.FirstName = "Anna";
+      int closed = 0;
+      form.FormClosed += delegate { closed++; };
+      form.Close();
+      Assert.Equal(1, closed);
+      Assert.Equal("Ann", ann.FirstName);
     }
 
     [Fact]

@@ -91,8 +91,10 @@ namespace ValvoTix.EcoExtensions.WinForm
             if (string.IsNullOrEmpty(this.UndoBlockName))
                 this.CreateUndoBlock();
 
-            // Handlers are added on every call, so repeated activation on one form subscribes them
-            // again.
+            // Removed first, so repeated activation on one form does not subscribe them again.
+            owner.Shown -= Owner_Shown;
+            owner.Disposed -= Owner_Disposed;
+            owner.FormClosed -= Owner_FormClosed;
             owner.Shown += Owner_Shown;
             owner.Disposed += Owner_Disposed;
             owner.FormClosed += Owner_FormClosed;
