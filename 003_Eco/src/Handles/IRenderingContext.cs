@@ -1,5 +1,4 @@
 using System.Windows;
-using System.Windows.Controls;
 using Eco.ObjectRepresentation;
 
 namespace Eco.Handles

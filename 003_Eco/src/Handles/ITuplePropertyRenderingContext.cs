@@ -1,4 +1,3 @@
-using System.Windows.Controls;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
 using Eco.Services;

@@ -66,7 +66,7 @@ namespace Eco.Handles
 			}
 		}
 
-		void IExternalVariableList.Subscribe(ISubscriber subscriber)
+		public void Subscribe(ISubscriber subscriber)
 		{
 			publisher.AddSubscription(subscriber);
 		}

@@ -3,11 +3,9 @@ using System.Drawing;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
 using Eco.Framework;
-using Eco.Expressions;
 using Eco.Support;
 using Eco.Subscription;
 using Eco.Globalization;
-using Eco.Expressions.AbstractSyntaxTree;
 
 namespace Eco.Handles
 {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
-using Eco.Reflection;
 using Eco.DataRepresentation;
 using Eco.Globalization;
 using Eco.Interfaces;

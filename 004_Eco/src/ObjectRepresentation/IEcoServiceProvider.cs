@@ -16,5 +16,20 @@ namespace Eco.ObjectRepresentation
 		/// The service registered for serviceType.
 		/// </summary>
 		object GetEcoService(Type serviceType);
+
+		/// <summary>
+		/// The service registered for T under the key.
+		/// </summary>
+		T GetEcoService<T>(object key) where T : class;
+
+		/// <summary>
+		/// Registers the service for T, replacing the one registered before.
+		/// </summary>
+		void RegisterEcoService<T>(T service) where T : class;
+
+		/// <summary>
+		/// Registers the service for T under the key, replacing the one registered before.
+		/// </summary>
+		void RegisterEcoService<T>(object key, T service) where T : class;
 	}
 }

@@ -14,7 +14,7 @@ namespace Eco.Services.Impl
 	public class TypeSystemServiceImpl : ITypeSystemService, IEcoServiceProvider
 	{
 		readonly IEcoTypeSystem m_TypeSystem;
-		readonly Dictionary<Type, object> m_StaticServices = new Dictionary<Type, object>();
+		readonly EcoServiceProvider m_StaticServices = new EcoServiceProvider();
 
 		public TypeSystemServiceImpl(Type ecoSpaceType)
 			: this(new Eco.ReflectionReader.ReflectionReader().Convert(ecoSpaceType))
@@ -51,12 +51,20 @@ namespace Eco.Services.Impl
 		/// </summary>
 		public void RegisterEcoService<T>(T service) where T : class
 		{
-			m_StaticServices[typeof(T)] = service;
+			m_StaticServices.RegisterEcoService<T>(service);
+		}
+
+		/// <summary>
+		/// Registers a static service under the key, replacing any service registered for T and the key.
+		/// </summary>
+		public void RegisterEcoService<T>(object key, T service) where T : class
+		{
+			m_StaticServices.RegisterEcoService<T>(key, service);
 		}
 
 		public T GetEcoService<T>() where T : class
 		{
-			return GetEcoService(typeof(T)) as T;
+			return m_StaticServices.GetEcoService<T>();
 		}
 
 		/// <summary>
@@ -64,9 +72,15 @@ namespace Eco.Services.Impl
 		/// </summary>
 		public object GetEcoService(Type serviceType)
 		{
-			object result;
-			m_StaticServices.TryGetValue(serviceType, out result);
-			return result;
+			return m_StaticServices.GetEcoService(serviceType);
+		}
+
+		/// <summary>
+		/// The static service registered for the type and the key, or null.
+		/// </summary>
+		public T GetEcoService<T>(object key) where T : class
+		{
+			return m_StaticServices.GetEcoService<T>(key);
 		}
 	}
 }
