@@ -277,8 +277,7 @@ namespace Eco.Handles
         }
 
         public void ReverseDerive(IEcoServiceProvider serviceProvider, IElement rootElement, Object value) {
-            // Writing back is tied to DeriveValue being assigned, but raises ReverseDeriveValue.
-            if (IsEventDerived && m_OwningTupleDescriptor.IsDeriveValueAssigned) {
+            if (IsEventDerived && m_OwningTupleDescriptor.IsReverseDeriveValueAssigned) {
                 var arg = new ReverseDeriveEventArgs(Name, serviceProvider, rootElement,
                     m_OwningTupleDescriptor.StaticContext, value);
                 m_OwningTupleDescriptor.ExecuteReverseDeriveValue(arg);

@@ -147,13 +147,18 @@ namespace Eco.Ocl.Impl
     /// <summary>
     /// Parses, checks and evaluates. The context is rootType, else root's type; an empty
     /// expression gives root. Subscribers are told of changes of what was read (and of the
-    /// variables, for the resubscriber).
+    /// variables and their values, for the resubscriber).
     /// </summary>
     private IElement DoEvaluate(IElement root, IClassifier rootType, IExternalVariableList variables, string expression,
       ISubscriber valueChangeSubscriber, ISubscriber resubscribeSubscriber)
     {
       if ((variables != null) && (resubscribeSubscriber != null))
+      {
         variables.Subscribe(resubscribeSubscriber);
+        foreach (IExternalVariable variable in variables)
+          if (variable.Element != null)
+            variable.Element.SubscribeToValue(resubscribeSubscriber);
+      }
       if (IsEmpty(expression))
       {
         if ((root != null) && (valueChangeSubscriber != null))
