@@ -8,7 +8,6 @@ namespace Eco.Actions.Runtime
 	using Eco.UmlRt;
 	using Eco.ObjectRepresentation;
 	using Eco.ViewModel.Runtime;
-	using Eco.ObjectRepresentation.Xml;
 
 	/// <summary>
 	/// Builds an ActionsRuntime from an XML document whose root element is "allactions".

@@ -1,6 +1,5 @@
 using Eco.UmlRt;
 using Eco.Handles;
-using Eco.Reflection;
 using Eco.ObjectRepresentation;
 
 namespace Eco.Actions.Runtime

@@ -4,7 +4,6 @@ using System.Linq;
 
 using Eco.Handles;
 using Eco.ViewModel.Runtime;
-using Eco.FrameworkImpl.Base;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
 using Eco.Services;

@@ -1,8 +1,6 @@
-using Eco.FrameworkImpl.Base;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
 using Eco.Services;
-using Eco.Expressions;
 
 namespace Eco.ViewModel.Runtime
 {

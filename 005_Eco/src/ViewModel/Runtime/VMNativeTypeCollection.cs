@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using Eco.Subscription;
 using Eco.ObjectRepresentation;
 
-using Eco.FrameworkImpl.Base;
 using Eco.Services;
 using System.ComponentModel;
 using Eco.UmlRt;

@@ -7,8 +7,6 @@ using Eco.ObjectRepresentation;
 using Eco.Support;
 using Eco.Exceptions;
 using Eco.Actions.Runtime;
-using Eco.Handles.Io;
-using Eco.Server.Security;
 
 namespace Eco.ViewModel.Runtime
 {

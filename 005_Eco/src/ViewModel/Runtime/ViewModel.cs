@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
 using Eco.Handles;
 using Eco.ObjectRepresentation;
 using Eco.Services;
@@ -592,7 +591,7 @@ namespace Eco.ViewModel.Runtime
 					if ((ov.ElementHandle as VariableHandle).Element != null && (ov.ElementHandle as VariableHandle).Element.AsObject != null)
 					{
 						if ((ov.ElementHandle as VariableHandle).StaticUmlType.ClassifierType == Eco.UmlRt.ClassifierType.Collection)
-							iElement = EcoServiceHelper.GetVariableFactoryService((ov.ElementHandle as VariableHandle).EcoSpace).CreateUntypedObjectList(false);
+							iElement = (IElement)EcoServiceHelper.GetVariableFactoryService((ov.ElementHandle as VariableHandle).EcoSpace).CreateUntypedObjectList(false);
 						else if ((ov.ElementHandle as VariableHandle).StaticUmlType.ClassifierType == Eco.UmlRt.ClassifierType.Class)
 							iElement = EcoServiceHelper.GetVariableFactoryService((ov.ElementHandle as VariableHandle).EcoSpace).CreateTypedNullReference((ov.ElementHandle as VariableHandle).StaticUmlType as IClass);
 						else

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using Eco.UmlRt;
 using Eco.Services;
-using Eco.Reflection;
 using System.Reflection;
 using Eco.ObjectRepresentation;
 using Eco.Actions.Runtime;
@@ -11,7 +10,6 @@ using Eco.Handles;
 using System.Xml.Linq;
 using Eco.Support;
 using System.ComponentModel;
-using Eco.Handles.Reports;
 using Eco.Exceptions;
 
 namespace Eco.ViewModel.Runtime

@@ -1,13 +1,10 @@
 using System;
 using System.Linq;
 
-using Eco.Expressions;
 using Eco.Handles;
-using Eco.Resolver;
 using Eco.UmlRt;
 using Eco.ObjectRepresentation;
 using Eco.ViewModel.Runtime;
-using Eco.Mapping;
 using Eco.Services;
 
 namespace Eco.ViewModel.Runtime

@@ -12,16 +12,16 @@ namespace Eco.ViewModel.Runtime
       /// Reads a TaggedValue child and collects its TaggedValue children as tag/value pairs.
       /// Without that child the collection is empty. A missing Tag or Value attribute throws.
       /// </summary>
-      public static TaggedValueCollectionImpl TaggedValueParse(System.Xml.Linq.XElement el)
+      public static TaggedValueCollection TaggedValueParse(System.Xml.Linq.XElement el)
       {
-         TaggedValueCollectionImpl retCol = new TaggedValueCollectionImpl();
+         TaggedValueCollection retCol = new TaggedValueCollection();
 
          XElement xTaggedValues = el.Element("TaggedValue");
          if (xTaggedValues != null)
          {
             foreach (XElement x in xTaggedValues.Elements("TaggedValue"))
             {
-               retCol.Add(x.Attribute("Tag").Value, x.Attribute("Value").Value);
+               retCol.SetValue(x.Attribute("Tag").Value, x.Attribute("Value").Value);
             }
          }
          return retCol;

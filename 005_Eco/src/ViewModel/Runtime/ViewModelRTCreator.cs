@@ -4,9 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Diagnostics;
 using System.Xml.Linq;
-using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
 using System.Windows.Input;
 
 

@@ -61,7 +61,7 @@ namespace Eco.ViewModel.Runtime
             if (eo != null) 
             {
 
-                object res = iocl.Evaluate(eo, Expression, ViewModel.OclVariables().OclVariableCollection).AsObject;
+                object res = iocl.Evaluate(eo.AsIObject(), Expression, ViewModel.OclVariables().OclVariableCollection).AsObject;
 
                 if (res is bool) return (bool)res;
 

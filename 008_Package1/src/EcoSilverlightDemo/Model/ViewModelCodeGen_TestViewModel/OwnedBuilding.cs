@@ -4,7 +4,6 @@ namespace EcoSilverlightDemo.Model.ViewModelCodeGen_TestViewModel
     using System.Collections.Generic;
     using Eco.ObjectRepresentation;
     using Eco.ViewModel.Runtime;
-    using Eco.BuiltInViewModels;
     
     /// <summary>
     /// Contentseparated ViewModel class : OwnedBuilding

@@ -3,7 +3,6 @@ namespace EcoSilverlightDemo.Model.ViewModelCodeGen_TestViewModel
     using System;
     using Eco.ObjectRepresentation;
     using Eco.ViewModel.Runtime;
-    using Eco.BuiltInViewModels;
     
     /// <summary>
     /// Contentseparated ViewModel class : Person

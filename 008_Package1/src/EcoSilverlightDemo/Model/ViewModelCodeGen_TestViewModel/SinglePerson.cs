@@ -4,7 +4,6 @@ namespace EcoSilverlightDemo.Model.ViewModelCodeGen_TestViewModel
     using System.Collections.Generic;
     using Eco.ObjectRepresentation;
     using Eco.ViewModel.Runtime;
-    using Eco.BuiltInViewModels;
     
     /// <summary>
     /// Contentseparated ViewModel class : SinglePerson
@@ -35,14 +34,14 @@ namespace EcoSilverlightDemo.Model.ViewModelCodeGen_TestViewModel
         }
         
         // Original type : Attribute Package1.Building Home
-        public EcoSilverlightDemo.Model.Package1.Building Home
+        public Package1.Building Home
         {
             get
             {
 	           // Home here is a Package1.Building attribute, not the view-model Building wrapper
 	           // used by TestViewModel_Impl.Home, so values from the two cannot be mixed without
 	           // conversion.
-	           return (EcoSilverlightDemo.Model.Package1.Building)(this["Home"] as VMNativeTypeAttribute).Value;
+	           return (Package1.Building)(this["Home"] as VMNativeTypeAttribute).Value;
 	        }
             // Setting Home writes only this column; keeping it among the choices in Home_PickList
             // is left to the view model.

@@ -4,7 +4,6 @@ namespace EcoSilverlightDemo.Model.ViewModelCodeGen_TestViewModel
     using System.Collections.Generic;
     using Eco.ObjectRepresentation;
     using Eco.ViewModel.Runtime;
-    using Eco.BuiltInViewModels;
     
     /// <summary>
     /// Contentseparated ViewModel class : TestViewModel
@@ -80,14 +79,14 @@ namespace EcoSilverlightDemo.Model.ViewModelCodeGen_TestViewModel
         }
         
         // Original type : Attribute Package1.Building Home2
-        public EcoSilverlightDemo.Model.Package1.Building Home2
+        public Package1.Building Home2
         {
             get
             {
 	           // Home2 is a plain attribute holding a Package1.Building, unlike Home below, which
 	           // is a single association to the view-model Building class; the two are different
 	           // types and are not interchangeable.
-	           return (EcoSilverlightDemo.Model.Package1.Building)(this["Home2"] as VMNativeTypeAttribute).Value;
+	           return (Package1.Building)(this["Home2"] as VMNativeTypeAttribute).Value;
 	        }
             set
             {
