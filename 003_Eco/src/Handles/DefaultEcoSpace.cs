@@ -197,7 +197,11 @@ namespace Eco.Handles
 		/// </param>
 		public static ITypeSystemService MakeTypeService(Type ecoSpaceType)
 		{
-			return new TypeSystemServiceImpl(ecoSpaceType).TypeSystemService;
+			TypeSystemServiceImpl tss = new TypeSystemServiceImpl(ecoSpaceType);
+			// The static services type-check expressions and make variables without an EcoSpace.
+			tss.RegisterEcoService<IVariableFactoryService>(new VariableFactoryServiceImpl(tss.TypeSystem));
+			tss.RegisterEcoService<IOclTypeService>((IOclTypeService)new OclServicesImpl(tss.TypeSystem, tss).OclService);
+			return tss.TypeSystemService;
 		}
 
 		/// <summary>

@@ -16,9 +16,9 @@ namespace Eco.ObjectRepresentation
 		Primitive = Value,
 
 		/// <summary>
-		/// A .NET object that is not a type of the model.
+		/// A simple value, by the name the view models give it.
 		/// </summary>
-		Native,
+		Native = Value,
 
 		/// <summary>
 		/// A tuple.

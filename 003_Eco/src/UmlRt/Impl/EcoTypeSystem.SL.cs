@@ -157,6 +157,9 @@ namespace Eco.UmlRt.Impl {
 			}
 			IClassifier result;
 			m_TypeIndex.TryGetValue(t, out result);
+			// Simple types made after the index was built (by OCL, for example) are found in SimpleTypes.
+			if (result == null)
+				result = m_SimpleTypes[t];
 			// Generated subclasses of modeled types are not in the index, so lookup climbs the
 			// base types until a modeled type is found.
 			if (result == null && t.GetInterface(typeof(IEcoObject).Name, false) != null) {

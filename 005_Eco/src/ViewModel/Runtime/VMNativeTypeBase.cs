@@ -65,7 +65,7 @@ namespace Eco.ViewModel.Runtime
                     if (_result.ContentType == ContentType.Native)
                         return _result.AsObject;
                     else if (_result is Eco.Framework.Impl.Frontside.ObjectReferencePropertyAdapter)
-                        return (_result as Eco.Framework.Impl.Frontside.ObjectReferencePropertyAdapter).ObjectInstance;
+                        return _result.AsObject;
                     else if (_result != null)
                         return ((IElementProvider)_result).Element;
                     else 
