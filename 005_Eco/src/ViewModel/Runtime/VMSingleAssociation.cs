@@ -43,10 +43,10 @@ namespace Eco.ViewModel.Runtime
 
 		protected override void HandleDeriveAndSubscribe()
 		{
-			// With no owner content or no OCL service the result is null, and the descriptor still
+			// With no owner content (or a null row) or no OCL service the result is null, and the descriptor still
 			// gets called with null.
 			IOclService ocl = EcoServiceHelper.GetOclService(Owner.Sp);
-			if(Owner.Content != null && ocl != null)
+			if(Owner.Content != null && ocl != null && !(Owner.Content is NullElement))
 				_result = ocl.EvaluateAndSubscribe(Owner.Content, Owner.Variables, Expression, Subs.AsISubscriber ,Subs.AsISubscriber);
 			else
 			{
