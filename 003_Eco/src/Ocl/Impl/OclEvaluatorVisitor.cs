@@ -208,11 +208,11 @@ namespace Eco.Ocl.Impl
 
     /// <summary>
     /// The object or tuple an element is or refers to (a single link's property refers to its
-    /// object); null for a null element, a typed null reference or an empty link.
+    /// object); null for a null element, an object reference to none or an empty link.
     /// </summary>
     private static IFeatured FeaturedOf(IElement element)
     {
-      if (element == null || (element is IObjectInstance && ((IObjectInstance)element).IsNullInstance))
+      if (element == null || (element is IObject && element.AsObject == null))
         return null;
       if (element is IFeatured)
         return (IFeatured)element;

@@ -457,8 +457,8 @@ namespace Eco.ViewModel.Runtime
 		{
 			// Unsubscribing first keeps repeated SetElement calls from attaching the handler more
 			// than once.
-			_RootHandle.CollectionChanged -= ViewModel_ListChanged;
-			_RootHandle.CollectionChanged += ViewModel_ListChanged;
+			((System.Collections.Specialized.INotifyCollectionChanged)_RootHandle).CollectionChanged -= ViewModel_ListChanged;
+			((System.Collections.Specialized.INotifyCollectionChanged)_RootHandle).CollectionChanged += ViewModel_ListChanged;
 		}
 
 		void ViewModel_ListChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
