@@ -200,7 +200,7 @@ namespace Eco.Handles
 			TypeSystemServiceImpl tss = new TypeSystemServiceImpl(ecoSpaceType);
 			// The static services type-check expressions and make variables without an EcoSpace.
 			tss.RegisterEcoService<IVariableFactoryService>(new VariableFactoryServiceImpl(tss.TypeSystem));
-			tss.RegisterEcoService<IOclTypeService>((IOclTypeService)new OclServicesImpl(tss.TypeSystem, tss).OclService);
+			tss.RegisterEcoService<IOclTypeService>(new OclServicesImpl(tss.TypeSystem, tss).OclService);
 			return tss.TypeSystemService;
 		}
 
