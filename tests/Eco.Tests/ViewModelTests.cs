@@ -163,7 +163,7 @@ namespace Eco.Tests
     [Fact]
     public void SpansColumnsWithoutARequiredAttributeAreDroppedAndUnknownActionsThrow()
     {
-      string xml = "<Span Name='Small' id='s' TabOrder='ColumnDesignOrder'><Class><Class idref='' Name='Person'/></Class><OwnedColumns>"
+      string xml = "<Span Name='Small' id='s' TabOrder='ColumnDesignOrder' ExpressionForReadOnly='self.LastName.isNull'><Class><Class idref='' Name='Person'/></Class><OwnedColumns>"
         + string.Format(c_Column, "k1", "Kept", "self.FirstName", "false", "StyleRef=''", "")
         + string.Format(c_Column, "k2", "NoStyleRef", "self.LastName", "false", "", "")
         + string.Format(c_Column, "k3", "Act", "", "true", "StyleRef=''", "<ActionToExecute><ClassAction idref='A9'/></ActionToExecute>")
@@ -172,6 +172,8 @@ namespace Eco.Tests
       Eco.ViewModel.Runtime.ViewModel vm = creator.Iterate(new Recorder(), null, null, null, m_EcoSpace, null);
       List<ViewModelColumn> columns = vm.AllViewModelClasses["Small"].Columns;
       Assert.Equal(new[] { "Kept", "Act" }, columns.Select(c => c.Name));
+      // A column without a read-only expression of its own is read-only when the view model is.
+      Assert.Equal("self.LastName.isNull", vm.GetEffectiveReadOnlyExpression(columns[0]));
       Assert.Throws<KeyNotFoundException>(() => columns[1].GetAbstractAction());
       Assert.Equal("A3", ViewModelDefinitionsInApplication.ViewModelFromName("TestViewModel", m_EcoSpace).Iterate(new Recorder(), null, null, null, m_EcoSpace, null)
         .RootViewModelClass.Columns.Single(c => c.IsAction).GetAbstractAction().Id);
