@@ -25,6 +25,17 @@ namespace Eco.Services
 		void UpdateDatabaseWithList(IObjectList list);
 
 		/// <summary>
+		/// Saves the objects to the persistent storage.
+		/// </summary>
+		void UpdateDatabaseWithList<T>(IEnumerable<T> objects) where T : IEcoObject;
+
+		/// <summary>
+		/// Forgets the fetched values of the stored objects, so that they are fetched again when
+		/// read; their unsaved changes are lost. New objects are left alone.
+		/// </summary>
+		void Unload<T>(IEnumerable<T> objects) where T : IEcoObject;
+
+		/// <summary>
 		/// Drops the unsaved changes of the objects: a new object goes away, a changed or deleted
 		/// one gets back the values it was fetched with.
 		/// </summary>

@@ -7,7 +7,6 @@ using Eco.Handles; // Though not necessary added to provide extensions directly 
 using Eco.ObjectRepresentation;
 using Eco.ObjectImplementation;
 using Eco.FrameworkImpl.Ocl;
-using Eco.FrameworkImpl.PSCore;
 
 namespace Eco.Linq
 {

@@ -12,7 +12,6 @@ namespace Eco.Services
 	
 	using Eco.UmlRt;
 	using Eco.ViewModel.Runtime;
-	using Eco.ObjectRepresentation.Xml;
 	
 	public static class PersistenceServiceExtensions
 	{

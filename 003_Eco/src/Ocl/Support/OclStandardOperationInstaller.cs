@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using Eco.Services;
 
 namespace Eco.Ocl.Support
@@ -50,7 +51,8 @@ namespace Eco.Ocl.Support
         new OclStringSize(), new OclStringConcat(),
         new OclStringConversion("toUpper", s => s.ToUpper(CultureInfo.CurrentCulture)),
         new OclStringConversion("toLower", s => s.ToLower(CultureInfo.CurrentCulture)),
-        new OclSubstring(), new OclSqlLike(), new OclAsString(),
+        new OclSubstring(), new OclAsString(),
+        new OclSqlLike("sqlLike", RegexOptions.None), new OclSqlLike("sqlLikeCaseInsensitive", RegexOptions.IgnoreCase),
         // Date and time
         new DateTimeDate(), new DateTimeTime(),
         new OclInfixOperator<DateTime, DateTime, TimeSpan>("-", (a, b) => a - b),

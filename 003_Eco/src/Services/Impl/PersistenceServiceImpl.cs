@@ -149,12 +149,20 @@ namespace Eco.Services.Impl
 			EnsureActive();
 			if (list == null)
 				throw new ArgumentNullException("list");
+			UpdateDatabaseWithList<IObjectInstance>(list);
+		}
+
+		public void UpdateDatabaseWithList<T>(IEnumerable<T> objects) where T : IEcoObject
+		{
+			EnsureActive();
+			if (objects == null)
+				throw new ArgumentNullException("objects");
 			if (!PersistenceHandler.IsPersistent)
 				throw new InvalidOperationException(HandlesStringRes.sNoPersistenceControllerAvailable);
 			List<Locator> locators = new List<Locator>();
-			for (int i = 0; i < list.Count; i++)
+			foreach (T eobj in objects)
 			{
-				IObjectInstance obj = list[i];
+				IObjectInstance obj = eobj == null ? null : eobj.AsIObject();
 				if (obj == null || obj.IsNullInstance)
 					continue;
 				Locator loc = ObjectRepresentationProvider.LocatorForIObject(obj);
@@ -162,6 +170,29 @@ namespace Eco.Services.Impl
 					locators.Add(loc);
 			}
 			PersistenceHandler.UpdateDatabaseWithList(locators);
+		}
+
+		/// <summary>
+		/// Each stored member and the object itself become Invalid in the cache, as in an object
+		/// known only by its id, so that the next read fetches them.
+		/// </summary>
+		public void Unload<T>(IEnumerable<T> objects) where T : IEcoObject
+		{
+			EnsureActive();
+			if (objects == null)
+				throw new ArgumentNullException("objects");
+			foreach (T eobj in objects)
+			{
+				IObjectInstance obj = eobj == null ? null : eobj.AsIObject();
+				if (obj == null || obj.IsNullInstance || !Cache.GetIdByLocator(LocatorOf(obj)).IsStorable)
+					continue;
+				Locator loc = LocatorOf(obj);
+				IStructuralFeatureCollection features = obj.UmlClass.AllStructuralFeatures;
+				for (int i = 0; i < features.Count; i++)
+					if (features[i].Persistent && !features[i].IsDerived)
+						Cache.SetMemberPersistenceState(loc, features[i], PersistenceState.Invalid);
+				Cache.SetPersistenceState(loc, PersistenceState.Invalid);
+			}
 		}
 
 		/// <summary>
