@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
+using Eco.FrameworkImpl.Ocl;
 using Eco.ObjectRepresentation;
 using Eco.Ocl.Impl;
 using Eco.Services;
@@ -59,7 +60,22 @@ namespace Eco.Linq
             return (TResult)Execute(expression);
         }
 
+        /// <summary>
+        /// Runs the query; an OCL error (a member the model does not have) is a ProviderException.
+        /// </summary>
         public object Execute(Expression expression)
+        {
+            try
+            {
+                return DoExecute(expression);
+            }
+            catch (EBoldOCLError ex)
+            {
+                throw new ProviderException(ex.Message, ex);
+            }
+        }
+
+        private object DoExecute(Expression expression)
         {
             EcoQueryTranslator translator = new EcoQueryTranslator(m_ServiceProvider, m_Source);
             string ocl = translator.TranslateQuery(expression);

@@ -36,7 +36,6 @@ namespace Eco.Linq
             { ExpressionType.LessThan, "<" }, { ExpressionType.LessThanOrEqual, "<=" },
             { ExpressionType.GreaterThan, ">" }, { ExpressionType.GreaterThanOrEqual, ">=" },
             { ExpressionType.AndAlso, "and" }, { ExpressionType.OrElse, "or" },
-            { ExpressionType.And, "and" }, { ExpressionType.Or, "or" }, { ExpressionType.ExclusiveOr, "xor" },
             { ExpressionType.Add, "+" }, { ExpressionType.Subtract, "-" }, { ExpressionType.Multiply, "*" },
             { ExpressionType.Divide, "/" }, { ExpressionType.Modulo, "mod" }
         };
