@@ -25,6 +25,17 @@ namespace Eco.Services
 		void UpdateDatabaseWithList(IObjectList list);
 
 		/// <summary>
+		/// Saves the objects to the persistent storage.
+		/// </summary>
+		void UpdateDatabaseWithList<T>(IEnumerable<T> objects) where T : IEcoObject;
+
+		/// <summary>
+		/// Forgets the fetched values of the stored objects, so that they are fetched again when
+		/// read; their unsaved changes are lost. New objects are left alone.
+		/// </summary>
+		void Unload<T>(IEnumerable<T> objects) where T : IEcoObject;
+
+		/// <summary>
 		/// Adds to the list the dirty objects that must be saved with those in it: those at the
 		/// other end of their changed links, and theirs in turn.
 		/// </summary>
