@@ -139,7 +139,7 @@ namespace Eco.ViewModel.Runtime
             // The service provider is taken from the new content before the ownership check, so it
             // changes even when the check then throws.
             if (value is IEcoObject)
-                _sp = (value as IEcoObject).AsIObject().ServiceProvider;
+                _sp = (value as IEcoObject).ServiceProvider();
 
             if (OwnedBy != null)
                 throw new Exception("You cannot set the content of a owned VMClass - only of the topmost parent");
