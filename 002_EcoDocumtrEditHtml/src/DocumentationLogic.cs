@@ -6,12 +6,10 @@ using Eco.Modlr.ModelEditor;
 using Modlr.Logic;
 using System.IO;
 using Eco.Handles;
-using Eco.Handles.Design;
 using ModlrDiagrams;
 using Eco.ModelLayer;
 using System.Xml.Linq;
 using Eco.ObjectRepresentation;
-using Eco.LinqExtender;
 
 namespace Eco.Documtr.Edit.Html
 {
@@ -152,7 +150,7 @@ namespace Eco.Documtr.Edit.Html
         {
             // The doc folder sits under the loaded model's path, so every file path here changes
             // with the open model.
-            get { return ModlrLogic.GetLoadedFilePath() + "\\Doc\\"; }
+            get { return ModlrLogic.GetLoadedFilePath() + "/Doc/"; }
         }
 
         static public string GetExistingDocumentation(object o, string id)
@@ -315,18 +313,18 @@ namespace Eco.Documtr.Edit.Html
 
         static internal void PublishDocImagesTo(string path)
         {
-            string outpath = path + "\\img";
+            string outpath = path + "/img";
             // CreateDirectory does nothing when the folder already exists.
             Directory.CreateDirectory(outpath);
 
 
-            if (Directory.Exists(Dir + "\\img"))
+            if (Directory.Exists(Dir + "/img"))
             {
-                String[] paths = Directory.GetFiles(Dir + "\\img");
+                String[] paths = Directory.GetFiles(Dir + "/img");
                 foreach (String p in paths)
                 {
                     // Existing files of the same name in the target are overwritten.
-                    File.Copy(p, outpath + "\\" + Path.GetFileName(p), true);
+                    File.Copy(p, outpath + "/" + Path.GetFileName(p), true);
                 }
             }
         }

@@ -38,7 +38,7 @@ namespace Eco.Documtr.Edit.Html
         private EcoTreeDefinitionHandle ecoTreeDefinitionHandle_Diagram;
         private IContainer components = null;
 
-        internal static void Publish(string path)
+        public static void Publish(string path)
         {
             try
             {
@@ -165,13 +165,13 @@ namespace Eco.Documtr.Edit.Html
 
         private static void SaveAndTransform(XDocument xdoc, string path, string filename, string xsltfile)
         {
-            xdoc.Save(path + "\\" + filename);
+            xdoc.Save(path + "/" + filename);
             // The style sheet is compiled again on each call. For example, classdiagram_main.xml
             // with XSLT_diagram.xslt gives classdiagram_main.htm in the same folder.
             ProduceHtmlResult(
-                path + "\\" + filename,
-                path + "\\" + xsltfile,
-                path + "\\" + System.IO.Path.GetFileNameWithoutExtension(filename) + ".htm");
+                path + "/" + filename,
+                path + "/" + xsltfile,
+                path + "/" + System.IO.Path.GetFileNameWithoutExtension(filename) + ".htm");
         }
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace Eco.Documtr.Edit.Html
         /// <param name="xsltfile">File name</param>
         private static void EnsureXslt(string path, string xsltfile)
         {
-            FileInfo fi = new FileInfo(path + "\\" + xsltfile) ; // might not exist
+            FileInfo fi = new FileInfo(path + "/" + xsltfile) ; // might not exist
             if(!fi.Exists)
             {
                 // The resource name is the namespace, the folder and the file name. If it does not
@@ -256,11 +256,14 @@ namespace Eco.Documtr.Edit.Html
                     {
                         // Diagrams are walked both for the index and for their own pages, so this
                         // keeps each diagram to one render per publish.
+                        // The image is made in a function of its own, so this method also runs where WPF is missing (Mono).
                         if (!_renderedImages.ContainsKey(io.AsObject as AbstractDiagram))
+                            RenderImage();
+                        void RenderImage()
                         {
                             // The key is added before rendering. A diagram whose render returns
                             // null is not retried, and its page still points to the missing jpg.
-                            _renderedImages.Add(io.AsObject as AbstractDiagram, _path+"\\diagramimages\\" + id + ".jpg");
+                            _renderedImages.Add(io.AsObject as AbstractDiagram, _path+"/diagramimages/" + id + ".jpg");
                             var rt = global::Modlr.Diagrams.ModlrDiagramWPF.RenderToTargetBitmap(io.AsObject as AbstractDiagram, global::Modlr.Logic.GA.Singleton.GetCurrentEcoSpace() as EcoModelLayerSpace_WithDiagrams);
                             if (rt != null)
                             {
@@ -268,8 +271,8 @@ namespace Eco.Documtr.Edit.Html
                                 enc.QualityLevel = 98;
                                 enc.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(rt));
                                 // CreateDirectory does nothing when the folder exists.
-                                Directory.CreateDirectory(_path + "\\diagramimages");
-                                using (Stream st = File.Create(_path + "\\diagramimages\\" + id + ".jpg"))
+                                Directory.CreateDirectory(_path + "/diagramimages");
+                                using (Stream st = File.Create(_path + "/diagramimages/" + id + ".jpg"))
                                 {
                                     enc.Save(st);
                                     st.Close();
@@ -279,8 +282,7 @@ namespace Eco.Documtr.Edit.Html
                                 GC.Collect();
                             }
                         }
-                        // The image is referenced with a relative forward-slash path for the HTML
-                        // page, while it is written with a Windows path.
+                        // The image is referenced with a path relative to the HTML page.
                         XElement xmet = new XElement("modlrdiagram", new XText(@"diagramimages/" + id + ".jpg"));
                         elem.Add(xmet);
                     }

@@ -1,0 +1,23 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- A view-action definition page: its documentation, then a row for each of its steps. -->
+<xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform">
+  <xsl:output method="html"/>
+  <xsl:template match="/contents/VACDefinition">
+    <html>
+      <head><title><xsl:value-of select="Name"/></title><link rel="stylesheet" type="text/css" href="style.css"/></head>
+      <body>
+        <p><a href="index.htm">Index</a></p>
+        <h1><xsl:value-of select="Name"/></h1>
+        <div><xsl:value-of select="doc" disable-output-escaping="yes"/></div>
+        <table>
+          <xsl:for-each select="VACStep">
+            <tr>
+              <td class="feature"><xsl:value-of select="Name"/></td>
+              <td><xsl:value-of select="doc" disable-output-escaping="yes"/></td>
+            </tr>
+          </xsl:for-each>
+        </table>
+      </body>
+    </html>
+  </xsl:template>
+</xsl:stylesheet>
