@@ -175,7 +175,7 @@ namespace Eco.Documtr.Edit.Html
                         return alldocs.First();
                 }
                 //**** and now the file from the model
-                else if (o is IObject)
+                if (o is IObject)
                     o = (o as IObject).AsObject;
 
                 // Reached when the file has no entry; the model's tagged value is shown wrapped in

@@ -231,7 +231,7 @@ namespace Eco.Documtr.Edit.Html
                     // For example, an end named Orders with multiplicity 0..* gives "Orders
                     // (0..*)".
                     XElement xmul = new XElement("modlrstring", new XText((io.AsObject as AssociationEnd).EffectiveName + " (" +
-                        (io.AsObject as AssociationEnd).Multiplicity) + ")");
+                        (io.AsObject as AssociationEnd).Multiplicity + ")"));
                     elem.Add(xmul);
                     elem.Add(new XAttribute("href", GetFileName((io.AsObject as AssociationEnd).Participant)));
                 }

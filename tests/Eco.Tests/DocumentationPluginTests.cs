@@ -15,7 +15,7 @@ namespace Eco.Tests
 {
   /// <summary>
   /// The documentation plug-in (002), hosted by the stand-in model editor: a model in package Shop of
-  /// Customer (attribute Name, method Buy) and Order, joined by the ends Customer and Orders.
+  /// Customer (attribute Name, method Buy) and Order, joined by the ends Customer and "Orders & returns".
   /// </summary>
   public class DocumentationPluginTests : IDisposable
   {
@@ -35,7 +35,7 @@ namespace Eco.Tests
       m_Order = new Class(es) { Name = "Order", Package_ = shop };
       m_Name = new Eco.ModelLayer.Attribute(es) { Name = "Name", Type = "String", Owner = m_Customer };
       m_Buy = new Method(es) { Name = "Buy", Parameters = "amount: Integer", ReturnType = "Boolean", Owner = m_Customer };
-      AssociationEnd orders = new AssociationEnd(es) { Name = "Orders", Multiplicity = "0..*", Participant = m_Order };
+      AssociationEnd orders = new AssociationEnd(es) { Name = "Orders & returns", Multiplicity = "0..*", Participant = m_Order };
       orders.OtherEnd = new AssociationEnd(es) { Name = "Customer", Multiplicity = "0..1", Participant = m_Customer, OtherEnd = orders };
     }
 
@@ -63,10 +63,15 @@ namespace Eco.Tests
       Assert.Equal("<b>Full name</b>", DocumentationLogic.GetExistingDocumentation(m_Name, m_Name.id));
     }
 
+    void TagOrder()
+    {
+      m_Order.TaggedValue.Add(new TaggedValue(GA.Singleton.GetCurrentEcoSpace()) { Tag = "EcoModeler.Documentation", Value = "From the model" });
+    }
+
     [Fact]
     public void WithoutDocumentationTheModelsTaggedValueOrTheMarkerIsGiven()
     {
-      m_Order.TaggedValue.Add(new TaggedValue(GA.Singleton.GetCurrentEcoSpace()) { Tag = "EcoModeler.Documentation", Value = "From the model" });
+      TagOrder();
       Assert.Equal("<div>From the model</div>", DocumentationLogic.GetExistingDocumentation(m_Order, m_Order.id));
       Assert.Equal(DocumentationLogic._kNoDocFound, DocumentationLogic.GetExistingDocumentation(m_Buy, m_Buy.id));
       Assert.Null(ExceptionDialog.LastShown);
@@ -80,8 +85,8 @@ namespace Eco.Tests
       Dictionary<string, object> idmem = new Dictionary<string, object>();
       DocumentationLogic.DoDocLines(m_Customer, sb, idmem);
       string html = sb.ToString();
-      string[] rows = { "Customer</td>", "Name: String</td>", "Buy(amount: Integer): Boolean</td>", "Orders : Order</td>" };
-      Assert.True(rows.Select(r => html.IndexOf(r)).SequenceEqual(rows.Select(r => html.IndexOf(r)).Where(i => i >= 0).OrderBy(i => i)), html);
+      int[] at = new[] { ">Customer</td>", ">Name: String</td>", ">Buy(amount: Integer): Boolean</td>", ">Orders & returns : Order</td>" }.Select(r => html.IndexOf(r)).ToArray();
+      Assert.True(at[0] >= 0 && at.Zip(at.Skip(1), (a, b) => a < b).All(x => x), html);
       Assert.Equal(4, idmem.Count);
       Assert.Contains("<td id='" + m_Name.id + "' bgcolor='White'><b>Full name</b></td>", html);
     }
@@ -99,6 +104,7 @@ namespace Eco.Tests
     public void PublishWritesAnXmlAndAPageForEachClassThroughTheStyleSheets()
     {
       Document();
+      TagOrder();
       string site = Path.Combine(m_Folder, "site");
       Directory.CreateDirectory(site);
       File.WriteAllText(Path.Combine(site, "style.css"), "body {}");
@@ -109,9 +115,9 @@ namespace Eco.Tests
       Assert.Contains("<a href=\"customer.htm\">Customer</a>", File.ReadAllText(Path.Combine(site, "index.htm")));
       Assert.Contains("<![CDATA[<b>Full name</b>]]>", File.ReadAllText(Path.Combine(site, "customer.xml")));
       string customer = File.ReadAllText(Path.Combine(site, "customer.htm"));
-      foreach (string s in new[] { "<p>Buys things.</p>", "Name: String", "<b>Full name</b>", "Buy(amount: Integer): Boolean", "<a href=\"order.htm\">Orders (0..*)</a>" })
+      foreach (string s in new[] { "<p>Buys things.</p>", "Name: String", "<b>Full name</b>", "Buy(amount: Integer): Boolean", "<a href=\"order.htm\">Orders &amp; returns (0..*)</a>" })
         Assert.Contains(s, customer);
-      Assert.Contains("<h1>Order</h1>", File.ReadAllText(Path.Combine(site, "order.htm")));
+      Assert.Contains("<div><div>From the model</div></div>", File.ReadAllText(Path.Combine(site, "order.htm"))); // the tagged value of an IObject
       Assert.True(File.Exists(Path.Combine(site, "order.xml")));
       Assert.Equal(site, ModlrSettings.GetSetting("DocPublishPath"));
     }
