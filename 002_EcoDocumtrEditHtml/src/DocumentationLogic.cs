@@ -6,6 +6,7 @@ using Eco.Modlr.ModelEditor;
 using Modlr.Logic;
 using System.IO;
 using Eco.Handles;
+using Eco.Handles.Design;
 using ModlrDiagrams;
 using Eco.ModelLayer;
 using System.Xml.Linq;
