@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 using Eco.Cache;
+using Eco.Persistence;
 using Eco.Framework;
 using Eco.Handles;
 using Eco.ObjectRepresentation;
@@ -165,6 +167,36 @@ namespace Eco.Services.Impl
 		}
 
 		/// <summary>
+		/// The list grows while it is walked, so the objects added have their links followed too.
+		/// </summary>
+		public void EnsureEnclosure(IObjectList list)
+		{
+			EnsureActive();
+			if (list == null)
+				throw new ArgumentNullException("list");
+			for (int i = 0; i < list.Count; i++)
+			{
+				IObjectInstance obj = list[i];
+				Locator loc = LocatorOf(obj);
+				foreach (IStructuralFeature feature in obj.UmlClass.AllStructuralFeatures)
+				{
+					if (!(feature is IAssociationEnd) || feature.IsDerived || Cache.GetMemberPersistenceState(loc, feature) != PersistenceState.Modified)
+						continue;
+					object value = Cache.GetCurrentValue(loc, feature);
+					foreach (object linked in value as IEnumerable ?? new object[] { value })
+					{
+						Locator linkedLoc = linked as Locator;
+						if (linkedLoc == null || !Cache.IsDirty(linkedLoc))
+							continue;
+						IObjectInstance linkedObj = ObjectRepresentationProvider.IObjectForLocator(linkedLoc);
+						if (!list.Contains(linkedObj))
+							list.Add(linkedObj);
+					}
+				}
+			}
+		}
+
+		/// <summary>
 		/// A new object is deleted, which takes it out of the EcoSpace; a fetched object gets back
 		/// its existence and the fetched value of each member that was changed.
 		/// </summary>
@@ -201,6 +233,21 @@ namespace Eco.Services.Impl
 				}
 				Cache.SetPersistenceState(loc, PersistenceState.Current);
 			}
+		}
+
+		/// <summary>
+		/// The handler records the changes; those that are no direct conflict are taken as
+		/// remote changes.
+		/// </summary>
+		public void RetrieveChanges()
+		{
+			EnsureActive();
+			DBChangeCollection ignoredChanges;
+			PersistenceHandler.RetrieveChanges(out ignoredChanges);
+			foreach (IChange change in ChangeHandler.GetChanges())
+				if (change.Action == ChangeActionKind.Remove && !change.IsDirectConflict)
+					change.Action = ChangeActionKind.RemoteChange;
+			ChangeHandler.ApplyAll();
 		}
 	}
 }
