@@ -88,6 +88,35 @@ namespace Eco.Silverlight
             return list.Remove(item);
         }
 
+        public int IndexOf(T item)
+        {
+            return list.IndexOf(item);
+        }
+
+        public void Insert(int index, T item)
+        {
+            OnPropertyChanged("Count");
+            OnPropertyChanged("Item[]");
+            list.Insert(index, item);
+        }
+
+        public void RemoveAt(int index)
+        {
+            OnPropertyChanged("Count");
+            OnPropertyChanged("Item[]");
+            list.RemoveAt(index);
+        }
+
+        public T this[int index]
+        {
+            get { return list[index]; }
+            set
+            {
+                OnPropertyChanged("Item[]");
+                list[index] = value;
+            }
+        }
+
         public IEnumerator<T> GetEnumerator()
         {
             return list.GetEnumerator();

@@ -37,7 +37,7 @@ namespace Eco.Xaml {
                 // Templates must be built as XAML text, so bindings are turned back into markup;
                 // for the edit template that keeps only path, mode and format, and validations
                 // added to the binding do not reach the combo box.
-                var dgtced = XamlReader.Load("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'><ComboBox ItemsSource='{" +
+                var dgtced = XamlReader.Parse("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'><ComboBox ItemsSource='{" +
                     BindingAsText(bidc) + "}' SelectedValuePath='Content' DisplayMemberPath='" +
                     (other.DetailAssociation != null && other.DetailAssociation.Columns.Count > 0 ? WrapBindingNameCollectionItem(other.DetailAssociation.Columns[0].Name) : "") +
                     "' SelectedValue='{" + BindingAsText(bic) + "}'/></DataTemplate>") as DataTemplate;
@@ -48,7 +48,7 @@ namespace Eco.Xaml {
                     + (other.DetailAssociation != null && other.DetailAssociation.Columns.Count > 0 ? other.DetailAssociation.Columns[0].Name : "") + "].Value");
                 AddStringFormat(bi5, vc);
                 AddValidations(bi5, vc);
-                var dgtcd = XamlReader.Load("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'><TextBlock Text='{" + BindingAsText(bi5) + "}'/></DataTemplate>")
+                var dgtcd = XamlReader.Parse("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'><TextBlock Text='{" + BindingAsText(bi5) + "}'/></DataTemplate>")
                     as DataTemplate;
                 dgtc.CellTemplate = dgtcd;
             }

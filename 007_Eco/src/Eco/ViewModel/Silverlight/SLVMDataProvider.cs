@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Eco.ViewModel.Runtime;
 using Eco.ObjectRepresentation;
-using Eco.Collections;
 using Eco.Handles;
 using Eco.Xaml;
 

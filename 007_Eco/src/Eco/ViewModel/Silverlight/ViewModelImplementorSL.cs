@@ -411,14 +411,14 @@ namespace Eco.ViewModel.Silverlight
           {
             // The file dialog is only opened when the application runs with elevated permissions.
             // Otherwise a message is shown instead.
-            if (System.Windows.Application.Current.HasElevatedPermissions)
+            if (System.AppDomain.CurrentDomain.IsFullyTrusted)
             {
-              var fileDialog = new System.Windows.Controls.OpenFileDialog();
+              var fileDialog = new Microsoft.Win32.OpenFileDialog();
               fileDialog.Filter = "Image files (.jpg)|*.jpg";
 
               if (fileDialog.ShowDialog() == true)
               {
-                System.IO.FileStream imgstream = fileDialog.File.OpenRead();
+                System.IO.FileStream imgstream = System.IO.File.OpenRead(fileDialog.FileName);
                 byte[] data = new byte[imgstream.Length];
                 imgstream.Read(data, 0, (int)imgstream.Length);
 
@@ -614,7 +614,7 @@ namespace Eco.ViewModel.Silverlight
           });
           viewColumn.SpawnedArtifacts.Add("control", dgvc);
           if (contentoverride)
-            viewColumn.ViewModel.CheckColumnOverride(viewColumn, ViewModelUIComponentType.Grid);
+            viewColumn.ViewModel.CheckColumnOverride(viewColumn, ViewModelUIComponentType.gridCol);
         }
       }
     }

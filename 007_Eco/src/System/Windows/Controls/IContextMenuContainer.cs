@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Eco.ViewModel.Runtime;
 using Eco.ObjectRepresentation;
-using Eco.Collections;
 using Eco.Handles;
 
 namespace System.Windows.Controls {
