@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
+using System.Windows.Threading;
 
 namespace EcoSilverlightDemo
 {
@@ -13,14 +14,15 @@ namespace EcoSilverlightDemo
         {
             this.Startup += this.Application_Startup;
             this.Exit += this.Application_Exit;
-            this.UnhandledException += this.Application_UnhandledException;
+            this.DispatcherUnhandledException += this.Application_UnhandledException;
 
             this.InitializeComponent();
         }
 
         private void Application_Startup(object sender, StartupEventArgs e)
         {
-            this.RootVisual = new Page();
+            this.MainWindow = new Window() { Title = "EcoSilverlightDemo", Content = new Page() };
+            this.MainWindow.Show();
         }
 
         private void Application_Exit(object sender, EventArgs e)
@@ -28,7 +30,7 @@ namespace EcoSilverlightDemo
 
         }
 
-        private void Application_UnhandledException(object sender, ApplicationUnhandledExceptionEventArgs e)
+        private void Application_UnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
             // If the app is running outside of the debugger then report the exception using
             // the browser's exception mechanism. On IE this will display it a yellow alert 
@@ -41,25 +43,24 @@ namespace EcoSilverlightDemo
                 e.Handled = true;
                 // Reporting is deferred through the dispatcher so it runs after this handler
                 // returns, with the exception already marked handled.
-                Deployment.Current.Dispatcher.BeginInvoke(delegate { ReportErrorToDOM(e); });
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate { ReportErrorToDOM(e); }));
             }
         }
 
-        private void ReportErrorToDOM(ApplicationUnhandledExceptionEventArgs e)
+        private void ReportErrorToDOM(DispatcherUnhandledExceptionEventArgs e)
         {
             // Any failure while reporting, such as the page not allowing script access, is
             // swallowed so the error handler cannot raise a second unhandled exception.
             try
             {
-                String errorMsg = e.ExceptionObject.Message + e.ExceptionObject.StackTrace;
+                String errorMsg = e.Exception.Message + e.Exception.StackTrace;
                 // Backslashes are doubled first so the escapes added after them are not doubled
                 // again; double quotes become single quotes and every line break becomes a literal
                 // \n, so the text fits inside the JavaScript string literal built below.
                 errorMsg = errorMsg.Replace("\\", "\\\\").Replace('"', '\'').Replace("\r\n", "\\n").Replace("\n", "\\n").Replace("\r", "\\n");
 
-                // Evaluating a JavaScript throw in the page surfaces the error through the
-                // browser's own script error reporting.
-                System.Windows.Browser.HtmlPage.Window.Eval("throw new Error(\"Unhandled Error in Silverlight 2 Application " + errorMsg + "\");");
+                // The error is shown in a message box.
+                MessageBox.Show(errorMsg, "Unhandled Error in Silverlight 2 Application");
             }
             catch (Exception) { }
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;
-using System.Windows.Browser;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
@@ -72,10 +71,8 @@ namespace EcoSilverlightDemo
 
 
 
-      _MenuHandling = new MenuHandling();
-      _MenuHandling.InitMainMenu(MainMenu,
-        Eco.ViewModel.Runtime.ViewModelDefinitionsInApplication.GetActionsRuntime(_ecoSpace.GetType()),
-        _ecoSpace, myWinEnv, this);
+      _MenuHandling = new MenuHandling(_ecoSpace);
+      _MenuHandling.InitMainMenu(MainMenu, myWinEnv, this);
      
       // The window environment receives the same menu handling that was built from the EcoSpace
       // actions runtime above.

@@ -16,6 +16,7 @@ namespace Package1
 [UmlElement("Package", Id="e77c5402-4380-40d9-8e71-24fbf6c79210"), UmlTaggedValue("Eco.ModeledName", "Package1")]
 [UmlMetaAttribute("ownedElement", typeof(ParentItem))]
 [UmlMetaAttribute("ownedElement", typeof(ChildItem))]
+[UmlMetaAttribute("ownedElement", typeof(Class1)), UmlMetaAttribute("ownedElement", typeof(Class2))]
 	public abstract class Package1Package
 	{
 		
@@ -41,6 +42,11 @@ namespace Package1
 		/// </summary>
 		[UmlElement("Association", Id = "e60e7e96-ce76-4640-9f5e-6705a8bfa6ee")]
 		public class ChildItemChildrenParentItemParent
+		{
+		}
+		
+		[UmlElement("Association", Id = "e838fbd4-b851-42e3-a77b-9d74f98efae4")]
+		public class Class1Class2
 		{
 		}
 		#endregion // Associations

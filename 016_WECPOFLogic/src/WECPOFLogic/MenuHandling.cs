@@ -383,8 +383,8 @@ namespace WECPOFLogic
                 {
                     switch (aa.ExecuteFrameworkRuntimeAction)
                     {
-                        case ExecuteFrameworkRuntimeActionRT.SaveChanges:
-                            EcoServiceHelper.GetPersistenceService(es).ApplyAllChanges();
+                        case ExecuteFrameworkRuntimeActionRT.Save:
+                            ((Eco.Services.Impl.PersistenceServiceImpl)EcoServiceHelper.GetPersistenceService(es)).ChangeHandler.ApplyAll();
                             // Changes are applied first and then every dirty object is written in
                             // one update.
                             EcoServiceHelper.GetPersistenceService(es).UpdateDatabaseWithList(EcoServiceHelper.GetDirtyListService(es).AllDirtyObjects());
@@ -406,7 +406,7 @@ namespace WECPOFLogic
                                 us.UndoLatest();
                             return;
                         case ExecuteFrameworkRuntimeActionRT.Refresh:
-                            EcoServiceHelper.GetPersistenceService(es).Refresh(false);
+                            EcoServiceHelper.GetPersistenceService(es).RetrieveChanges();
                             return;
                     }
 
@@ -432,7 +432,7 @@ namespace WECPOFLogic
 
                     if (!string.IsNullOrEmpty(aa.ExecuteExpression))
                     {
-                        EcoServiceHelper.GetActionLanguageService(es).Evaluate(oo, aa.ExecuteExpression, variables);
+                        EcoServiceHelper.GetActionLanguageService(es).Evaluate(oo?.AsIObject(), aa.ExecuteExpression, variables);
                     }
                     // Modal entry happens before the root is set; the action info keeps the
                     // evaluation root so it can be reused when the dialog is confirmed.
@@ -454,7 +454,7 @@ namespace WECPOFLogic
 
                         if (!string.IsNullOrEmpty(aa.ViewModelRootObjectExpression))
                         {
-                            newroot = EcoServiceHelper.GetActionLanguageService(es).Evaluate(oo, aa.ViewModelRootObjectExpression, variables) as IEcoObject;
+                            newroot = EcoServiceHelper.GetActionLanguageService(es).Evaluate(oo?.AsIObject(), aa.ViewModelRootObjectExpression, variables) as IEcoObject;
                         }
                         // The root is set even when null, so a window opens empty when there is no
                         // root expression or it does not give an IEcoObject.

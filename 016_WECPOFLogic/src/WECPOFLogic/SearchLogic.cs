@@ -18,7 +18,7 @@ namespace WECPOFLogic
 		{
 			IOclService oclService = EcoServiceHelper.GetOclService(ecoSpace);
 			IOclPsService oclPsService = EcoServiceHelper.GetOclPsService(ecoSpace);
-			bool isPersistent = EcoServiceHelper.GetPersistenceService(ecoSpace).IsPersistent;
+			bool isPersistent = ((Eco.Services.Impl.PersistenceServiceImpl)EcoServiceHelper.GetPersistenceService(ecoSpace)).PersistenceHandler.IsPersistent;
 
 			List<List<string>> coll = new List<List<string>>();
 			List<ViewModelClass> usedclasses = new List<ViewModelClass>();
@@ -113,7 +113,7 @@ namespace WECPOFLogic
 			// Persistent spaces run the query through the persistence OCL service. Otherwise it is
 			// evaluated in memory.
 			if (isPersistent)
-				res = oclPsService.Execute((IEcoObject)null, exp1, viewModel.GetIExternalVariableList(), 100, 0);
+				res = (IElement)oclPsService.Execute((IObject)null, viewModel.GetIExternalVariableList(), exp1, 100, 0);
 			else
 				res = oclService.Evaluate(exp1, viewModel.GetIExternalVariableList());
 

@@ -5,16 +5,11 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
-using Eco.Attributes.ValueConstraints;
 using Eco.Interfaces;
-using Eco.ViewModelRuntime;
-using Eco.WPF;
 using Eco.Services;
 using Eco.Handles;
-using Continuum;
 using Eco.ViewModel.Runtime;
 using Eco.Actions.Runtime;
-using CommonSupport;
 
 
 namespace WECPOFLogic

@@ -13,10 +13,7 @@ using System.Xml.Linq;
 using System.IO;
 using System.Diagnostics;
 using Eco.Handles;
-using Eco.XmlDomain;
-using Eco.WPF.WPFOR;
 using Eco.ObjectRepresentation;
-using Eco.WPF;
 
 namespace WECPOFLogic
 {
@@ -405,7 +402,7 @@ namespace WECPOFLogic
             // against the action's root.
             if (!string.IsNullOrEmpty(ActionExecuteOnOk.AbstractAction.ViewModelExecuteExpressionAfterModalOk))
             {
-                EcoServiceHelper.GetActionLanguageService(es).Evaluate(ActionExecuteOnOk.Root, ActionExecuteOnOk.AbstractAction.ViewModelExecuteExpressionAfterModalOk, mvl);
+                EcoServiceHelper.GetActionLanguageService(es).Evaluate(ActionExecuteOnOk.Root?.AsIObject(), ActionExecuteOnOk.AbstractAction.ViewModelExecuteExpressionAfterModalOk, mvl);
             }
         }
         internal class EcoObjectWindowTuple
