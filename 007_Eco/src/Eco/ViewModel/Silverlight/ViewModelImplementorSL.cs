@@ -536,7 +536,8 @@ namespace Eco.ViewModel.Silverlight
       dgv.SelectionChanged += new SelectionChangedEventHandler(dgv_SelectionChanged);
       ContextMenu dgvmenu = new ContextMenu();
       dgvmenu.Opened += new System.Windows.RoutedEventHandler(dgv_ContextMenu_Opened);
-      dgv.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(dgv_MouseLeftButtonDown);
+      dgv.ContextMenu = dgvmenu;
+      dgv.MouseDoubleClick += new System.Windows.Input.MouseButtonEventHandler(dgv_MouseLeftButtonDown);
 
       // Dictionary.Add throws if GridFor runs twice for the same class.
       // TieTogetherVMClassesWithUIWithBinding and VMClassAndVMCToCurrentIElement look the grid up
@@ -664,7 +665,7 @@ namespace Eco.ViewModel.Silverlight
 
       // The parent's Tag holds either a class or a column. For a column, its owning display class
       // is used. Otherwise viewModelClass stays null.
-      Control parent = (menu.Parent as Control);
+      Control parent = (menu.PlacementTarget as Control);
       ViewModelClass viewModelClass = null;
       if (parent != null && ((parent).Tag is ViewModelClass))
       {
