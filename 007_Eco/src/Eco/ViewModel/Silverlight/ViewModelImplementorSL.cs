@@ -411,14 +411,14 @@ namespace Eco.ViewModel.Silverlight
           {
             // The file dialog is only opened when the application runs with elevated permissions.
             // Otherwise a message is shown instead.
-            if (System.Windows.Application.Current.HasElevatedPermissions)
+            if (System.AppDomain.CurrentDomain.IsFullyTrusted)
             {
-              var fileDialog = new System.Windows.Controls.OpenFileDialog();
+              var fileDialog = new Microsoft.Win32.OpenFileDialog();
               fileDialog.Filter = "Image files (.jpg)|*.jpg";
 
               if (fileDialog.ShowDialog() == true)
               {
-                System.IO.FileStream imgstream = fileDialog.File.OpenRead();
+                System.IO.FileStream imgstream = System.IO.File.OpenRead(fileDialog.FileName);
                 byte[] data = new byte[imgstream.Length];
                 imgstream.Read(data, 0, (int)imgstream.Length);
 
@@ -536,7 +536,8 @@ namespace Eco.ViewModel.Silverlight
       dgv.SelectionChanged += new SelectionChangedEventHandler(dgv_SelectionChanged);
       ContextMenu dgvmenu = new ContextMenu();
       dgvmenu.Opened += new System.Windows.RoutedEventHandler(dgv_ContextMenu_Opened);
-      dgv.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(dgv_MouseLeftButtonDown);
+      dgv.ContextMenu = dgvmenu;
+      dgv.MouseDoubleClick += new System.Windows.Input.MouseButtonEventHandler(dgv_MouseLeftButtonDown);
 
       // Dictionary.Add throws if GridFor runs twice for the same class.
       // TieTogetherVMClassesWithUIWithBinding and VMClassAndVMCToCurrentIElement look the grid up
@@ -614,7 +615,7 @@ namespace Eco.ViewModel.Silverlight
           });
           viewColumn.SpawnedArtifacts.Add("control", dgvc);
           if (contentoverride)
-            viewColumn.ViewModel.CheckColumnOverride(viewColumn, ViewModelUIComponentType.Grid);
+            viewColumn.ViewModel.CheckColumnOverride(viewColumn, ViewModelUIComponentType.gridCol);
         }
       }
     }
@@ -664,7 +665,7 @@ namespace Eco.ViewModel.Silverlight
 
       // The parent's Tag holds either a class or a column. For a column, its owning display class
       // is used. Otherwise viewModelClass stays null.
-      Control parent = (menu.Parent as Control);
+      Control parent = (menu.PlacementTarget as Control);
       ViewModelClass viewModelClass = null;
       if (parent != null && ((parent).Tag is ViewModelClass))
       {
