@@ -65,14 +65,14 @@ namespace Eco.Tests
     public void ActionsAreReadFromTheActionsFile()
     {
       ActionsRuntime actions = ViewModelDefinitionsInApplication.GetActionsRuntime(SpaceType);
-      GlobalActionRuntime show = actions.GlobalActions.Single();
-      Assert.Equal(new object[] { "ShowFirstPerson", "TestViewModel", true, ExecuteFrameworkRuntimeActionRT.Save, true },
-        new object[] { show.Name, show.BringUpViewModel_Name, show.ViewModelIsModal, show.ExecuteFrameworkRuntimeAction, show.ShortcutKeyModifierControl });
+      GlobalActionRuntime show = actions.GlobalActions.First(), save = actions.GlobalActions.Last();
+      Assert.Equal(new object[] { "ShowFirstPerson", "TestViewModel", true, ExecuteFrameworkRuntimeActionRT.None, true, ExecuteFrameworkRuntimeActionRT.Save },
+        new object[] { show.Name, show.BringUpViewModel_Name, show.ViewModelIsModal, show.ExecuteFrameworkRuntimeAction, show.ShortcutKeyModifierControl, save.ExecuteFrameworkRuntimeAction });
       Assert.Equal("TestViewModel", actions.ContextActions.Single().ViewModelContext_Name);
       ClassActionRuntime add = actions.ClassActions.Single();
       // The class action's menu group is resolved by its id to the group's name and sort key.
       Assert.Equal(new[] { "AddownedBuilding", "Person", "Person", "1" }, new[] { add.Name, add.ClassToPerformActionOn_Name, add.SubMenuGroup, add.SubMenuGroupSortKey });
-      Assert.Equal(new[] { "A1", "A2", "A3" }, actions.AllActionsByIdentity.Keys.OrderBy(k => k));
+      Assert.Equal(new[] { "A1", "A2", "A3", "A4" }, actions.AllActionsByIdentity.Keys.OrderBy(k => k));
     }
 
     [Fact]

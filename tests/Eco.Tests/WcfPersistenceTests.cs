@@ -95,7 +95,7 @@ namespace Eco.Tests
     }
 
     [Fact]
-    public void ChangesSavedByAnotherSpaceAreSeenAfterRetrieveChangesAndNotBefore()
+    public void ChangesSavedByAnotherSpaceAreSeenAfterRefreshAndNotBefore()
     {
       PersistentEcoSpace writer = NewSpace();
       Person eve = new Person(writer) { FirstName = "Eve", LastName = m_Run };
@@ -118,7 +118,10 @@ namespace Eco.Tests
       Assert.Empty(readHome.Residents);
       Assert.False(readGone.AsIObject().Deleted);
 
-      reader.Persistence.RetrieveChanges();
+      readEve.FirstName = "Local";
+      reader.Persistence.Refresh(false);
+      Assert.Equal("Local", readEve.FirstName); // in conflict: pending
+      reader.Persistence.Refresh(true);
       Assert.Equal("Eva", readEve.FirstName);
       // The link is seen from the end that is not stored in the object.
       Assert.Equal("Ann", Assert.Single(readHome.Residents).FirstName);
@@ -126,12 +129,12 @@ namespace Eco.Tests
     }
 
     [Fact]
-    public void RetrieveChangesNeedsAMapperThatSupportsSync()
+    public void RefreshNeedsAMapperThatSupportsSync()
     {
       PersistentEcoSpace space = new PersistentEcoSpace();
       space.Active = true;
       m_Spaces.Add(space);
-      Assert.Throws<NotSupportedException>(() => space.Persistence.RetrieveChanges());
+      Assert.Throws<NotSupportedException>(() => space.Persistence.Refresh(false));
     }
 
     [Fact]

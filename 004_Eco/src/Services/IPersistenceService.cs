@@ -50,9 +50,21 @@ namespace Eco.Services
 		/// <summary>
 		/// Reads what other clients have saved since the last call and applies it to the objects
 		/// in memory that this client has not modified: changed members are read again when next
-		/// used, deleted objects are deleted. Changes in conflict stay pending in the change list.
-		/// Needs a persistence mapper that supports sync.
+		/// used, deleted objects are deleted. A change in conflict with this client's own takes the
+		/// storage's value when keepRemoteInConflicts is set, else it stays pending in the change
+		/// list. Needs a persistence mapper that supports sync.
 		/// </summary>
-		void RetrieveChanges();
+		void Refresh(bool keepRemoteInConflicts);
+
+		/// <summary>
+		/// Applies the changes of other clients that are pending in the change list, each as its
+		/// Action says.
+		/// </summary>
+		void ApplyAllChanges();
+
+		/// <summary>
+		/// True when the EcoSpace stores its objects through a persistence mapper.
+		/// </summary>
+		bool IsPersistent { get; }
 	}
 }

@@ -384,7 +384,7 @@ namespace WECPOFLogic
                     switch (aa.ExecuteFrameworkRuntimeAction)
                     {
                         case ExecuteFrameworkRuntimeActionRT.Save:
-                            ((Eco.Services.Impl.PersistenceServiceImpl)EcoServiceHelper.GetPersistenceService(es)).ChangeHandler.ApplyAll();
+                            EcoServiceHelper.GetPersistenceService(es).ApplyAllChanges();
                             // Changes are applied first and then every dirty object is written in
                             // one update.
                             EcoServiceHelper.GetPersistenceService(es).UpdateDatabaseWithList(EcoServiceHelper.GetDirtyListService(es).AllDirtyObjects());
@@ -406,7 +406,7 @@ namespace WECPOFLogic
                                 us.UndoLatest();
                             return;
                         case ExecuteFrameworkRuntimeActionRT.Refresh:
-                            EcoServiceHelper.GetPersistenceService(es).RetrieveChanges();
+                            EcoServiceHelper.GetPersistenceService(es).Refresh(false);
                             return;
                     }
 

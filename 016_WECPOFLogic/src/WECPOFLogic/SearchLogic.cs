@@ -18,7 +18,7 @@ namespace WECPOFLogic
 		{
 			IOclService oclService = EcoServiceHelper.GetOclService(ecoSpace);
 			IOclPsService oclPsService = EcoServiceHelper.GetOclPsService(ecoSpace);
-			bool isPersistent = ((Eco.Services.Impl.PersistenceServiceImpl)EcoServiceHelper.GetPersistenceService(ecoSpace)).PersistenceHandler.IsPersistent;
+			bool isPersistent = EcoServiceHelper.GetPersistenceService(ecoSpace).IsPersistent;
 
 			List<List<string>> coll = new List<List<string>>();
 			List<ViewModelClass> usedclasses = new List<ViewModelClass>();

@@ -268,17 +268,31 @@ namespace Eco.Services.Impl
 
 		/// <summary>
 		/// The handler records the changes; those that are no direct conflict are taken as
-		/// remote changes.
+		/// remote changes, and those in conflict as the storage's value where that is asked for.
 		/// </summary>
-		public void RetrieveChanges()
+		public void Refresh(bool keepRemoteInConflicts)
 		{
 			EnsureActive();
 			DBChangeCollection ignoredChanges;
 			PersistenceHandler.RetrieveChanges(out ignoredChanges);
 			foreach (IChange change in ChangeHandler.GetChanges())
-				if (change.Action == ChangeActionKind.Remove && !change.IsDirectConflict)
-					change.Action = ChangeActionKind.RemoteChange;
+				if (change.Action == ChangeActionKind.Remove && (keepRemoteInConflicts || !change.IsDirectConflict))
+					change.Action = change.IsDirectConflict ? ChangeActionKind.KeepRemote : ChangeActionKind.RemoteChange;
+			ApplyAllChanges();
+		}
+
+		/// <summary>
+		/// Each change in the list is applied as its Action says; those left as Remove stay pending.
+		/// </summary>
+		public void ApplyAllChanges()
+		{
+			EnsureActive();
 			ChangeHandler.ApplyAll();
+		}
+
+		public bool IsPersistent
+		{
+			get { return PersistenceHandler.IsPersistent; }
 		}
 	}
 }
