@@ -13,7 +13,8 @@ using Eco.UmlRt;
 namespace Eco.Persistence {
   /// <summary>
   /// A persistence mapper that stores objects in a relational database through ADO.NET. Each
-  /// persistent class has a table, keyed by ECO_ID, with ECO_TYPE (the object's class) and
+  /// persistent class has a table, keyed by ECO_ID, with ECO_TYPE (the object's class, by the
+  /// number that the ECO_TYPE table gives its name, so that a changed model keeps its data) and
   /// ECO_TIMESTAMP (the version that last wrote it), and a column for each of its own stored
   /// members: attributes through the column mappers of <see cref="SqlDatabaseConfig"/>, and single
   /// association ends as the key of the object linked to. An object has a row in the table of its
@@ -55,6 +56,8 @@ namespace Eco.Persistence {
     private Dictionary<int, IClass> m_Classes;
     private Dictionary<IClass, TableMapping> m_Tables;
     private Dictionary<IStructuralFeature, ColumnMapping> m_Columns;
+    /// <summary>The ECO_TYPE number of each class id, and the class id of each number.</summary>
+    private Dictionary<int, int> m_TypeCodes, m_ClassIdsByCode;
 
     /// <summary>The type of connection this mapper's engine takes.</summary>
     protected abstract Type ConnectionType();
@@ -187,6 +190,8 @@ namespace Eco.Persistence {
       try {
         if (newIdTable)
           Execute("CREATE TABLE ECO_ID (NEXT_ID INTEGER NOT NULL)");
+        if (!existing.Contains(TypeColumn))
+          Execute("CREATE TABLE ECO_TYPE (TYPE_ID INTEGER NOT NULL PRIMARY KEY, CLASS_NAME VARCHAR(255) NOT NULL)");
         if (!existing.Contains("ECO_VERSION"))
           Execute("CREATE TABLE ECO_VERSION (VERSION INTEGER NOT NULL PRIMARY KEY, WRITTEN_AT TIMESTAMP NOT NULL)");
         foreach (TableMapping table in m_Tables.Values) {
@@ -208,6 +213,23 @@ namespace Eco.Persistence {
         m_Database.StartTransaction();
         if (newIdTable)
           Execute("INSERT INTO ECO_ID (NEXT_ID) VALUES (0)");
+        Dictionary<string, int> codes = new Dictionary<string, int>();
+        foreach (DataRow row in Query("SELECT TYPE_ID, CLASS_NAME FROM ECO_TYPE").Rows)
+          codes[row[1].ToString()] = Convert.ToInt32(row[0]);
+        m_TypeCodes = new Dictionary<int, int>();
+        m_ClassIdsByCode = new Dictionary<int, int>();
+        foreach (TableMapping table in m_Tables.Values) {
+          int code;
+          if (!codes.TryGetValue(table.Class.Name, out code)) {
+            code = codes.Count;
+            while (codes.ContainsValue(code))
+              code++;
+            codes[table.Class.Name] = code;
+            Execute("INSERT INTO ECO_TYPE (TYPE_ID, CLASS_NAME) VALUES (@p0, @p1)", code, table.Class.Name);
+          }
+          m_TypeCodes[table.Class.InternalIndex] = code;
+          m_ClassIdsByCode[code] = table.Class.InternalIndex;
+        }
         foreach (TableMapping table in m_Tables.Values) {
           HashSet<string> indexed = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
           foreach (DataRow row in m_Database.GetIndexDefsForTable(table.Name).Rows)
@@ -362,7 +384,7 @@ namespace Eco.Persistence {
             ObjectIdList list = new ObjectIdList();
             foreach (DataRow row in Query("SELECT " + IdColumn + ", " + TypeColumn + " FROM " + m_Tables[(IClass)end.OppositeEnd.Owner].Name +
               " WHERE " + opposite.Name + " = @p0 ORDER BY " + order, oc.ObjectId.Key).Rows)
-              list.Add(new DefaultId(Convert.ToInt32(row[0]), Convert.ToInt32(row[1])));
+              list.Add(IdOf(row));
             if (end.Multiplicity.IsSingle)
               oc.SetMember(member, new SingleAssociationEnd(list.Count == 0 ? null : list[0], -1));
             else {
@@ -375,6 +397,11 @@ namespace Eco.Persistence {
         }
       }
       ResolveLinks(links);
+    }
+
+    /// <summary>The id of a row read as ECO_ID and ECO_TYPE.</summary>
+    private ObjectId IdOf(DataRow row) {
+      return new DefaultId(Convert.ToInt32(row[0]), m_ClassIdsByCode[Convert.ToInt32(row[1])]);
     }
 
     /// <summary>With no members asked for, the stored members that are not fetched on demand.</summary>
@@ -395,7 +422,7 @@ namespace Eco.Persistence {
           ids[link.Key] = null;
         string sql = "SELECT " + IdColumn + ", " + TypeColumn + " FROM " + m_Tables[target.Key].Name + " WHERE " + IdColumn;
         foreach (DataRow row in QueryForKeys(sql, ids.Keys))
-          ids[Convert.ToInt32(row[0])] = new DefaultId(Convert.ToInt32(row[0]), Convert.ToInt32(row[1]));
+          ids[Convert.ToInt32(row[0])] = IdOf(row);
         foreach (LinkRead link in target.Value)
           link.Contents.SetMember(link.Member, new SingleAssociationEnd(ids[link.Key], link.OrderNo));
       }
@@ -412,7 +439,7 @@ namespace Eco.Persistence {
       result = new ObjectIdList();
       DataTable rows = Query("SELECT " + top + IdColumn + ", " + TypeColumn + " FROM " + m_Tables[ClassById(allInstances.ClassId)].Name + " ORDER BY " + IdColumn);
       for (int i = Math.Max(offset, 0); i < rows.Rows.Count; i++)
-        result.Add(new DefaultId(Convert.ToInt32(rows.Rows[i][0]), Convert.ToInt32(rows.Rows[i][1])));
+        result.Add(IdOf(rows.Rows[i]));
     }
 
     public void FetchDatablockWithCondition(AbstractCondition condition, out Datablock result, int maxResults, int offset) {
@@ -510,7 +537,7 @@ namespace Eco.Persistence {
       }
       AddParameter(command, "@" + IdColumn, key, null);
       if (insert) {
-        AddParameter(command, "@" + TypeColumn, oc.ObjectId.ClassId, null);
+        AddParameter(command, "@" + TypeColumn, m_TypeCodes[oc.ObjectId.ClassId], null);
         names.Add(IdColumn);
         names.Add(TypeColumn);
         command.CommandText = "INSERT INTO " + table.Name + " (" + string.Join(", ", names.ToArray()) + ") VALUES (@" + string.Join(", @", names.ToArray()) + ")";

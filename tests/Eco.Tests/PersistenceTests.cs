@@ -112,6 +112,28 @@ namespace Eco.Tests
     }
 
     [Fact]
+    public void ObjectsSavedByOneModelAreReadByAnotherWhoseClassesAreNumberedOtherwise()
+    {
+      PersistentEcoSpace writer = NewSpace();
+      new Person(writer) { FirstName = "Ann", LastName = m_Run, Home = new Building(writer) { Address = m_Run } };
+      writer.UpdateDatabase();
+
+      // The demo's space has no AppSettings class, so its classes have other ids.
+      EcoSilverlightDemo_ES.EcoSilverlightDemoEcoSpace demo = new EcoSilverlightDemo_ES.EcoSilverlightDemoEcoSpace();
+      demo.PersistenceMapper = new PersistentEcoSpace().PersistenceMapper;
+      demo.Active = true;
+      try
+      {
+        Person ann = Find(demo, "Ann");
+        Assert.Equal(m_Run, ann.Home.Address);
+      }
+      finally
+      {
+        demo.Active = false;
+      }
+    }
+
+    [Fact]
     public void ConflictingUpdateFromAnotherSpaceIsRefused()
     {
       PersistentEcoSpace first = NewSpace();
