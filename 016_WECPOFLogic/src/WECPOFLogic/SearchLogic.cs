@@ -86,7 +86,7 @@ namespace WECPOFLogic
 					bool eq = true;
 					for (int i = 0; i < _oldseekvalues.Count; i++)
 					{
-						if (_oldseekvalues[i] != valuecoll[i])
+						if (!object.Equals(_oldseekvalues[i], valuecoll[i]))
 						{
 							eq = false;
 							break;
