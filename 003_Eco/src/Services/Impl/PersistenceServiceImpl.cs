@@ -148,9 +148,6 @@ namespace Eco.Services.Impl
 		/// </summary>
 		public void UpdateDatabaseWithList(IObjectList list)
 		{
-			EnsureActive();
-			if (list == null)
-				throw new ArgumentNullException("list");
 			UpdateDatabaseWithList<IObjectInstance>(list);
 		}
 
@@ -186,9 +183,11 @@ namespace Eco.Services.Impl
 			foreach (T eobj in objects)
 			{
 				IObjectInstance obj = eobj == null ? null : eobj.AsIObject();
-				if (obj == null || obj.IsNullInstance || !Cache.GetIdByLocator(LocatorOf(obj)).IsStorable)
+				if (obj == null || obj.IsNullInstance)
 					continue;
 				Locator loc = LocatorOf(obj);
+				if (!Cache.GetIdByLocator(loc).IsStorable)
+					continue;
 				IStructuralFeatureCollection features = obj.UmlClass.AllStructuralFeatures;
 				for (int i = 0; i < features.Count; i++)
 					if (features[i].Persistent && !features[i].IsDerived)
