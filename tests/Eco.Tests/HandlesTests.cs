@@ -16,31 +16,20 @@ namespace Eco.Tests
   /// Handles over the demo EcoSpace, on data like the demo program's CreateDemoData: the rows and
   /// columns they render for binding, and how they follow changes.
   /// </summary>
-  public class HandlesTests : IDisposable
+  public class HandlesTests : DemoDataTests
   {
-    readonly EcoSilverlightDemoEcoSpace m_EcoSpace = new EcoSilverlightDemoEcoSpace();
-    readonly Person m_John;
-    readonly Person m_Ann;
     readonly ReferenceHandle m_JohnHandle;
 
     public HandlesTests()
     {
-      m_EcoSpace.Active = true;
-      m_John = new Person(m_EcoSpace) { FirstName = "John", LastName = "Smith" };
-      m_John.Home = new Building(m_EcoSpace) { Address = "EasyStreet 1" };
-      m_John.OwnedBuildings.Add(m_John.Home);
-      m_John.OwnedBuildings.Add(new Building(m_EcoSpace) { Address = "EasyStreet 2" });
-      m_John.OwnedBuildings.Add(new Building(m_EcoSpace) { Address = "EasyStreet 3" });
-      m_Ann = new Person(m_EcoSpace) { FirstName = "Ann", LastName = "Lee" };
       m_JohnHandle = new ReferenceHandle { EcoSpace = m_EcoSpace, StaticValueTypeName = "Person" };
       m_JohnHandle.SetElement(m_John);
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
       DisplayQueue.DisplayAll();
-      m_EcoSpace.AllowDeactivateDirty = true;
-      m_EcoSpace.Active = false;
+      base.Dispose();
     }
 
     static RenderedTuplePropertyDescriptor Descriptor(IList rows, string name)

@@ -4,7 +4,6 @@ using Eco.FrameworkImpl.Ocl;
 using Eco.ObjectRepresentation;
 using Eco.Services;
 using Eco.Subscription;
-using EcoSilverlightDemo_ES;
 using Package1;
 using Xunit;
 
@@ -14,29 +13,8 @@ namespace Eco.Tests
   /// OCL over objects: evaluation, derived attributes, subscriptions and the action language,
   /// through the demo EcoSpace's services, on data like the demo program's CreateDemoData.
   /// </summary>
-  public class OclObjectTests : IDisposable
+  public class OclObjectTests : DemoDataTests
   {
-    readonly EcoSilverlightDemoEcoSpace m_EcoSpace = new EcoSilverlightDemoEcoSpace();
-    readonly Person m_John;
-    readonly Person m_Ann;
-
-    public OclObjectTests()
-    {
-      m_EcoSpace.Active = true;
-      m_John = new Person(m_EcoSpace) { FirstName = "John", LastName = "Smith" };
-      m_John.Home = new Building(m_EcoSpace) { Address = "EasyStreet 1" };
-      m_John.OwnedBuildings.Add(m_John.Home);
-      m_John.OwnedBuildings.Add(new Building(m_EcoSpace) { Address = "EasyStreet 2" });
-      m_John.OwnedBuildings.Add(new Building(m_EcoSpace) { Address = "EasyStreet 3" });
-      m_Ann = new Person(m_EcoSpace) { FirstName = "Ann", LastName = "Lee" };
-    }
-
-    public void Dispose()
-    {
-      m_EcoSpace.AllowDeactivateDirty = true;
-      m_EcoSpace.Active = false;
-    }
-
     IOclService Ocl
     {
       get { return m_EcoSpace.GetEcoService<IOclService>(); }
