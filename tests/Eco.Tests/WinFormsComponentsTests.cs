@@ -193,6 +193,27 @@ namespace Eco.Tests
     }
 
     [Fact]
+    public void AfterSaveChangesOneNewDirtyObjectIsAnnouncedAndValidated()
+    {
+      GuestEcoSpace space = NewSpace<GuestEcoSpace>();
+      DirtyObjectCatcher main = Catcher(space), dialog = Catcher(space);
+      ObjectValidator validator = new ObjectValidator { ConstraintProvider = new ModeledConstraintProvider(), DirtyObjectCatcher = dialog };
+      List<string> broken = new List<string>();
+      validator.ConstraintBroken += (sender, e) => broken.Add(e.Constraint.Name);
+      new Person(space) { FirstName = "Bob" };
+      Pump();
+      dialog.SaveChanges(main);
+      int changed = 0;
+      dialog.DirtyListChanged += delegate { changed++; };
+
+      Guest guest = new Guest(space) { FirstName = "" };
+      Pump();
+      Assert.Equal(1, changed);
+      Assert.Same(guest, dialog.DirtyObjects.Single().AsObject);
+      Assert.Equal(new[] { "Named" }, broken);
+    }
+
+    [Fact]
     public void ModeledConstraintProviderGivesTheClassConstraintsThroughTheCreateConstraintHook()
     {
       GuestEcoSpace space = NewSpace<GuestEcoSpace>();

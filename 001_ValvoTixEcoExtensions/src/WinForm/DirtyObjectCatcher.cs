@@ -173,6 +173,11 @@ namespace ValvoTix.EcoExtensions.WinForm
             this.KillRedoBlock();
             this.KillUndoBlock();
             this.CreateUndoBlock();
+
+            // Reset as in UndoChanges, so the next idle check compares the new block against zero.
+            this.LastDirtyObjectCount = 0;
+            if (this.DirtyListChanged != null)
+                this.DirtyListChanged(this, EventArgs.Empty);
         }
 
         public void SaveChanges(DirtyObjectCatcher targetDirtyObjectCatcher)
