@@ -5,6 +5,7 @@ using Eco.Actions.Runtime;
 using Eco.Handles;
 using Eco.UmlRt;
 using Eco.ViewModel.Runtime;
+using Eco.Xaml;
 using EcoSilverlightDemo.Model.ViewModelCodeGen_TestViewModel;
 using EcoSilverlightDemo_ES;
 using Xunit;
@@ -87,6 +88,20 @@ namespace Eco.Tests
       Assert.Equal(4, root.Home_PickList.Count);
       root.FirstName = "Jim";
       Assert.Equal("Jim", m_John.FirstName);
+    }
+
+    [Fact]
+    public void ComboBoxFindsTheColumnsValueAmongThePickListRowsAndSetsAnother()
+    {
+      TestViewModel_Impl root = TestViewModel.CreateTestViewModel(m_EcoSpace, m_John).Root;
+      VMNativeTypeAttribute home2 = (VMNativeTypeAttribute)root["Home2"];
+      // What 007's combo box does: a row's value is read by the path it binds as SelectedValuePath.
+      Func<VMClass, object> rowValue = row => CommonXamlStuff.PickListValuePath.Split('.').Aggregate((object)row, (o, p) => o.GetType().GetProperty(p).GetValue(o));
+      Assert.Equal(1, root.Home_PickList.Count(row => object.Equals(rowValue(row), home2.Value)));
+      Home_PickListPresentation other = root.Home_PickList.Last();
+      home2.Value = rowValue(other);
+      Assert.Equal("EasyStreet 4", m_John.Home.Address);
+      Assert.Same(m_John.Home, root.Home2);
     }
 
     [Fact]

@@ -8,6 +8,12 @@ using Eco.ViewModel.Silverlight;
 
 namespace Eco.Xaml {
     public class CommonXamlStuff {
+        /// <summary>
+        /// The path from a pick-list row (a VMClass) to its value: the row's object as the model's
+        /// .NET object, which is what a column of that object's class holds as its Value.
+        /// </summary>
+        public const string PickListValuePath = "Content.AsObject";
+
         public static BindingMode DeduceModeFromType(ViewModelColumn vcol) {
             if (vcol.ExpressionResultIsImmutable)
                 return BindingMode.OneTime;
@@ -38,7 +44,7 @@ namespace Eco.Xaml {
                 // for the edit template that keeps only path, mode and format, and validations
                 // added to the binding do not reach the combo box.
                 var dgtced = XamlReader.Parse("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'><ComboBox ItemsSource='{" +
-                    BindingAsText(bidc) + "}' SelectedValuePath='Content' DisplayMemberPath='" +
+                    BindingAsText(bidc) + "}' SelectedValuePath='" + PickListValuePath + "' DisplayMemberPath='" +
                     (other.DetailAssociation != null && other.DetailAssociation.Columns.Count > 0 ? WrapBindingNameCollectionItem(other.DetailAssociation.Columns[0].Name) : "") +
                     "' SelectedValue='{" + BindingAsText(bic) + "}'/></DataTemplate>") as DataTemplate;
                 dgtc.CellEditingTemplate = dgtced;

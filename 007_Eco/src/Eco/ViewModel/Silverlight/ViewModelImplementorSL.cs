@@ -498,9 +498,8 @@ namespace Eco.ViewModel.Silverlight
         // combo box binds to that object's values.
         EcoComboboxBugFixer fix = new EcoComboboxBugFixer(combo);
         BindingOperations.SetBinding(fix, EcoComboboxBugFixer.ItemsSourceProperty, new Binding("Data.[" + cfpl.Name + "]") { Source = GetEcoObjectDataProvider(cfpl.DetailAssociation), BindsDirectlyToSource = true, Converter = new DebugPassThroughConverter("cbf itemsource") });
-        // Each item's Content is used as the selected value, so the value bound from the column
-        // must be the same kind of element.
-        combo.SelectedValuePath = "Content";
+        // Each item's object is used as the selected value, the same kind of value as the column's.
+        combo.SelectedValuePath = CommonXamlStuff.PickListValuePath;
 
         Binding b = new Binding("Data.[" + vcol.Name + "].Value")
         {
