@@ -11,6 +11,8 @@ using WECPOFLogic;
 
 using Eco.ViewModel.Silverlight;
 using Eco.Handles;
+using Eco.Persistence;
+using FirebirdSql.Data.FirebirdClient;
 
 namespace EcoSilverlightDemo
 {
@@ -36,6 +38,15 @@ namespace EcoSilverlightDemo
       
       // init Eco and objectspace
       _ecoSpace = new EcoSilverlightDemoEcoSpace();
+      // Stored in the Firebird database that ECO_FIREBIRD_CONNECTION names, as the example does;
+      // without it the space has no persistence mapper and Save reports so.
+      string connection = Environment.GetEnvironmentVariable("ECO_FIREBIRD_CONNECTION");
+      if (!string.IsNullOrEmpty(connection))
+      {
+        PersistenceMapperFirebird mapper = new PersistenceMapperFirebird() { Connection = new FbConnection(connection) };
+        mapper.InitializeSqlDatabaseConfig();
+        _ecoSpace.PersistenceMapper = mapper;
+      }
       // The EcoSpace must be active before view model definitions are initialized and before any
       // demo objects are created in it.
       _ecoSpace.Active = true;
