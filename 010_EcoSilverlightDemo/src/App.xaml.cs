@@ -32,9 +32,8 @@ namespace EcoSilverlightDemo
 
         private void Application_UnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
-            // If the app is running outside of the debugger then report the exception using
-            // the browser's exception mechanism. On IE this will display it a yellow alert 
-            // icon in the status bar and Firefox will display a script error.
+            // If the app is running outside of the debugger then report the exception in a
+            // message box.
             if (!System.Diagnostics.Debugger.IsAttached)
             {
 
@@ -54,12 +53,8 @@ namespace EcoSilverlightDemo
             try
             {
                 String errorMsg = e.Exception.Message + e.Exception.StackTrace;
-                // Backslashes are doubled first so the escapes added after them are not doubled
-                // again; double quotes become single quotes and every line break becomes a literal
-                // \n, so the text fits inside the JavaScript string literal built below.
-                errorMsg = errorMsg.Replace("\\", "\\\\").Replace('"', '\'').Replace("\r\n", "\\n").Replace("\n", "\\n").Replace("\r", "\\n");
 
-                // The error is shown in a message box.
+                // The error is shown in a message box, as it is.
                 MessageBox.Show(errorMsg, "Unhandled Error in Silverlight 2 Application");
             }
             catch (Exception) { }
