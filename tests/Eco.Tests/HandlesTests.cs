@@ -43,6 +43,19 @@ namespace Eco.Tests
       return new ExpressionHandle { RootHandle = new ReferenceHandle { EcoSpace = m_EcoSpace }, Expression = "Person.allInstances" };
     }
 
+    /// <summary>
+    /// An expression handle whose expression reads the element of the given handle as a variable.
+    /// </summary>
+    ExpressionHandle WithVariable(string expression, string name, ElementHandle handle)
+    {
+      var variables = new OclVariables();
+      variables.OclVariableCollection.Add(new OclVariable { VariableName = name, ElementHandle = handle });
+      ExpressionHandle result = AllPersons();
+      result.Variables = variables;
+      result.Expression = expression;
+      return result;
+    }
+
     static List<string> RecordChanges(ElementHandle handle)
     {
       var changes = new List<string>();
@@ -104,16 +117,29 @@ namespace Eco.Tests
     public void VariableHandleValueIsUsedByNameInAnotherHandle()
     {
       var lastName = new VariableHandle { EcoSpace = m_EcoSpace, EcoSpaceType = m_EcoSpace.GetType(), StaticValueTypeName = "String", InitialValues = "Lee" };
-      var variables = new OclVariables();
-      variables.OclVariableCollection.Add(new OclVariable { VariableName = "wanted", ElementHandle = lastName });
-      ExpressionHandle found = AllPersons();
-      found.Variables = variables;
-      found.Expression = "Person.allInstances->select(p | p.LastName = wanted)";
+      ExpressionHandle found = WithVariable("Person.allInstances->select(p | p.LastName = wanted)", "wanted", lastName);
       Assert.Equal("Ann", found.GetRenderedValue(0, "FirstName"));
       lastName.SetElementValue("Smith");
       DisplayQueue.DisplayAll();
       Assert.Equal(1, found.List.Count);
       Assert.Equal("John", found.GetRenderedValue(0, "FirstName"));
+    }
+
+    [Fact]
+    public void VariableOfAReferenceOrCursorHandleFollowsTheElementTheHandleTakes()
+    {
+      var owner = new ReferenceHandle { EcoSpace = m_EcoSpace, StaticValueTypeName = "Person" };
+      owner.SetElement(m_John);
+      var cursor = new CursorHandle { RootHandle = AllPersons(), Position = 1 };
+      ExpressionHandle owned = WithVariable("Building.allInstances->select(b | b.Owner = owner)", "owner", owner);
+      ExpressionHandle atCursor = WithVariable("Building.allInstances->select(b | b.Owner = owner)", "owner", cursor);
+      Assert.Equal(3, owned.List.Count);
+      Assert.Equal(0, atCursor.List.Count);
+      owner.SetElement(m_Ann);
+      cursor.Position = 0;
+      DisplayQueue.DisplayAll();
+      Assert.Equal(0, owned.List.Count);
+      Assert.Equal(3, atCursor.List.Count);
     }
 
     [Fact]

@@ -17,13 +17,15 @@ namespace Eco.Handles
 	{
 		internal readonly OclVariables Owner;
 		private ElementSubscriberAdapter subscriber;
+		private ElementSubscriberAdapter elementSubscriber;
 		private readonly Publisher publisher = new Publisher();
 
 		public OclVariableCollection(OclVariables owner)
 		{
 			// The adapter wraps this collection so that a change in any linked handle's static
-			// context calls Changed again.
-			subscriber = new ElementSubscriberAdapter(this);
+			// context, or in the element of an enabled one, calls Changed again.
+			subscriber = new ElementSubscriberAdapter(this, false);
+			elementSubscriber = new ElementSubscriberAdapter(this, true);
 			Owner = owner;
 		}
 
@@ -81,12 +83,17 @@ namespace Eco.Handles
 		{
 			publisher.Send(this, EventArgs.Empty);
 			subscriber.Deactivate();
-			subscriber = new ElementSubscriberAdapter(this);
+			elementSubscriber.Deactivate();
+			subscriber = new ElementSubscriberAdapter(this, false);
+			elementSubscriber = new ElementSubscriberAdapter(this, true);
 			for (int i = 0; i < Count; i++)
 			{
 				ElementHandle handle = this[i].ElementHandle;
 				if (handle != null)
+				{
 					handle.SubscribeToStaticContext(subscriber);
+					handle.SubscribeToElement(elementSubscriber);
+				}
 			}
 		}
 
@@ -161,18 +168,26 @@ namespace Eco.Handles
 			return result;
 		}
 
+		/// <summary>
+		/// With whileEnabled, a handle's news passes only while the handle is enabled: a disabled
+		/// handle gives no element, so its losing one (its space going inactive, say) is no news.
+		/// </summary>
 		private sealed class ElementSubscriberAdapter : SubscriberAdapterBase
 		{
-			public ElementSubscriberAdapter(object subscriber)
+			private readonly bool m_WhileEnabled;
+
+			public ElementSubscriberAdapter(object subscriber, bool whileEnabled)
 				: base(subscriber)
 			{
+				m_WhileEnabled = whileEnabled;
 			}
 
 			protected override void DoReceive(object sender, EventArgs e, object actualSubscriber)
 			{
 				if (actualSubscriber == null)
 					throw new ArgumentNullException("actualSubscriber");
-				((OclVariableCollection)actualSubscriber).Changed();
+				if (!m_WhileEnabled || ((ElementHandle)sender).EffectiveEnabled)
+					((OclVariableCollection)actualSubscriber).Changed();
 			}
 		}
 	}
