@@ -143,6 +143,15 @@ namespace Eco.Tests
     }
 
     [Fact]
+    public void VariableHandleOfASimpleTypeMadeAfterEcoifyIsFoundByName()
+    {
+      var size = new VariableHandle { EcoSpace = m_EcoSpace, EcoSpaceType = m_EcoSpace.GetType(), StaticValueTypeName = "System.Int32", InitialValues = "3" };
+      ExpressionHandle found = WithVariable("Person.allInstances->select(p | p.OwnedBuildings->size = size)", "size", size);
+      Assert.Equal(1, found.List.Count);
+      Assert.Equal("John", found.GetRenderedValue(0, "FirstName"));
+    }
+
+    [Fact]
     public void CursorHandleFollowsPositionOverTheRowsOfItsRoot()
     {
       var owned = new ExpressionHandle { RootHandle = m_JohnHandle, Expression = "self.OwnedBuildings" };

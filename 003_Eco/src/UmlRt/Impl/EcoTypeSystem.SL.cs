@@ -871,6 +871,9 @@ namespace Eco.UmlRt.Impl {
 				else
 					result = new PrimitiveType(type_.FullName, type_, this, defaultValue);
 				m_SimpleTypes.Add(result);
+				// The name index is built at ecoify, so a type made later joins it here.
+				if (m_IsEcoified)
+					AddClassifier(result);
 			}
 			return result;
 		}
