@@ -333,7 +333,7 @@ namespace Eco.Documtr.Edit.Html
         static public void SingleItemDocumentationDisplay(object aObjectWithDocument, ref string tempFileName)
         {
             string id = GetIdFromObject(aObjectWithDocument);
-            string s = GetExistingDocumentation(aObjectWithDocument, id);
+            string s = LocalizeImagePaths(GetExistingDocumentation(aObjectWithDocument, id), LocalHtmlImagePrefix);
             // A fixed file name in the temp folder, so each call overwrites the previous page.
             tempFileName = Path.GetTempPath() + "ModlrDocTempDisplay.htm";
 

@@ -101,6 +101,16 @@ namespace Eco.Tests
     }
 
     [Fact]
+    public void SingleItemDisplayShowsImagesFromTheLocalImageFolder()
+    {
+      string image = "<img src='" + DocumentationLogic.LocalHtmlImagePrefix + "logo.png'/>";
+      DocumentationLogic.SetExistingDocumentation(m_Customer, m_Customer.id, image);
+      string page = null;
+      DocumentationLogic.SingleItemDocumentationDisplay(m_Customer, ref page);
+      Assert.Equal("<html><body>" + image + "</body></html>", File.ReadAllText(page));
+    }
+
+    [Fact]
     public void PublishWritesAnXmlAndAPageForEachClassThroughTheStyleSheets()
     {
       Document();
