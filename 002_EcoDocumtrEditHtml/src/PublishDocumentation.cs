@@ -121,9 +121,9 @@ namespace Eco.Documtr.Edit.Html
                 }
                 // Then the class-files.
                 td.LoadFromString(ts, publishDocumentation.ecoTreeDefinitionHandle_Class.Definition);
-                // Only root packages are queried, so only classes owned directly by a root package
-                // get a page.
-                foreach (var p in Packages)
+                // Every package is queried, nested ones included, so each class owned by a package
+                // gets a page.
+                foreach (var p in (from x in new EcoQuery<Package>(repo) { InPS = false } select x))
                 {
                     for (int i = 0; i < p.OwnedElement.Count; i++)
                     {

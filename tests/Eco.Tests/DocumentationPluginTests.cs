@@ -131,5 +131,19 @@ namespace Eco.Tests
       Assert.True(File.Exists(Path.Combine(site, "order.xml")));
       Assert.Equal(site, ModlrSettings.GetSetting("DocPublishPath"));
     }
+
+    [Fact]
+    public void PublishWritesAPageForAClassInANestedPackage()
+    {
+      EcoModelLayerSpace_WithDiagrams es = GA.Singleton.GetCurrentEcoSpace();
+      new Class(es) { Name = "Invoice", Package_ = new Package(es) { Name = "Billing", Package_ = m_Customer.Package_ } };
+      string site = Path.Combine(m_Folder, "site");
+      Directory.CreateDirectory(site);
+      ModlrSettings.SettingsFile = Path.Combine(m_Folder, "settings.xml");
+      PublishDocumentation.Publish(site);
+      Assert.Null(ExceptionDialog.LastShown);
+      Assert.Contains("<a href=\"invoice.htm\">Invoice</a>", File.ReadAllText(Path.Combine(site, "index.htm")));
+      Assert.True(File.Exists(Path.Combine(site, "invoice.htm")));
+    }
   }
 }
