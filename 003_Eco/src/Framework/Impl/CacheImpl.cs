@@ -112,11 +112,13 @@ namespace Eco.Framework.Impl
                     // compares against what was fetched while the current link may point somewhere
                     // else.
                     Locator other = (Locator)memberPolicy.GetCurrentValue(locator);
-                    locatorsToStream[other] = other;
+                    if (other != null)
+                      locatorsToStream[other] = other;
                     if (memberPolicy.GetHasOldValue(existingContents))
                     {
                       other = (Locator)memberPolicy.GetFetchedValue(locator);
-                      locatorsToStream[other] = other;
+                      if (other != null)
+                        locatorsToStream[other] = other;
                     }
                   }
                   else
