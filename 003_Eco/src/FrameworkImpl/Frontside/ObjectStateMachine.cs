@@ -648,14 +648,16 @@ namespace Eco.FrameworkImpl.Frontside
 
         // Every current state is offered the trigger, so orthogonal regions can each take a
         // transition. The variable list is rebuilt for each state, and the returned result comes
-        // from the last state visited, which is null when that state did not transition.
+        // from the last state visited that took a transition.
         foreach (object it in GetStates(StateFilter.Simple|StateFilter.Composite|StateFilter.Orthogonal|StateFilter.All))
         {
           IState State = (IState)it;
           TriggerResult triggerResult = InternalTrigger(State, trigger, MakeVariableList(trigger, parameters), false);
           if (triggerResult.Transition != null)
+          {
             Done = true;
-          Result = triggerResult.EffectResult;
+            Result = triggerResult.EffectResult;
+          }
         }
         // The exception lists the names of all current states, separated by commas, to show where
         // the trigger was refused.
@@ -876,14 +878,24 @@ namespace Eco.FrameworkImpl.Frontside
       foreach (IRegion Region in container.Regions)
       {
         // Regions that do not hold the start state begin at their initial state. A region that
-        // holds it only nested more deeply does nothing here, because its entry is reached when
-        // the start state is itself entered as the container.
+        // holds it only nested more deeply enters the state of the region that contains it.
         if (startState == null || !Region.AllStates.Contains(startState))
           InternalTrigger(Region.InitialState, null, m_VariableFactoryService.EmptyVariableList, true);
         else
         {
           if (Region.States.Contains(startState))
             EnterContainer(startState, startState);
+          else
+          {
+            foreach (IState state in Region.States)
+            {
+              if (state.Contains(startState))
+              {
+                EnterContainer(state, startState);
+                break;
+              }
+            }
+          }
         }
       }
     }
