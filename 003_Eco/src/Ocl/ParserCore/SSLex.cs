@@ -103,6 +103,7 @@ namespace Eco.Ocl.ParserCore {
         if (finalState.isContextEnd() && markPos!=null) {
           // this must be done before anything else in case of push/pop of context
           //  (and two rules starting and ending a line for instnce)
+          if (contextMark!=null) markPos = contextMark;
           m_consumer.flushEndOfLine(markPos);
         }
         // Subtable pushes and pops for ignored lexemes are applied here because continue skips the
