@@ -233,7 +233,7 @@ namespace Eco.Ocl.Support
         for (int i = 1; i < FormalParameters.Length; i++)
           varList.Add(m_Method.Parameters[i - 1].Name, oclParameters.Values[i].Element);
         // The precondition is evaluated against the receiver in Values[0].
-        IElement res = Support.OclService.EvaluateAndSubscribe(oclParameters.Values[0].Element, m_Method.Precondition.Body,
+        IElement res = Support.OclService.EvaluateAndSubscribe(oclParameters.Values[0].Element, varList, m_Method.Precondition.Body,
           oclParameters.SubscriberBlock.ValueChangeSubscriber,
           oclParameters.SubscriberBlock.ResubscribeSubscriber);
         oclParameters.Result.SetOwnedElement(res);
