@@ -44,7 +44,7 @@ namespace Eco.ReflectionReader
     {
       foreach (UmlMetaAttributeAttribute a in attributes.MetaAttributes)
       {
-        if (a.Name == Attribute_association)
+        if (a.Name == Attribute_association && a.Value is Type)
           return GetEnsuredAssociation(a.Value as Type, GetAttributeCracker(a.Value as Type));
       }
       throw new InvalidOperationException(String.Format(
