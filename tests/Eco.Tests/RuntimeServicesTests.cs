@@ -310,5 +310,22 @@ namespace Eco.Tests
       async.PerformTaskNowIfInAsyncThread(() => ran++);
       Assert.Equal(2, ran);
     }
+
+    [Fact]
+    public void AsyncSupportRunsTasksAgainAfterTheSpaceIsReactivated()
+    {
+      AsyncSupportServiceImpl async = (AsyncSupportServiceImpl)m_EcoSpace.GetEcoService<IAsyncSupportService>();
+      async.TurnOnAsyncHandling();
+      System.Threading.ManualResetEvent ran = new System.Threading.ManualResetEvent(false);
+      async.PerformTaskAsync(() => ran.Set());
+      Assert.True(ran.WaitOne(5000));
+      m_EcoSpace.AllowDeactivateDirty = true;
+      m_EcoSpace.Active = false;
+      async.ThreadForAsyncOperations.Join();
+      m_EcoSpace.Active = true;
+      ran.Reset();
+      async.PerformTaskAsync(() => ran.Set());
+      Assert.True(ran.WaitOne(5000));
+    }
   }
 }

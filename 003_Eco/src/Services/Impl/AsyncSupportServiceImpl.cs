@@ -42,11 +42,15 @@ namespace Eco.Services.Impl
     private void EnsureThreadStarted()
     {
       if (!_threadForAsyncOperations.IsAlive)
+      {
+        _threadForAsyncOperations = new Thread(MainLoop);
         _threadForAsyncOperations.Start();
+      }
     }
 
     protected override void DoActivate()
     {
+      _killed = false;
     }
 
     protected override void DoDeactivate()
