@@ -103,8 +103,8 @@ namespace Eco.Services.Impl
         protected override int GetTopSortedIndex(string externalClassId)
         {
             // Unknown ids are rejected. An id shared by two classes is present with the value -1
-            // and is returned as -1.
-            if (!m_ClassIdHash.ContainsKey(externalClassId))
+            // and is rejected as well.
+            if (!m_ClassIdHash.ContainsKey(externalClassId) || m_ClassIdHash[externalClassId] < 0)
                 throw new ArgumentException(HandlesStringRes.sInvalidClassId(externalClassId));
             return m_ClassIdHash[externalClassId];
         }
