@@ -23,6 +23,7 @@ namespace Eco.Wcf.Client
   {
     private IEcoTypeSystem typeSystem;
     private WFCWrapProxyAndActSync proxy;
+    private ChannelFactory<IPersistenceMapperWCF> channelFactory;
     public string Uri
     {
       get; set;
@@ -61,9 +62,15 @@ namespace Eco.Wcf.Client
 
     public override void ReturnPersistenceMapper(IPersistenceMapper persistenceMapper)
     {
-      // Drops the proxy so the next GetPersistenceMapper opens a new channel. The old channel is
-      // not closed here.
+      // Drops the proxy so the next GetPersistenceMapper opens a new channel. The old channel
+      // factory, and with it its channel, is closed here.
       proxy = null;
+      if(channelFactory != null)
+      {
+        try { channelFactory.Close(); }
+        catch { channelFactory.Abort(); }
+        channelFactory = null;
+      }
     }
 
     public void Connect()
@@ -83,6 +90,7 @@ namespace Eco.Wcf.Client
       // Must run before CreateChannel, because the contract's serializer behaviour cannot change
       // once the channel exists.
       EcoWCFPMapperSerializerOperationBehaviour.SetDataContractSerializerBehavior(cF.Endpoint.Contract);
+      channelFactory = cF;
       proxy = new WFCWrapProxyAndActSync(cF.CreateChannel());
     }
 
