@@ -52,7 +52,7 @@ namespace Eco.DataRepresentation
         item = (ObjectId)o;
         result.Add(item);
         // Checked after adding, so the result is never empty while this set has items.
-        if (result.Count == numberOfIds)
+        if (result.Count >= numberOfIds)
         {
           break;
         }
