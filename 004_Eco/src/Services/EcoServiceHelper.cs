@@ -29,7 +29,7 @@ namespace Eco.Services
 					return o.ServiceProvider;
 			}
 			else if (obj is IProperty)
-				return GetServiceProvider((obj as IProperty).Owner);
+				return SafeGetServiceProvider((obj as IProperty).Owner);
 			else if (obj is IEcoServiceProvider)
 				return (obj as IEcoServiceProvider);
 			else if (obj is ITypeSystemService)
