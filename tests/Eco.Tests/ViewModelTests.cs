@@ -142,6 +142,26 @@ namespace Eco.Tests
       Assert.Throws<Exception>(() => vm.ExecuteAction("TestViewModel", "NoSuchAction"));
     }
 
+    [Fact]
+    public void RowsThatMoveReachABoundListOnceEach()
+    {
+      TestViewModel_Impl root = TestViewModel.CreateTestViewModel(m_EcoSpace, m_John).Root;
+      var rows = root.OwnedBuildings;
+      List<object> bound = rows.Cast<object>().ToList();
+      // What a bound control does with each notice.
+      ((System.Collections.Specialized.INotifyCollectionChanged)rows).CollectionChanged += (s, e) =>
+      {
+        if (e.OldItems != null) bound.RemoveAt(e.OldStartingIndex);
+        if (e.NewItems != null) bound.Insert(e.NewStartingIndex, e.NewItems[0]);
+      };
+      Building last = m_John.OwnedBuildings[3];
+      m_John.OwnedBuildings.Remove(last);
+      m_John.OwnedBuildings.Insert(0, last);
+      DisplayQueue.DisplayAll();
+      Assert.Equal(new[] { "EasyStreet 4", "EasyStreet 1", "EasyStreet 2", "EasyStreet 3" }, rows.Select(b => b.Address));
+      Assert.Equal(rows.Select(b => b.Address), bound.Cast<OwnedBuilding>().Select(b => b.Address));
+    }
+
     /// <summary>
     /// Records what the view model's creators are given, in the order given.
     /// </summary>

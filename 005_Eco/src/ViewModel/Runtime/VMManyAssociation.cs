@@ -149,7 +149,7 @@ namespace Eco.ViewModel.Runtime
             }
 
             // Last pass moves reused rows into place from the end backwards; each move is reported
-            // as Add carrying the old index.
+            // as a Remove at the old index followed by an Add at the new index.
             for (int i = m_AllElementOrder.Count() - 1; i >= 0; i--)
             {
                VMClass vmc = m_AllElementDictionary[m_AllElementOrder[i]];
@@ -159,8 +159,9 @@ namespace Eco.ViewModel.Runtime
                int oldi = m_ItemList.IndexOf(vmc);
 
                m_ItemList.RemoveAt(oldi);
+               SignalCollectionChanged(vmc, NotifyCollectionChangedAction.Remove, oldi, -1);
                m_ItemList.Insert(i, vmc);
-               SignalCollectionChanged(vmc, NotifyCollectionChangedAction.Add, i, oldi);
+               SignalCollectionChanged(vmc, NotifyCollectionChangedAction.Add, i, -1);
             }
          }
 		}
