@@ -162,6 +162,22 @@ namespace Eco.Tests
       Assert.Equal(rows.Select(b => b.Address), bound.Cast<OwnedBuilding>().Select(b => b.Address));
     }
 
+    [Fact]
+    public void ACollectionColumnShowsARepeatedValueOnEachRow()
+    {
+      m_Home.Address = "EasyStreet 2";
+      string xml = "<Span Name='Small' id='s' TabOrder='ColumnDesignOrder' ExpressionForReadOnly='false'><Class><Class idref='' Name='Person'/></Class><OwnedColumns>"
+        + string.Format(c_Column, "k1", "Addresses", "self.OwnedBuildings.Address", "false", "StyleRef=''", "") + "</OwnedColumns></Span>";
+      VMClass small = ViewModelHelper.CreateFromViewModel(m_EcoSpace, m_John, ViewModelRTCreator.LoadFromXmlString(xml, EcoSilverlightDemoEcoSpace.GetTypeSystemService()), null);
+      var addresses = (VMNativeTypeCollection<string>)small["Addresses"];
+      Assert.NotNull(addresses.Value);
+      Assert.Equal(new[] { "EasyStreet 2", "EasyStreet 2", "EasyStreet 3", "EasyStreet 4" }, addresses.TypedList);
+      m_Home.Address = "EasyStreet 1";
+      DisplayQueue.DisplayAll();
+      Assert.NotNull(addresses.Value);
+      Assert.Equal(new[] { "EasyStreet 1", "EasyStreet 2", "EasyStreet 3", "EasyStreet 4" }, addresses.TypedList);
+    }
+
     /// <summary>
     /// Records what the view model's creators are given, in the order given.
     /// </summary>

@@ -93,7 +93,17 @@ namespace Eco.ViewModel.Runtime
              if (_nullRowMode == NullRowMode.Last) InternalAddElement(oldDictionary, valueForNullRow);
 			}
 
-			// A reset is raised only when the result is empty and the list still held rows.
+			// A repeated element (a bag or sequence), now or in the previous result, cannot be
+			// diffed by key, so the rows are rebuilt in order and a reset is raised.
+			if (m_AllElementOrder.Count != m_AllElementDictionary.Count || oldValueOrder.Count != oldDictionary.Count)
+			{
+				m_ItemList.Clear();
+				m_ItemList.AddRange(m_AllElementOrder.Select(el => m_AllElementDictionary[el]));
+				SignalCollectionChanged(null, NotifyCollectionChangedAction.Reset, -1, -1);
+				return;
+			}
+
+			// Otherwise a reset is raised only when the result is empty and the list still held rows.
 			if (m_AllElementDictionary.Count == 0 && m_ItemList.Count != 0)
 			{
 				m_ItemList.Clear();

@@ -52,6 +52,16 @@ namespace Eco.ViewModel.Runtime
                 {
                     foreach (IElement g in info)
                     {
+                        // A value that occurs twice (a bag or sequence) cannot be a key, so the list
+                        // is rebuilt in order; an empty _olddict makes the next update rebuild it too.
+                        if (newdict.ContainsKey(g))
+                        {
+                            typedList.Clear();
+                            foreach (IElement e in info)
+                                typedList.Add((T)e.AsObject);
+                            _olddict = new Dictionary<IElement, int>(ElementEqualHash.GenericEqualityComparer);
+                            return;
+                        }
                         newdict.Add(g, nodenumber);
                         nodenumber++;
                     }
@@ -91,6 +101,11 @@ namespace Eco.ViewModel.Runtime
                     }
                 }
                 _olddict = newdict;
+            }
+            else
+            {
+                typedList.Clear();
+                _olddict = new Dictionary<IElement, int>(ElementEqualHash.GenericEqualityComparer);
             }
         }
 
