@@ -178,6 +178,14 @@ namespace Eco.Tests
       Assert.Equal(new[] { "EasyStreet 1", "EasyStreet 2", "EasyStreet 3", "EasyStreet 4" }, addresses.TypedList);
     }
 
+    [Fact]
+    public void AnActionThatFailsReportsItsError()
+    {
+      Eco.ViewModel.Runtime.ViewModel vm = TestViewModel.CreateTestViewModel(m_EcoSpace, m_John).Root.VMClassDescriptor.ViewModelClass.ViewModel;
+      vm.OnViewModelActionExecute += (s, e) => { throw new InvalidOperationException("refused"); };
+      Assert.Equal("refused", Assert.Throws<InvalidOperationException>(() => vm.ExecuteAction("TestViewModel", "AddownedBuilding")).Message);
+    }
+
     /// <summary>
     /// Records what the view model's creators are given, in the order given.
     /// </summary>

@@ -31,7 +31,7 @@ namespace Eco.ViewModel.Runtime
 		}
         /// <summary>
         /// A handler can cancel the default by setting ContinueWithStandardImplementation to false.
-        /// All later exceptions are swallowed, so a failing action does nothing visible.
+        /// Later exceptions propagate to the caller, so a failing action is reported.
         /// </summary>
         internal void OnExecute(ViewModelColumn viewModelColumn)
         {
@@ -69,7 +69,9 @@ namespace Eco.ViewModel.Runtime
 				als.Evaluate(current, uexp, OclVariables().OclVariableCollection);
 			}
 			catch (Exception)
-			{ }
+			{
+				throw;
+			}
 		}
 		#endregion
 		#region Action Populate
