@@ -5,6 +5,7 @@ using Eco.Actions.Runtime;
 using Eco.Handles;
 using Eco.Report;
 using Eco.Services;
+using Eco.Silverlight;
 using Eco.ViewModel.Runtime;
 using EcoSilverlightDemo_ES;
 using Package1;
@@ -42,6 +43,20 @@ namespace Eco.Tests
       Assert.Equal(new[] { cc, other }, c1.Class2.ToArray());
       cc.Class1 = null;
       Assert.Equal(new[] { other }, c1.Class2.ToArray());
+    }
+
+    [Fact]
+    public void ObservableCollectionRaisesCountAfterTheListChanges()
+    {
+      Class1 c1 = new Class1(m_EcoSpace);
+      EcoObservableCollection<Class2> items = new EcoObservableCollection<Class2>(c1.Class2);
+      List<int> counts = new List<int>();
+      items.PropertyChanged += (s, e) => { if (e.PropertyName == "Count") counts.Add(items.Count); };
+      Class2 cc = new Class2(m_EcoSpace);
+      items.Add(cc);
+      items.Remove(cc);
+      DisplayQueue.DisplayAll();
+      Assert.Equal(new[] { 1, 0 }, counts);
     }
 
     [Fact]

@@ -43,22 +43,22 @@ namespace Eco.Silverlight
         }
 
         /// <summary>
-        /// Count and Item[] are raised before the list changes, so a handler that reads Count here
-        /// still sees the old value. The new contents arrive with the idle Reset.
+        /// Count and Item[] are raised after the list changes, so a handler that reads Count here
+        /// sees the new value. The new contents arrive with the idle Reset.
         /// </summary>
         public void Add(T item)
         {
+            list.Add(item);
             OnPropertyChanged("Count");
             OnPropertyChanged("Item[]");            
-            list.Add(item);
         }
 
         void ICollection<T>.Clear()
         {
 
+            list.Clear();
             OnPropertyChanged("Count");
             OnPropertyChanged("Item[]");
-            list.Clear();
         }
 
         public bool Contains(T item)
@@ -83,9 +83,10 @@ namespace Eco.Silverlight
 
         public bool Remove(T item)
         {
+            bool result = list.Remove(item);
             OnPropertyChanged("Count");
             OnPropertyChanged("Item[]");            
-            return list.Remove(item);
+            return result;
         }
 
         public int IndexOf(T item)
@@ -95,16 +96,16 @@ namespace Eco.Silverlight
 
         public void Insert(int index, T item)
         {
+            list.Insert(index, item);
             OnPropertyChanged("Count");
             OnPropertyChanged("Item[]");
-            list.Insert(index, item);
         }
 
         public void RemoveAt(int index)
         {
+            list.RemoveAt(index);
             OnPropertyChanged("Count");
             OnPropertyChanged("Item[]");
-            list.RemoveAt(index);
         }
 
         public T this[int index]
@@ -112,8 +113,8 @@ namespace Eco.Silverlight
             get { return list[index]; }
             set
             {
-                OnPropertyChanged("Item[]");
                 list[index] = value;
+                OnPropertyChanged("Item[]");
             }
         }
 
