@@ -130,7 +130,7 @@ namespace Package1
         
         protected virtual void Deinitialize(IEcoServiceProvider serviceProvider)
         {
-            if ((this.eco_Content == null))
+            if ((this.eco_Content != null))
             {
                 IInternalObjectContentFactory fac= serviceProvider.GetEcoService<IInternalObjectContentFactory>();
                 fac.CreateContentFailed(this.eco_Content, this);

@@ -97,7 +97,7 @@ namespace Package1
 
 		protected virtual void Deinitialize(Eco.ObjectRepresentation.IEcoServiceProvider serviceProvider)
 		{
-			if (this.eco_Content == null)
+			if (this.eco_Content != null)
 			{
 				Eco.ObjectImplementation.IInternalObjectContentFactory objectContentFactory = serviceProvider.GetEcoService<Eco.ObjectImplementation.IInternalObjectContentFactory>();
 				objectContentFactory.CreateContentFailed(this.eco_Content, this);
