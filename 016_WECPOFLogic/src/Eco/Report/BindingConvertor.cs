@@ -57,7 +57,7 @@ namespace Eco.Report
 
 	/// <summary>
 	/// One-way converter from a stored string to a read-only FlowDocument that is loaded as
-	/// XamlPackage.
+	/// XamlPackage from Base64 text, or as Xaml otherwise.
 	/// </summary>
 	public class FlowTextConverter : System.Windows.Data.IValueConverter
 	{
@@ -75,6 +75,7 @@ namespace Eco.Report
 			// Base64 is tried first. If decoding throws, nothing has been written yet, and the raw
 			// string is written as UTF-8 instead.
 			bool done = false;
+			string format = System.Windows.DataFormats.XamlPackage;
 			byte[] theBytes;
 			try
 			{
@@ -88,6 +89,7 @@ namespace Eco.Report
 			{
 				UTF8Encoding encoding = new UTF8Encoding();
 				theBytes = encoding.GetBytes(((string)value));
+				format = System.Windows.DataFormats.Xaml;
 				stream.Write(theBytes, 0, theBytes.Length);
 				done = true;
 			}
@@ -95,7 +97,7 @@ namespace Eco.Report
 			stream.Flush();
 			// Rewind after writing, or Load would start reading at the end of the stream.
 			stream.Position = 0;
-			range.Load(stream, System.Windows.DataFormats.XamlPackage);
+			range.Load(stream, format);
 			return fd;
 		}
 
