@@ -97,7 +97,7 @@ namespace WECPOFLogic
 					{
 						IsSeeker = true;
 					}
-					if (viewmodelclass.DisplayAsGrid)
+					if (viewmodelclass.DisplayAsGrid && _winEnv.MenuHandling != null)
 					{
 						if (viewmodelclass.RootColumn.SpawnedArtifacts.ContainsKey("grid"))
 						{
@@ -125,7 +125,7 @@ namespace WECPOFLogic
 
 		private void ViewModelUC_OnDoubleClickInGrids(object sender, OnDoubleClickInGridsArgs e)
 		{
-			if (e.Element != null && e.ViewModelClass != null)
+			if (e.Element != null && e.ViewModelClass != null && _winEnv.MenuHandling != null)
 			{
 				_winEnv.MenuHandling.ExecuteFirstEnabledActionOnClassThatBringsUpViewModel(e.Element.UmlType, e.ViewModelClass);
 				e.Handled = true;
