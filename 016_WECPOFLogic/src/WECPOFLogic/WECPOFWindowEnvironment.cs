@@ -79,7 +79,7 @@ namespace WECPOFLogic
                 string delimiter = "/"; if (PathToStyles.Contains("\\")) { delimiter = "\\"; }
                 st.MergedDictionaries.Add(Application.LoadComponent(new Uri(PathToStyles + delimiter + (string)skinFile, UriKind.Relative)) as ResourceDictionary);
             }
-            catch { try { st = new ResourceDictionary { Source = new Uri(PathToStyles + "/" + (string)skinFile, UriKind.Absolute) }; }catch { } }
+            catch { try { st = new ResourceDictionary { Source = new Uri(PathToStyles + "/" + (string)skinFile, UriKind.Absolute) }; }catch { return; } }
             // Without a resource target the whole application's resources are replaced.
             if (_resourcetarget == null) Application.Current.Resources = st;
             else 
