@@ -101,6 +101,16 @@ namespace Eco.Tests
     }
 
     [Fact]
+    public void SingleItemDisplayShowsImagesFromTheLocalImageFolder()
+    {
+      string image = "<img src='" + DocumentationLogic.LocalHtmlImagePrefix + "logo.png'/>";
+      DocumentationLogic.SetExistingDocumentation(m_Customer, m_Customer.id, image);
+      string page = null;
+      DocumentationLogic.SingleItemDocumentationDisplay(m_Customer, ref page);
+      Assert.Equal("<html><body>" + image + "</body></html>", File.ReadAllText(page));
+    }
+
+    [Fact]
     public void PublishWritesAnXmlAndAPageForEachClassThroughTheStyleSheets()
     {
       Document();
@@ -120,6 +130,20 @@ namespace Eco.Tests
       Assert.Contains("<div><div>From the model</div></div>", File.ReadAllText(Path.Combine(site, "order.htm"))); // the tagged value of an IObject
       Assert.True(File.Exists(Path.Combine(site, "order.xml")));
       Assert.Equal(site, ModlrSettings.GetSetting("DocPublishPath"));
+    }
+
+    [Fact]
+    public void PublishWritesAPageForAClassInANestedPackage()
+    {
+      EcoModelLayerSpace_WithDiagrams es = GA.Singleton.GetCurrentEcoSpace();
+      new Class(es) { Name = "Invoice", Package_ = new Package(es) { Name = "Billing", Package_ = m_Customer.Package_ } };
+      string site = Path.Combine(m_Folder, "site");
+      Directory.CreateDirectory(site);
+      ModlrSettings.SettingsFile = Path.Combine(m_Folder, "settings.xml");
+      PublishDocumentation.Publish(site);
+      Assert.Null(ExceptionDialog.LastShown);
+      Assert.Contains("<a href=\"invoice.htm\">Invoice</a>", File.ReadAllText(Path.Combine(site, "index.htm")));
+      Assert.True(File.Exists(Path.Combine(site, "invoice.htm")));
     }
   }
 }

@@ -142,6 +142,50 @@ namespace Eco.Tests
       Assert.Throws<Exception>(() => vm.ExecuteAction("TestViewModel", "NoSuchAction"));
     }
 
+    [Fact]
+    public void RowsThatMoveReachABoundListOnceEach()
+    {
+      TestViewModel_Impl root = TestViewModel.CreateTestViewModel(m_EcoSpace, m_John).Root;
+      var rows = root.OwnedBuildings;
+      List<object> bound = rows.Cast<object>().ToList();
+      // What a bound control does with each notice.
+      ((System.Collections.Specialized.INotifyCollectionChanged)rows).CollectionChanged += (s, e) =>
+      {
+        if (e.OldItems != null) bound.RemoveAt(e.OldStartingIndex);
+        if (e.NewItems != null) bound.Insert(e.NewStartingIndex, e.NewItems[0]);
+      };
+      Building last = m_John.OwnedBuildings[3];
+      m_John.OwnedBuildings.Remove(last);
+      m_John.OwnedBuildings.Insert(0, last);
+      DisplayQueue.DisplayAll();
+      Assert.Equal(new[] { "EasyStreet 4", "EasyStreet 1", "EasyStreet 2", "EasyStreet 3" }, rows.Select(b => b.Address));
+      Assert.Equal(rows.Select(b => b.Address), bound.Cast<OwnedBuilding>().Select(b => b.Address));
+    }
+
+    [Fact]
+    public void ACollectionColumnShowsARepeatedValueOnEachRow()
+    {
+      m_Home.Address = "EasyStreet 2";
+      string xml = "<Span Name='Small' id='s' TabOrder='ColumnDesignOrder' ExpressionForReadOnly='false'><Class><Class idref='' Name='Person'/></Class><OwnedColumns>"
+        + string.Format(c_Column, "k1", "Addresses", "self.OwnedBuildings.Address", "false", "StyleRef=''", "") + "</OwnedColumns></Span>";
+      VMClass small = ViewModelHelper.CreateFromViewModel(m_EcoSpace, m_John, ViewModelRTCreator.LoadFromXmlString(xml, EcoSilverlightDemoEcoSpace.GetTypeSystemService()), null);
+      var addresses = (VMNativeTypeCollection<string>)small["Addresses"];
+      Assert.NotNull(addresses.Value);
+      Assert.Equal(new[] { "EasyStreet 2", "EasyStreet 2", "EasyStreet 3", "EasyStreet 4" }, addresses.TypedList);
+      m_Home.Address = "EasyStreet 1";
+      DisplayQueue.DisplayAll();
+      Assert.NotNull(addresses.Value);
+      Assert.Equal(new[] { "EasyStreet 1", "EasyStreet 2", "EasyStreet 3", "EasyStreet 4" }, addresses.TypedList);
+    }
+
+    [Fact]
+    public void AnActionThatFailsReportsItsError()
+    {
+      Eco.ViewModel.Runtime.ViewModel vm = TestViewModel.CreateTestViewModel(m_EcoSpace, m_John).Root.VMClassDescriptor.ViewModelClass.ViewModel;
+      vm.OnViewModelActionExecute += (s, e) => { throw new InvalidOperationException("refused"); };
+      Assert.Equal("refused", Assert.Throws<InvalidOperationException>(() => vm.ExecuteAction("TestViewModel", "AddownedBuilding")).Message);
+    }
+
     /// <summary>
     /// Records what the view model's creators are given, in the order given.
     /// </summary>

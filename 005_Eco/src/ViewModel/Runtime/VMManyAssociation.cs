@@ -93,7 +93,17 @@ namespace Eco.ViewModel.Runtime
              if (_nullRowMode == NullRowMode.Last) InternalAddElement(oldDictionary, valueForNullRow);
 			}
 
-			// A reset is raised only when the result is empty and the list still held rows.
+			// A repeated element (a bag or sequence), now or in the previous result, cannot be
+			// diffed by key, so the rows are rebuilt in order and a reset is raised.
+			if (m_AllElementOrder.Count != m_AllElementDictionary.Count || oldValueOrder.Count != oldDictionary.Count)
+			{
+				m_ItemList.Clear();
+				m_ItemList.AddRange(m_AllElementOrder.Select(el => m_AllElementDictionary[el]));
+				SignalCollectionChanged(null, NotifyCollectionChangedAction.Reset, -1, -1);
+				return;
+			}
+
+			// Otherwise a reset is raised only when the result is empty and the list still held rows.
 			if (m_AllElementDictionary.Count == 0 && m_ItemList.Count != 0)
 			{
 				m_ItemList.Clear();
@@ -149,7 +159,7 @@ namespace Eco.ViewModel.Runtime
             }
 
             // Last pass moves reused rows into place from the end backwards; each move is reported
-            // as Add carrying the old index.
+            // as a Remove at the old index followed by an Add at the new index.
             for (int i = m_AllElementOrder.Count() - 1; i >= 0; i--)
             {
                VMClass vmc = m_AllElementDictionary[m_AllElementOrder[i]];
@@ -159,8 +169,9 @@ namespace Eco.ViewModel.Runtime
                int oldi = m_ItemList.IndexOf(vmc);
 
                m_ItemList.RemoveAt(oldi);
+               SignalCollectionChanged(vmc, NotifyCollectionChangedAction.Remove, oldi, -1);
                m_ItemList.Insert(i, vmc);
-               SignalCollectionChanged(vmc, NotifyCollectionChangedAction.Add, i, oldi);
+               SignalCollectionChanged(vmc, NotifyCollectionChangedAction.Add, i, -1);
             }
          }
 		}
