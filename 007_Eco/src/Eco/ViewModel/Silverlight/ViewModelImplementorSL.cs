@@ -679,12 +679,12 @@ namespace Eco.ViewModel.Silverlight
       // apart from the items it adds.
       object[] items= new object[menu.Items.Count];
       menu.Items.CopyTo(items, 0);
-      bool canCutTo = false;
-      bool canCopyTo = false;
-      (m_targetcontrol.ViewModel).PopulateActions(menu, viewModelClass, out canCutTo, out canCopyTo);
+      bool addAutoFormAction = false;
+      bool clearOldItems = false;
+      (m_targetcontrol.ViewModel).PopulateActions(menu, viewModelClass, out addAutoFormAction, out clearOldItems);
 
-      // When canCopyTo is set, only the items from before population are removed.
-      if (canCopyTo)
+      // When clearOldItems is set, only the items from before population are removed.
+      if (clearOldItems)
       {
         foreach (object ob in items)
           menu.Items.Remove(ob);
