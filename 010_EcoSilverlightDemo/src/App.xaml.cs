@@ -42,11 +42,11 @@ namespace EcoSilverlightDemo
                 e.Handled = true;
                 // Reporting is deferred through the dispatcher so it runs after this handler
                 // returns, with the exception already marked handled.
-                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate { ReportErrorToDOM(e); }));
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate { ShowUnhandledError(e); }));
             }
         }
 
-        private void ReportErrorToDOM(DispatcherUnhandledExceptionEventArgs e)
+        private void ShowUnhandledError(DispatcherUnhandledExceptionEventArgs e)
         {
             // Any failure while reporting, such as the page not allowing script access, is
             // swallowed so the error handler cannot raise a second unhandled exception.
