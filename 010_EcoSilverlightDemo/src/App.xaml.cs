@@ -48,8 +48,8 @@ namespace EcoSilverlightDemo
 
         private void ShowUnhandledError(DispatcherUnhandledExceptionEventArgs e)
         {
-            // Any failure while reporting, such as the page not allowing script access, is
-            // swallowed so the error handler cannot raise a second unhandled exception.
+            // Any failure while showing the message box is swallowed so the error handler
+            // cannot raise a second unhandled exception.
             try
             {
                 String errorMsg = e.Exception.Message + e.Exception.StackTrace;
