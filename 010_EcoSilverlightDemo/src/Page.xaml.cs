@@ -22,7 +22,7 @@ namespace EcoSilverlightDemo
     private EcoSilverlightDemoEcoSpace _ecoSpace;
     private Package1.Person _p;
     private Package1.Person _p2;
-    private Eco.ViewModel.Silverlight.ViewModelSLUserControl ccc;
+    private Eco.ViewModel.Silverlight.ViewModelSLUserControl _viewModelControl;
     private Class1 c1;
     private ObservableCollection<Class2> obs;
 
@@ -61,17 +61,17 @@ namespace EcoSilverlightDemo
 
       // create a viewmodelcontrol 
       
-      ccc = new ViewModelSLUserControl();
-      ccc.EcoSpaceType = typeof(EcoSilverlightDemoEcoSpace);
+      _viewModelControl = new ViewModelSLUserControl();
+      _viewModelControl.EcoSpaceType = typeof(EcoSilverlightDemoEcoSpace);
       // Both the type and the instance are set so the control works against the same EcoSpace that
       // holds the demo data.
-      ccc.SetEcoSpace(_ecoSpace);
+      _viewModelControl.SetEcoSpace(_ecoSpace);
       
-      ccc.ViewModelName = "TestViewModel";   
+      _viewModelControl.ViewModelName = "TestViewModel";   
       
       // add the control to a main panel
 
-      TOPPanel.Children.Insert(0, ccc);
+      TOPPanel.Children.Insert(0, _viewModelControl);
       // Called directly with null arguments so the view model control starts out showing the first
       // person; the handler ignores both arguments.
       Button_AssignPerson1ToControl(null, null);
@@ -136,12 +136,12 @@ namespace EcoSilverlightDemo
 
     private void Button_AssignPerson1ToControl(object sender, RoutedEventArgs e)
     {
-      ccc.RootObject = _p;
+      _viewModelControl.RootObject = _p;
     }
 
     private void Button_AssignPerson2ToControl(object sender, RoutedEventArgs e)
     {
-      ccc.RootObject = _p2;
+      _viewModelControl.RootObject = _p2;
     }
 
     private void Button_CreateANewBuilding(object sender, RoutedEventArgs e)
