@@ -410,15 +410,15 @@ namespace WECPOFLogic
                             return;
                     }
 
-                    IEcoObject oo = objectToPerformActionOn;
+                    IEcoObject root = objectToPerformActionOn;
 
-                    WECPOFWin ww = null;
+                    WECPOFWin window = null;
                     if (!string.IsNullOrEmpty(aa.BringUpViewModel_Name))
                     {
                         if (string.IsNullOrEmpty(aa.BringUpReport_Name))
-                            ww = winenv.GetNewWindow(es, aa.BringUpViewModel_Name);
+                            window = winenv.GetNewWindow(es, aa.BringUpViewModel_Name);
                         else
-                            ww = winenv.GetNewReportWindow(es, aa.BringUpViewModel_Name, aa.BringUpReport_Name);
+                            window = winenv.GetNewReportWindow(es, aa.BringUpViewModel_Name, aa.BringUpReport_Name);
                     }
 
                     IExternalVariableList variables = null;
@@ -426,21 +426,21 @@ namespace WECPOFLogic
                     // place of the passed object.
                     if (aa is ContextActionRuntime && viewModelContext != null)
                     {
-                        oo = viewModelContext.RootObject;
+                        root = viewModelContext.RootObject;
                         variables = viewModelContext.GetIExternalVariableList();
                     }
 
                     if (!string.IsNullOrEmpty(aa.ExecuteExpression))
                     {
-                        EcoServiceHelper.GetActionLanguageService(es).Evaluate(oo?.AsIObject(), aa.ExecuteExpression, variables);
+                        EcoServiceHelper.GetActionLanguageService(es).Evaluate(root?.AsIObject(), aa.ExecuteExpression, variables);
                     }
                     // Modal entry happens before the root is set; the action info keeps the
                     // evaluation root so it can be reused when the dialog is confirmed.
-                    if (ww != null && aa.ViewModelIsModal)
+                    if (window != null && aa.ViewModelIsModal)
                     {
-                        winenv.EnterModalState(ww,new ActionInfoToUseOnOk()
+                        winenv.EnterModalState(window,new ActionInfoToUseOnOk()
                         { 
-                            Root= oo,
+                            Root= root,
                             AbstractAction= aa,
                             Variables= variables
                         }
@@ -449,28 +449,28 @@ namespace WECPOFLogic
                     }
 
                     IEcoObject newroot = null;
-                    if (ww != null)
+                    if (window != null)
                     {
 
                         if (!string.IsNullOrEmpty(aa.ViewModelRootObjectExpression))
                         {
-                            newroot = EcoServiceHelper.GetActionLanguageService(es).Evaluate(oo?.AsIObject(), aa.ViewModelRootObjectExpression, variables) as IEcoObject;
+                            newroot = EcoServiceHelper.GetActionLanguageService(es).Evaluate(root?.AsIObject(), aa.ViewModelRootObjectExpression, variables) as IEcoObject;
                         }
                         // The root is set even when null, so a window opens empty when there is no
                         // root expression or it does not give an IEcoObject.
-                        ww.SetRoot(newroot);
+                        window.SetRoot(newroot);
 
                         // Only non-report windows with a root are registered; when a window is
                         // already registered for that root, the two windows are handed to
                         // ReplaceFirstAndBringSecondForward.
-                        if (newroot != null && !ww.IsReport)
+                        if (newroot != null && !window.IsReport)
                         {
-                            WECPOFWin oldww;
-                            winenv.RegisterRootedWindow(newroot, ww, out oldww);
+                            WECPOFWin oldWindow;
+                            winenv.RegisterRootedWindow(newroot, window, out oldWindow);
 
-                            if (oldww != null)
+                            if (oldWindow != null)
                             {
-                                winenv.ReplaceFirstAndBringSecondForward(ww, oldww);
+                                winenv.ReplaceFirstAndBringSecondForward(window, oldWindow);
                             }
                         }
                     }
