@@ -30,10 +30,10 @@ namespace WECPOFLogic
 				}
 			}
 
-			List<string> ll;
+			List<string> expressions;
 			foreach (ViewModelClass vmc in usedclasses)
 			{
-				ll = new List<string>();
+				expressions = new List<string>();
 				foreach (ViewModelColumn vmcol in vmc.Columns)
 				{
 
@@ -46,11 +46,11 @@ namespace WECPOFLogic
 						v = (bool)(oclService.Evaluate(vmcol.ExpressionForVisible, vmcol.ViewModel.GetIExternalVariableList()).AsObject);
 					if (v)
 					{
-						ll.Add(vmcol.Expression);
+						expressions.Add(vmcol.Expression);
 					}
 				}
-				if (ll.Count > 0)
-					coll.Add(ll);
+				if (expressions.Count > 0)
+					coll.Add(expressions);
 			}
 
 			// One expression per class: columns A, B and C give
@@ -58,11 +58,11 @@ namespace WECPOFLogic
 			List<string> ocls = new List<string>();
 			foreach (List<string> col in coll)
 			{
-				ll = col;
-				string exp = ll[0];
-				for (int i = 1; i < ll.Count; i++)
+				expressions = col;
+				string exp = expressions[0];
+				for (int i = 1; i < expressions.Count; i++)
 				{
-					exp = exp + "->intersection(" + ll[i] + ")";
+					exp = exp + "->intersection(" + expressions[i] + ")";
 				}
 				ocls.Add(exp);
 			}
