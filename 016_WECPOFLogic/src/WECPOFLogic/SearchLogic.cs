@@ -109,13 +109,13 @@ namespace WECPOFLogic
 				return;
 
 			IElement res = null;
-			string exp1 = ocls[j];
+			string expression = ocls[j];
 			// Persistent spaces run the query through the persistence OCL service. Otherwise it is
 			// evaluated in memory.
 			if (isPersistent)
-				res = (IElement)oclPsService.Execute((IObject)null, viewModel.GetIExternalVariableList(), exp1, 100, 0);
+				res = (IElement)oclPsService.Execute((IObject)null, viewModel.GetIExternalVariableList(), expression, 100, 0);
 			else
-				res = oclService.Evaluate(exp1, viewModel.GetIExternalVariableList());
+				res = oclService.Evaluate(expression, viewModel.GetIExternalVariableList());
 
 			viewModel.SetOclVariableValueFromName("vSeekerResult", res);
 
