@@ -113,7 +113,7 @@ namespace WECPOFLogic
 			// Persistent spaces run the query through the persistence OCL service. Otherwise it is
 			// evaluated in memory.
 			if (isPersistent)
-				res = (IElement)oclPsService.Execute((IObject)null, viewModel.GetIExternalVariableList(), expression, 100, 0);
+				res = (IElement)oclPsService.Execute(null, viewModel.GetIExternalVariableList(), expression, 100, 0);
 			else
 				res = oclService.Evaluate(expression, viewModel.GetIExternalVariableList());
 
