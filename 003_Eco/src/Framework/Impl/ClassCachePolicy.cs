@@ -171,9 +171,9 @@ namespace Eco.Framework.Impl
 			Object[] content=locator.Contents;
 			// This is false when the locator has no content. In that case only the flag is
 			// written.
-			bool isNew=content!=null;
-			writer.Write(isNew);
-			if (isNew)
+			bool hasContent=content!=null;
+			writer.Write(hasContent);
+			if (hasContent)
 			{
 				writer.Write(GetObjectFlags(content));
 				writer.Write((byte)GetPersistenceState(content));
@@ -191,8 +191,8 @@ namespace Eco.Framework.Impl
 		public void DoDeserialize(CacheLocator locator, Stream source)
 		{
 			BinaryReader reader=new BinaryReader(source);
-			bool isNew=reader.ReadBoolean();
-			if (isNew)
+			bool hasContent=reader.ReadBoolean();
+			if (hasContent)
 			{
 				// Contents are fetched through the owner, which is expected to create them if
 				// needed. The flag bytes are then overwritten in place.
