@@ -139,7 +139,7 @@ namespace Eco.Framework.Impl
 			return result;
 		}
 
-		private static void NewMethod(bool isNew, Object[] result, MemberCachePolicy m)
+		private static void InitMemberPersistenceState(bool isNew, Object[] result, MemberCachePolicy m)
 		{
 			if (isNew)
 			{
