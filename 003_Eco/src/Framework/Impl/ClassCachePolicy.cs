@@ -103,7 +103,7 @@ namespace Eco.Framework.Impl
 			// The locator points at the new array before members initialize, so member code that
 			// goes through the locator sees it.
 			locator.Contents=result;
-			result[0]=new byte[FlagsSize];
+			result[FlagsIndex]=new byte[FlagsSize];
 			// The states are first set quietly, without notifying the owner, so member
 			// initialization sees a consistent starting state.
 			if (isNew)
@@ -198,7 +198,7 @@ namespace Eco.Framework.Impl
 				// needed. The flag bytes are then overwritten in place.
 				Object[] content=Owner.GetObjectContents(locator);
 
-				byte[] flags=(byte[])content[0];
+				byte[] flags=(byte[])content[FlagsIndex];
 				flags[ObjectFlagsIndex]=reader.ReadByte();
 				flags[ObjectPersistenceStateIndex]=reader.ReadByte();
 				flags[ObjectExistenceStateIndex]=reader.ReadByte();
@@ -411,32 +411,32 @@ namespace Eco.Framework.Impl
 		
 		public PersistenceState GetPersistenceState(Object[] objectContents)
 		{
-			return (PersistenceState)((byte[])objectContents[0])[0];
+			return (PersistenceState)((byte[])objectContents[FlagsIndex])[ObjectPersistenceStateIndex];
 		}
 
 		private byte GetObjectFlags(Object[] objectContents)
 		{
-			return ((byte[])objectContents[0])[2];
+			return ((byte[])objectContents[FlagsIndex])[ObjectFlagsIndex];
 		}
 
 		public ExistenceState GetExistenceState(Object[] objectContents)
 		{ 
-			return (ExistenceState)((byte[])objectContents[0])[1];
+			return (ExistenceState)((byte[])objectContents[FlagsIndex])[ObjectExistenceStateIndex];
 		}
 
 		private void InternalSetPersistenceState(Object[] objectContents, PersistenceState value)
 		{
-			((byte[])objectContents[0])[0]=(byte)value;
+			((byte[])objectContents[FlagsIndex])[ObjectPersistenceStateIndex]=(byte)value;
 		}
 
 		private void SetObjectFlags(Object[] objectContents, byte value)
 		{
-			((byte[])objectContents[0])[2]=value;
+			((byte[])objectContents[FlagsIndex])[ObjectFlagsIndex]=value;
 		}
 
 		private void InternalSetExistenceState(Object[] objectContents, ExistenceState value)
 		{
-			((byte[])objectContents[0])[1]=(byte)value;
+			((byte[])objectContents[FlagsIndex])[ObjectExistenceStateIndex]=(byte)value;
 		}
 
 		private bool GetHasModifedMemberKnown(Object[] objectContents)
