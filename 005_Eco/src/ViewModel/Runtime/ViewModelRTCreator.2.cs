@@ -9,16 +9,16 @@ namespace Eco.ViewModel.Runtime
     /// the root object: "_ReadOnly" is true when the column's expression or the view model's is,
     /// "_Visible" is the column's expression, true when it has none.
     /// </summary>
-    private void CreateReadOnlyHandleColumns(ViewModelColumn vmcvc)
+    private void CreateReadOnlyHandleColumns(ViewModelColumn column)
     {
-      ViewModel vm = vmcvc.ViewModel;
-      string readOnly = vmcvc.ExpressionForReadOnly;
+      ViewModel vm = column.ViewModel;
+      string readOnly = column.ExpressionForReadOnly;
       if (string.IsNullOrEmpty(readOnly))
         readOnly = vm.ExpressionForReadOnlyEffective;
       else if (!string.IsNullOrEmpty(vm.ExpressionForReadOnly))
         readOnly = "(" + readOnly + ") or (" + vm.ExpressionForReadOnly + ")";
-      AddRootHandleColumn(vm, vmcvc.NameOfReadOnlyColumnInRootHandle(), readOnly);
-      AddRootHandleColumn(vm, vmcvc.NameOfVisibleColumnInRootHandle(), string.IsNullOrEmpty(vmcvc.ExpressionForVisible) ? "true" : vmcvc.ExpressionForVisible);
+      AddRootHandleColumn(vm, column.NameOfReadOnlyColumnInRootHandle(), readOnly);
+      AddRootHandleColumn(vm, column.NameOfVisibleColumnInRootHandle(), string.IsNullOrEmpty(column.ExpressionForVisible) ? "true" : column.ExpressionForVisible);
     }
 
     private static void AddRootHandleColumn(ViewModel vm, string name, string expression)
