@@ -22,7 +22,7 @@ namespace Eco.Wcf.Client
   public class PersistenceMapperWCFClient : Eco.Persistence.PersistenceMapper, IPersistenceMapper
   {
     private IEcoTypeSystem typeSystem;
-    private WFCWrapProxyAndActSync proxy;
+    private WCFWrapProxyAndActSync proxy;
     private ChannelFactory<IPersistenceMapperWCF> channelFactory;
     public string Uri
     {
@@ -91,7 +91,7 @@ namespace Eco.Wcf.Client
       // once the channel exists.
       EcoWCFPMapperSerializerOperationBehaviour.SetDataContractSerializerBehavior(cF.Endpoint.Contract);
       channelFactory = cF;
-      proxy = new WFCWrapProxyAndActSync(cF.CreateChannel());
+      proxy = new WCFWrapProxyAndActSync(cF.CreateChannel());
     }
 
     #region IPersistenceMapper Members

@@ -9,11 +9,11 @@ namespace Eco.Wcf.Common
   /// Holds the channel to a persistence server and makes each call on it, waiting for the answer,
   /// so the client mapper can hand the results on as IPersistenceMapper does.
   /// </summary>
-  public class WFCWrapProxyAndActSync
+  public class WCFWrapProxyAndActSync
   {
     private readonly IPersistenceMapperWCF m_Proxy;
 
-    public WFCWrapProxyAndActSync(IPersistenceMapperWCF proxy)
+    public WCFWrapProxyAndActSync(IPersistenceMapperWCF proxy)
     {
       m_Proxy = proxy;
     }
