@@ -57,7 +57,7 @@ namespace Eco.Persistence {
     }
 
     /// <summary>
-    /// Initializes an instance of the FirebirdPersistenceMapper class.
+    /// Initializes an instance of the PersistenceMapperFirebird class.
     /// </summary>
     public PersistenceMapperFirebird(): base() {
     }

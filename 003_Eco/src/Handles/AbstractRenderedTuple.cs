@@ -13,7 +13,7 @@ namespace Eco.Handles
   /// The AbstractRenderedTuple corrsponds to a data source in ADO.Net and is represented by
   /// a curcly bracket (i.e. {) in the binding.&lt;p>
   /// 
-  /// The goal of the AbstarctRenderedTuple is to maintain a list of AbstractRenderedTupleProperty's
+  /// The goal of the AbstractRenderedTuple is to maintain a list of AbstractRenderedTupleProperty's
   /// which are correct with respec to the underlying data model.
   /// This model is maintained during the following protocol (which is almost
   /// language independent):
@@ -59,7 +59,7 @@ namespace Eco.Handles
   /// before the top expression. This may cause interference. For instance, assume that the top
   /// expression is Invoice::Lines::sum_amount and that the event derived attribute
   /// Invoice::Lines itself has been changed. The invoice lines are subscribed to and the
-  /// change to the "Lines" property causes a resubscribe event which signals to the RenderedtupleProperty
+  /// change to the "Lines" property causes a resubscribe event which signals to the RenderedTupleProperty
   /// object, i.e. through sum_amount on the old set of invoice lines which then responds
   /// with a derive call. If the subscribe happens before the resubscribe (which supports the yellow-part
   /// nested property pattern) the the derive call will see this updated extent which is not what we want.

@@ -729,7 +729,7 @@ namespace Eco.Handles
 
     /// <summary>
     /// Returns the instance of the element that this handle designates. The instance is not nessecarrily of
-    /// the type stated in StacitUmlType, which is milit reather than mandatory. Note that repeated
+    /// the type stated in StaticUmlType, which is milit reather than mandatory. Note that repeated
     /// calls of this function may return different object if the element instance has been replaced in
     /// the Repository.
     /// </summary>

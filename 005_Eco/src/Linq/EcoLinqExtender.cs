@@ -77,7 +77,7 @@ namespace Eco.Linq
 
 
     /// <summary>
-    /// Exception thrown by %EcoLinqProvider when exceptionHelper detects problems in the 
+    /// Exception thrown by EcoQueryProvider when exceptionHelper detects problems in the 
     /// processing of the linq query. Typically there is support is some places for
     /// operators that are not (yet) supported.
     /// </summary>

@@ -7,7 +7,7 @@ using Eco.Persistence.Configuration;
 
 namespace Eco.Persistence.Connection {
   /// <summary>
-  /// FirebirdIDatabaseImpl is an <see cref="AbstractIDatabaseImpl"/> extension for 
+  /// FirebirdIDatabaseImpl is an <see cref="Ado2IDatabaseImpl"/> extension for 
   /// Firebird databases.
   /// </summary>
   public sealed class FirebirdIDatabaseImpl: Ado2IDatabaseImpl {

@@ -12,7 +12,7 @@ namespace Eco.ViewModel.Runtime
 {
     /// <summary>
     /// Provides the runtime view model process though the IViewDataCreator interface - the viewmodel expressions
-    /// are added to a VmClassDescriptor - one for each viewmodelclass defined in the view model.
+    /// are added to a VMClassDescriptor - one for each viewmodelclass defined in the view model.
     /// 
     /// Implements the IViewDataCreator way of assembling the view model information, thus acting on creates to create
     /// the runtime view model process counter part.

@@ -4,7 +4,7 @@ using System.Collections;
 
 namespace Eco.Framework.Impl.Frontside {
 	/// <summary>
-	/// Enumerator class for MultilinkAdaper
+	/// Enumerator class for FrontsideMultilinkAdapter and FrontsideDerivedMultilinkAdapter
 	/// </summary>
 	public class MultiLinkAdapterEnumerator<T> : IEnumerator<T> {
 		#region constructor
