@@ -59,14 +59,12 @@ namespace Eco.Documtr.Edit.Html
                 DoOneDocLine(tEclipseClass, tEclipseClass.Name, tEclipseClass.id, sb, idmem);
                 foreach (Eco.ModelLayer.Feature fe in tEclipseClass.Feature)
                 {
-                    Eco.ModelLayer.Feature f = fe as Eco.ModelLayer.Feature;
-                    if (fe is Eco.ModelLayer.Attribute) DoOneDocLine(f, ModlrLogic.AttributeText(f as Eco.ModelLayer.Attribute), (f as Eco.ModelLayer.Attribute).id, sb, idmem);
+                    if (fe is Eco.ModelLayer.Attribute) DoOneDocLine(fe, ModlrLogic.AttributeText(fe as Eco.ModelLayer.Attribute), (fe as Eco.ModelLayer.Attribute).id, sb, idmem);
                 }
                 // Two passes over Feature, so all attribute rows come before all method rows.
                 foreach (Eco.ModelLayer.Feature fe in tEclipseClass.Feature)
                 {
-                    Eco.ModelLayer.Feature f = fe as Eco.ModelLayer.Feature;
-                    if (fe is Eco.ModelLayer.Method) DoOneDocLine(f, ModlrLogic.MethodText(f as Eco.ModelLayer.Method, true, true), (f as Eco.ModelLayer.Method).id, sb, idmem);
+                    if (fe is Eco.ModelLayer.Method) DoOneDocLine(fe, ModlrLogic.MethodText(fe as Eco.ModelLayer.Method, true, true), (fe as Eco.ModelLayer.Method).id, sb, idmem);
                 }
                 foreach (Eco.ModelLayer.AssociationEnd tAssociationEnd in tEclipseClass.AssociationEnd)
                 {

@@ -224,7 +224,7 @@ namespace Eco.Tests
       ModeledConstraintProvider provider = new ModeledConstraintProvider();
       ArrayList constraints = new ArrayList();
       provider.GetConstraintsForObjects(objects, ref constraints);
-      IConstraint named = (IConstraint)constraints.Cast<IConstraint>().Single();
+      IConstraint named = constraints.Cast<IConstraint>().Single();
       Assert.Equal(new object[] { guest, "Named", "self.FirstName <> ''" }, new object[] { named.Instance.AsObject, named.Name, named.Expression });
       Assert.False(named.IsValid);
       guest.FirstName = "Ann";

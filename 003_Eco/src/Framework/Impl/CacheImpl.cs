@@ -192,7 +192,7 @@ namespace Eco.Framework.Impl
       foreach (CacheLocator l in locsToStream)
       {
         Eco.DataRepresentation.ObjectId.SerializeId(target, l.ObjectId);
-        GetClassPolicy((CacheLocator)l).DoSerialize(l, target, config);
+        GetClassPolicy(l).DoSerialize(l, target, config);
       }
       // An extent restored from a partial stream would be missing objects, so it is only marked
       // current when the whole cache was written.
@@ -220,7 +220,7 @@ namespace Eco.Framework.Impl
         // GetEnsuredLocatorById reuses a locator already created while reading an earlier object's
         // links, or creates it here, so every id ends up with one instance.
         CacheLocator locator = (CacheLocator)GetEnsuredLocatorById(id);
-        GetClassPolicy((CacheLocator)locator).DoDeserialize(locator, source);
+        GetClassPolicy(locator).DoDeserialize(locator, source);
       }
 
       // Reads one flag per class of the current type system; the stream has to have been written

@@ -75,24 +75,21 @@ namespace Eco.Actions.Runtime
 			
 			foreach (GlobalActionRuntime aa in GlobalActions)
 			{
-				AbstractActionRuntime baseaa = aa as AbstractActionRuntime;
-				ResolveMenuGroupForOneAction(baseaa);
-				if (!_AllActionsByIdentity.ContainsKey(baseaa.Id))
-					_AllActionsByIdentity.Add(baseaa.Id, baseaa);
+				ResolveMenuGroupForOneAction(aa);
+				if (!_AllActionsByIdentity.ContainsKey(aa.Id))
+					_AllActionsByIdentity.Add(aa.Id, aa);
 			}
 			foreach (ContextActionRuntime aa in ContextActions)
 			{
-				AbstractActionRuntime baseaa = aa as AbstractActionRuntime;
-				ResolveMenuGroupForOneAction(baseaa);
-				if (!_AllActionsByIdentity.ContainsKey(baseaa.Id))
-					_AllActionsByIdentity.Add(baseaa.Id, baseaa);
+				ResolveMenuGroupForOneAction(aa);
+				if (!_AllActionsByIdentity.ContainsKey(aa.Id))
+					_AllActionsByIdentity.Add(aa.Id, aa);
 			}
 			foreach (ClassActionRuntime aa in ClassActions)
 			{
-				AbstractActionRuntime baseaa = aa as AbstractActionRuntime;
-				ResolveMenuGroupForOneAction(baseaa);
-				if (!_AllActionsByIdentity.ContainsKey(baseaa.Id))
-					_AllActionsByIdentity.Add(baseaa.Id, baseaa);
+				ResolveMenuGroupForOneAction(aa);
+				if (!_AllActionsByIdentity.ContainsKey(aa.Id))
+					_AllActionsByIdentity.Add(aa.Id, aa);
 			}
 		}
 		/// <summary>

@@ -123,7 +123,7 @@ namespace Eco.Framework.Impl.Frontside
         public object CreateFrontendObject(IContent contents)
         {
             // Classes without a .NET type are represented by a DefaultLoopback over the content.
-            if (((IClass)UmlClass).ObjectType == null)
+            if (UmlClass.ObjectType == null)
                 return new DefaultLoopback(contents);
             else
             {
@@ -207,7 +207,7 @@ namespace Eco.Framework.Impl.Frontside
         #region CreateNewObject----------------------------------------------------------
         public IObjectInstance CreateNewObject()
         {
-            if (((IClass)UmlClass).ObjectType == null)
+            if (UmlClass.ObjectType == null)
             {
                 ICache cache = GetCache();
                 Locator result = cache.CreateNewObject(UmlClass);
