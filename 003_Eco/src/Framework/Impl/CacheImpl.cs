@@ -492,8 +492,7 @@ namespace Eco.Framework.Impl
 
     public bool GetExtentIsCurrent(IClass c)
     {
-      bool current = m_ExtentsCurrent[c.InternalIndex];
-      return current;
+      return m_ExtentsCurrent[c.InternalIndex];
     }
 
     /// <summary>

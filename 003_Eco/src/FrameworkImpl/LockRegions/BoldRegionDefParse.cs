@@ -250,8 +250,7 @@ namespace Eco.FrameworkImpl.LockRegions
         /// </summary>
         public override string ToString()
         {
-            string Result = this.RootClass.Name + ':' + this.CoreDefinition.Name;
-            return Result;
+            return this.RootClass.Name + ':' + this.CoreDefinition.Name;
         }
 
         /// <summary>

@@ -148,8 +148,7 @@ namespace Eco.ObjectRepresentation.Impl
 		/// </summary>
 		public IElementCollection GetAsCollection()
 		{
-			IObject obj = Referred;
-			return new ElementCollectionConstantImpl(m_ElementImplContext, m_StaticUmlType.CollectionType, obj);
+			return new ElementCollectionConstantImpl(m_ElementImplContext, m_StaticUmlType.CollectionType, Referred);
 		}
 
 		/// <summary>
@@ -312,8 +311,7 @@ namespace Eco.ObjectRepresentation.Impl
 		/// <summary />
 		public IObjectList GetAsList()
 		{
-			IObject obj = Referred;
-			return new ObjectCollectionImpl(m_ElementImplContext, m_StaticUmlType.CollectionType, obj);
+			return new ObjectCollectionImpl(m_ElementImplContext, m_StaticUmlType.CollectionType, Referred);
 		}
 
 		/// <summary />

@@ -723,8 +723,7 @@ namespace Eco.Ocl.Impl
 		public OclStackElement MakeUnaryMinus(String OpName, OclStackElement arg1, int Offs)
 		{
 		    // OpName is ignored; the node is always named "unary-".
-		    OclStackElement result = Make1Operation("unary-", arg1, Offs);
-			return result;
+			return Make1Operation("unary-", arg1, Offs);
 		}
 
 		public OclStackElement PushList(OclStackElement First, OclStackElement List, int Offs)

@@ -209,8 +209,7 @@ namespace Eco.Services.Impl
 
     IObjectInstance GetObject(Locator loc)
     {
-      IObjectInstance Oi = ObjectRepresentationProvider.IObjectForLocator(loc);
-      return Oi;
+      return ObjectRepresentationProvider.IObjectForLocator(loc);
     }
 
     public T GetObject<T>(object key) where T : class 

@@ -38,8 +38,7 @@ namespace Eco.ViewModel.Runtime
     public static ViewModelRTCreator LoadFromXmlString(string xml, ITypeSystemService tss)
     {
       XDocument xdoc = XDocument.Parse(xml);
-      ViewModelRTCreator vmxr = new ViewModelRTCreator(xdoc, tss);
-      return vmxr;
+      return new ViewModelRTCreator(xdoc, tss);
     }
 
 

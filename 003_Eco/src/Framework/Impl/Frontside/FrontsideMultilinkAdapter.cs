@@ -90,8 +90,7 @@ namespace Eco.Framework.Impl.Frontside
         #region IList Members
         public int Add(object value)
         {
-            int result = m_Policy.Add(m_Locator, value);
-            return result;
+            return m_Policy.Add(m_Locator, value);
         }
         public void Clear()
         {

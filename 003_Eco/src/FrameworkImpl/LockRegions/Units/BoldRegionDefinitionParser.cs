@@ -23,8 +23,7 @@ namespace Eco.FrameworkImpl.LockRegions.Units
 
         public static bool CharIsDigit(Char ch)
         {
-            bool CharIsDigit = ((ch >= '0') && (ch <= '9'));
-            return CharIsDigit;
+            return ((ch >= '0') && (ch <= '9'));
         }
 
         public static bool CharIsAlfaChar(Char ch)
