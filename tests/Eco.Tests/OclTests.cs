@@ -9,8 +9,7 @@ using Xunit;
 namespace Eco.Tests
 {
   /// <summary>
-  /// The jobs "type an expression" and "evaluate an expression", through the OCL service of the
-  /// demo EcoSpace.
+  /// Typing and evaluating expressions, through the OCL service of the demo EcoSpace.
   /// </summary>
   public class OclTests : IDisposable
   {

@@ -10,7 +10,7 @@ using Xunit;
 namespace Eco.Tests
 {
   /// <summary>
-  /// The job "build the type system of a model": the ReflectionReader reads the model's attributed
+  /// Building the type system of a model: the ReflectionReader reads the model's attributed
   /// classes and the EcoTypeSystem checks them.
   /// </summary>
   public class TypeSystemTests

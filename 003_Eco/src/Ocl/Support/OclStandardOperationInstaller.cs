@@ -7,8 +7,8 @@ namespace Eco.Ocl.Support
 {
   /// <summary>
   /// Installs the standard operations of OCL in a service: the operators and operations written
-  /// as classes here, the first commit's operations (at0, indexOf0, the date and time type
-  /// operations, the sum of time spans) and the static libraries OclStandardOperations,
+  /// as classes here (among them at0, indexOf0, the date and time type operations and the sum of
+  /// time spans) and the static libraries OclStandardOperations,
   /// OclPsStandardOperations and OclPsStringOperations through OclTypeMethodInstaller.
   /// </summary>
   public static class OclStandardOperationInstaller

@@ -682,7 +682,7 @@ namespace Eco.UmlRt.Impl {
 					// a link class and initialization cannot go on.
 					if (propCount < 2 || !(umlClass.AllStructuralFeatures[propCount - 2] is AssociationEndBase) || !(umlClass.AllStructuralFeatures[propCount - 1] is AssociationEndBase))
 						throw new EcoInternalErrorException(string.Format("AssocClass {0}: innterlink error)", umlClass.Name));
-					// Fixup #4303 Duplicate loopback indexes because super classes are loaded after.
+					// Fixup: duplicate loopback indexes because super classes are loaded after.
 					int index = -1;
 					// The two link ends get the next free loopback slots after the highest one in
 					// use by the other features. For example, if the largest is 5, the ends get 6
