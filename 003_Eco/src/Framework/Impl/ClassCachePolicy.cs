@@ -103,7 +103,7 @@ namespace Eco.Framework.Impl
 			// The locator points at the new array before members initialize, so member code that
 			// goes through the locator sees it.
 			locator.Contents=result;
-			result[0]=new byte[FlagsSize];
+			result[FlagsIndex]=new byte[FlagsSize];
 			// The states are first set quietly, without notifying the owner, so member
 			// initialization sees a consistent starting state.
 			if (isNew)
@@ -139,7 +139,7 @@ namespace Eco.Framework.Impl
 			return result;
 		}
 
-		private static void NewMethod(bool isNew, Object[] result, MemberCachePolicy m)
+		private static void InitMemberPersistenceState(bool isNew, Object[] result, MemberCachePolicy m)
 		{
 			if (isNew)
 			{
@@ -171,9 +171,9 @@ namespace Eco.Framework.Impl
 			Object[] content=locator.Contents;
 			// This is false when the locator has no content. In that case only the flag is
 			// written.
-			bool isNew=content!=null;
-			writer.Write(isNew);
-			if (isNew)
+			bool hasContent=content!=null;
+			writer.Write(hasContent);
+			if (hasContent)
 			{
 				writer.Write(GetObjectFlags(content));
 				writer.Write((byte)GetPersistenceState(content));
@@ -191,14 +191,14 @@ namespace Eco.Framework.Impl
 		public void DoDeserialize(CacheLocator locator, Stream source)
 		{
 			BinaryReader reader=new BinaryReader(source);
-			bool isNew=reader.ReadBoolean();
-			if (isNew)
+			bool hasContent=reader.ReadBoolean();
+			if (hasContent)
 			{
 				// Contents are fetched through the owner, which is expected to create them if
 				// needed. The flag bytes are then overwritten in place.
 				Object[] content=Owner.GetObjectContents(locator);
 
-				byte[] flags=(byte[])content[0];
+				byte[] flags=(byte[])content[FlagsIndex];
 				flags[ObjectFlagsIndex]=reader.ReadByte();
 				flags[ObjectPersistenceStateIndex]=reader.ReadByte();
 				flags[ObjectExistenceStateIndex]=reader.ReadByte();
@@ -411,32 +411,32 @@ namespace Eco.Framework.Impl
 		
 		public PersistenceState GetPersistenceState(Object[] objectContents)
 		{
-			return (PersistenceState)((byte[])objectContents[0])[0];
+			return (PersistenceState)((byte[])objectContents[FlagsIndex])[ObjectPersistenceStateIndex];
 		}
 
 		private byte GetObjectFlags(Object[] objectContents)
 		{
-			return ((byte[])objectContents[0])[2];
+			return ((byte[])objectContents[FlagsIndex])[ObjectFlagsIndex];
 		}
 
 		public ExistenceState GetExistenceState(Object[] objectContents)
 		{ 
-			return (ExistenceState)((byte[])objectContents[0])[1];
+			return (ExistenceState)((byte[])objectContents[FlagsIndex])[ObjectExistenceStateIndex];
 		}
 
 		private void InternalSetPersistenceState(Object[] objectContents, PersistenceState value)
 		{
-			((byte[])objectContents[0])[0]=(byte)value;
+			((byte[])objectContents[FlagsIndex])[ObjectPersistenceStateIndex]=(byte)value;
 		}
 
 		private void SetObjectFlags(Object[] objectContents, byte value)
 		{
-			((byte[])objectContents[0])[2]=value;
+			((byte[])objectContents[FlagsIndex])[ObjectFlagsIndex]=value;
 		}
 
 		private void InternalSetExistenceState(Object[] objectContents, ExistenceState value)
 		{
-			((byte[])objectContents[0])[1]=(byte)value;
+			((byte[])objectContents[FlagsIndex])[ObjectExistenceStateIndex]=(byte)value;
 		}
 
 		private bool GetHasModifedMemberKnown(Object[] objectContents)
