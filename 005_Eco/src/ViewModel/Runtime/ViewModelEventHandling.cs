@@ -35,43 +35,36 @@ namespace Eco.ViewModel.Runtime
         /// </summary>
         internal void OnExecute(ViewModelColumn viewModelColumn)
         {
-            try
+            if (OnViewModelActionExecute != null)
             {
-                if (OnViewModelActionExecute != null)
-                {
-                    OnViewModelActionExecuteEventArgs fa = new OnViewModelActionExecuteEventArgs();
-                    fa.ContinueWithStandardImplementation = true;
-                    fa.ViewModelColumn = viewModelColumn;
-                    OnViewModelActionExecute(this, fa);
-                    if (!fa.ContinueWithStandardImplementation)
-                        return;
-                }
-				string uexp = viewModelColumn.Expression;
-				// An abstract action's execute expression replaces the column expression.
-				if (viewModelColumn.GetAbstractAction() != null)
-					uexp = viewModelColumn.GetAbstractAction().ExecuteExpression;
-				if (uexp == "")
-					return;
-                if (_RootHandle.EcoSpace == null)
+                OnViewModelActionExecuteEventArgs fa = new OnViewModelActionExecuteEventArgs();
+                fa.ContinueWithStandardImplementation = true;
+                fa.ViewModelColumn = viewModelColumn;
+                OnViewModelActionExecute(this, fa);
+                if (!fa.ContinueWithStandardImplementation)
                     return;
-                IActionLanguageService als = _RootHandle.EcoSpace.GetEcoService<IActionLanguageService>();
-                if (als == null)
-                    return;
-                IElement current = null;
-				if (viewModelColumn.OwningDisplayClass.FunctionToFindCurrent != null)
-				{
-					current = viewModelColumn.OwningDisplayClass.FunctionToFindCurrent(viewModelColumn.OwningDisplayClass);
-				}
-				// If no current object can be found, a typed null of the owning class is used, so
-				// the expression still has a context.
-				if (current == null && viewModelColumn.OwningDisplayClass.IClass is Eco.UmlRt.IClass)
-					current = EcoServiceHelper.GetVariableFactoryService(_RootHandle.EcoSpace).CreateTypedNullReference(viewModelColumn.OwningDisplayClass.IClass as Eco.UmlRt.IClass);
-				als.Evaluate(current, uexp, OclVariables().OclVariableCollection);
-			}
-			catch (Exception)
+            }
+			string uexp = viewModelColumn.Expression;
+			// An abstract action's execute expression replaces the column expression.
+			if (viewModelColumn.GetAbstractAction() != null)
+				uexp = viewModelColumn.GetAbstractAction().ExecuteExpression;
+			if (uexp == "")
+				return;
+            if (_RootHandle.EcoSpace == null)
+                return;
+            IActionLanguageService als = _RootHandle.EcoSpace.GetEcoService<IActionLanguageService>();
+            if (als == null)
+                return;
+            IElement current = null;
+			if (viewModelColumn.OwningDisplayClass.FunctionToFindCurrent != null)
 			{
-				throw;
+				current = viewModelColumn.OwningDisplayClass.FunctionToFindCurrent(viewModelColumn.OwningDisplayClass);
 			}
+			// If no current object can be found, a typed null of the owning class is used, so
+			// the expression still has a context.
+			if (current == null && viewModelColumn.OwningDisplayClass.IClass is Eco.UmlRt.IClass)
+				current = EcoServiceHelper.GetVariableFactoryService(_RootHandle.EcoSpace).CreateTypedNullReference(viewModelColumn.OwningDisplayClass.IClass as Eco.UmlRt.IClass);
+			als.Evaluate(current, uexp, OclVariables().OclVariableCollection);
 		}
 		#endregion
 		#region Action Populate
