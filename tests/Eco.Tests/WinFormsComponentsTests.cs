@@ -98,12 +98,17 @@ namespace Eco.Tests
       Assert.Equal(1, changed);
       Assert.Same(ann, catcher.DirtyObjects.Single().AsObject);
       catcher.UndoChanges();
+      Pump();
       Assert.DoesNotContain(ann, space.GetEcoService<IExtentService>().AllInstances<Person>());
       Assert.False(catcher.ContainsChanges);
       catcher.RedoChanges();
       Assert.Equal(3, changed);
       Assert.Equal("Ann", ann.FirstName);
       Assert.False(catcher.CanRedo);
+      // An edit after the redo is caught in the redone block.
+      new Person(space) { FirstName = "Bea", LastName = m_Run };
+      Pump();
+      Assert.Equal(4, changed);
       catcher.UpdateDatabase();
       Assert.False(catcher.ContainsChanges);
       Assert.Equal(1, Stored("Ann"));

@@ -156,6 +156,8 @@ namespace ValvoTix.EcoExtensions.WinForm
             this.UndoService.RedoBlock(this.RedoBlockName);
             this.UndoBlockName = this.RedoBlockName;
             this.RedoBlockName = null;
+            this.Subscriber.CancelAllSubscriptions();
+            this.SubscribeToUndoblock();
             
             if (this.DirtyListChanged != null)
                 this.DirtyListChanged(this, EventArgs.Empty);
